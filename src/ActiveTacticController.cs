@@ -474,7 +474,7 @@ public class ActiveTacticController : MonoBehaviour
 
                 // The tournament tier picks which 24-card block the computer's cards come from.
                 // Any tier not listed draws from the two blocks starting at 96.
-                if (GameManager.instance.gameData.tournament.type == TournamentType.World)
+                if (GameManager.instance.gameData.tournament.type == TournamentType.Rookie)
                 {
                     k = TypedCardInRange(type, 0, 24);
                 }
@@ -509,7 +509,7 @@ public class ActiveTacticController : MonoBehaviour
                 while (p2SetCards.Contains(k))
                 {
                     UnityEngine.Random.seed++;
-                    if (GameManager.instance.gameData.tournament.type == TournamentType.World)
+                    if (GameManager.instance.gameData.tournament.type == TournamentType.Rookie)
                     {
                         k = TypedCardInRange(type, 0, 24);
                     }

@@ -16,6 +16,11 @@ public class Vector2Int
         x = xm;
         y = ym;
     }
+
+    public static Vector2Int operator *(Vector2Int v, int d)
+    {
+        return new Vector2Int(v.x * d, v.y * d);
+    }
 }
 
 [System.Serializable]

@@ -69,12 +69,14 @@ public enum DifficultAI
 
 public enum EffectType
 {
-    TennisLevel,Energy,None
+    TennisLevel,Energy,None, ServeAces = TennisLevel
 }
 
 public enum GameMode
 {
-    Normal, Multiplayer
+    Normal, Multiplayer,
+    MyCareer = Normal, WorldTour = Normal, single = Normal, SinglePlayer = Normal, Singleplayer = Normal, Offline = Normal,
+    Tournament = Normal, OUT = Normal, World = Normal
 }
 /// <summary>
 /// None is 0 here, so an unset Gift reads as None.
@@ -125,7 +127,8 @@ public enum RewardType
 }
 public enum StaffBonusType
 {
-    TennisLevel, EnergyLossSpeedPercent, TennisLevelFinalSet, TennisLevelIndoorCourt, TennisLevelHardCourt, TennisLevelDuringTieBreak, goldBarPercent, TennisLevelClayCourt, TennisLevelGlassCourt, TacticEffectPercent, None
+    TennisLevel, EnergyLossSpeedPercent, TennisLevelFinalSet, TennisLevelIndoorCourt, TennisLevelHardCourt, TennisLevelDuringTieBreak, goldBarPercent, TennisLevelClayCourt, TennisLevelGlassCourt, TacticEffectPercent, None,
+    Rating = TennisLevel, TennisLevelAll = TennisLevel
 }
 public enum StaffType
 {

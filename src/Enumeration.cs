@@ -24,7 +24,9 @@ public enum GameState
     Playing,
     Pause,
     Win,
-    Lose
+    Lose,
+    WarmUp,
+    Wait
 }
 
 public enum ServerConnection
@@ -35,7 +37,8 @@ public enum ServerConnection
 public enum SelfMessageType
 {
     NormalText, LegendCoach, FriendlyMatchRequest, FriendlyMatchRequest2vs2, MatchRequest, Face, 
-    InviteToClub, GoldSend, RequestFriend, RequestJoinClub, ClubsWar, System
+    InviteToClub, GoldSend, RequestFriend, RequestJoinClub, ClubsWar, System,
+    Normal = NormalText, Notification = NormalText, Personal = NormalText
 }
 
 public enum CompanyMessasgeType
@@ -65,7 +68,7 @@ public enum ClubType
 
 public enum RoleClub
 {
-    Leader, CoLeader, Elder, Member
+    Leader, CoLeader, Elder, Member, None
 }
 
 public enum TouchDownOn
@@ -74,7 +77,7 @@ public enum TouchDownOn
     CoLeader, Elder, Member, 
     CalenderllTour,RankingEvolutionllTour, StatisticllTour,FAQllTour, 
     HistoryPvp,RankingEvolutionPvp, StatisticPvp,FAQPvp,RefreshPvp,FriendPvp ,vs11, vs22, 
-    tournamentSingle, tournamentDouble
+    tournamentSingle, tournamentDouble, RewardTournament
 }
 
 public enum PairStatus

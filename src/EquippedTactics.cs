@@ -82,7 +82,7 @@ public class EquippedTactics : MonoBehaviour
         // Cards whose level differs from star are skipped, which leaves a gap at their slot.
         for (int i = star * 24; i < (star + 1) * 24; i++)
         {
-            if (Generation.instance.tactics[i].level == star)
+            if ((int)Generation.instance.tactics[i].level == star)
             {
                 GameObject go = InstantiateCard(i);
                 go.gameObject.SetActive(true);

@@ -505,12 +505,12 @@ public partial class EventController : MonoBehaviour
     }
 
     /// <summary>
-    /// The int form of Random.Range excludes its upper bound, so Challenger yields 850 to 999 and
+    /// The int form of Random.Range excludes its upper bound, so Rookie yields 850 to 999 and
     /// GrandSlam 0 to 127. Higher tiers draw from lower numbers.
     /// </summary>
     public int RandomWinner(TournamentType t)
     {
-        if (t == TournamentType.Challenger)
+        if (t == TournamentType.Rookie)
         {
             return UnityEngine.Random.Range(850, 1000);
         }

@@ -262,7 +262,7 @@ public partial class EventController : MonoBehaviour
     {
 
     }
-    public void ApplyRatingToImage(GameObject obj, int rating, bool ignoreRayCastTarget)
+    public void ApplyRatingToImage(GameObject obj, int rating, bool ignoreRayCastTarget = false)
     {
         // Any older Rating-tagged badge is removed first, so repeated calls leave a single badge.
         foreach(Transform child in obj.transform)
@@ -407,7 +407,7 @@ public partial class EventController : MonoBehaviour
         }
     }
  
-    public void ApplyAvatarToImage(GameObject obj, AvatarInfo avIf, bool ignoreRayCastTarget)
+    public void ApplyAvatarToImage(GameObject obj, AvatarInfo avIf, bool ignoreRayCastTarget = false)
     {
         // Any older Avatar-tagged child is removed, so the slot holds one avatar.
         foreach (Transform child in obj.transform)

@@ -1,9 +1,5 @@
-using Doozy.Engine.UI;
-using Doozy.Engine.Utils.ColorModels;
-using SimpleDiscord;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

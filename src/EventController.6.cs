@@ -428,7 +428,7 @@ public partial class EventController : MonoBehaviour {
         // in the table.
         if (GameManager.instance.gameData.totalRoundTournament == 3)
             round++;
-        if (tt == TournamentType.Club)
+        if (tt == TournamentType.Rookie)
         {
             // A title win returns the fixed winner's award before the round is looked up.
             if (isWin) return 5;

@@ -8,7 +8,6 @@ using System;
 using UnityEngine.SceneManagement;
 using static GameManager;
 using UnityEngine.Purchasing;
-using Stores;
 using UnityEngine.Events;
 using UnityEngine.Analytics;
 using UnityEngine.Networking;
@@ -832,11 +831,11 @@ public partial class EventController : MonoBehaviour
                     }
 
                 }
-                // After the tier roll, Poor development players lose their award 30% of the time
+                // After the tier roll, KeepRank players lose their award 30% of the time
                 // and have it negated 50% of the time. Other players lose it 15% of the time and
                 // have it negated 20% of the time. The negation is applied to whatever value is
                 // left, so a zeroed award stays at zero.
-                if (GameManager.instance.gameData.players[i].development == TennisplayerJSON.GameDevelopment.Poor)
+                if (GameManager.instance.gameData.players[i].development == PlayerDevelopment.KeepRank)
                 {
                     if (RD01() < 0.3f)
                     {

@@ -339,7 +339,7 @@ public partial class EventController : MonoBehaviour
     /// </summary>
     public int MoneyReward(TournamentType tt, int round, bool isWin)
     {
-        if (tt == TournamentType.TrainingCamp)
+        if (tt == TournamentType.Rookie)
         {
             if (round == 1)
             {

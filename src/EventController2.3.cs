@@ -60,9 +60,9 @@ public partial class EventController2 : MonoBehaviour
     {
         DatabaseReference db = GameManager.instance.getDBRmessage();
         
-        // Only single countries are archived. The placeholder NoneCountry and the continent values
+        // Only single countries are archived. The placeholder None and the continent values
         // are skipped.
-        if(tmp != Country.NoneCountry && tmp != Country.Europe && tmp != Country.Asian && tmp != Country.Oceania && tmp != Country.Africa && tmp != Country.America)
+        if(tmp != Country.None && tmp != Country.Europe && tmp != Country.Asian && tmp != Country.Oceania && tmp != Country.Africa && tmp != Country.America)
         {
             
         // Copies the top 100 entries by "winning" into LastWeekUCountry, then clears this week's
@@ -83,7 +83,7 @@ public partial class EventController2 : MonoBehaviour
     public void GetAndSaveClub(Country tmp)
     {
         DatabaseReference db = GameManager.instance.getDBRmessage();
-        if(tmp != Country.NoneCountry && tmp != Country.Europe && tmp != Country.Asian && tmp != Country.Oceania && tmp != Country.Africa && tmp != Country.America)
+        if(tmp != Country.None && tmp != Country.Europe && tmp != Country.Asian && tmp != Country.Oceania && tmp != Country.Africa && tmp != Country.America)
         {
         // This is the same weekly rollover as GetAndSave, but for the ThisWeekTCountry and
         // LastWeekTCountry paths.

@@ -258,11 +258,11 @@ public partial class EventController2 : MonoBehaviour
             {
                 contentLanguageChoose.transform.GetChild(i).gameObject.SetActive(false);
             }
-            else if (i == (int)Country.Georgian)
+            else if (i == (int)Country.Georgia)
             {
                 contentLanguageChoose.transform.GetChild(i).gameObject.SetActive(false);
             }
-            else if(i==(int)Country.Saudi)
+            else if(i==(int)Country.SaudiArabia)
             {
                 contentLanguageChoose.transform.GetChild(i).gameObject.SetActive(false);
             }
@@ -284,7 +284,7 @@ public partial class EventController2 : MonoBehaviour
                 contentLanguageChoose.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = ((Country)i).ToString();
                 // The enum name is shown as is except for this value, whose label is replaced with
                 // fixed text.
-                if (i==(int)Country.Internatial)
+                if (i==(int)Country.International)
                 {
                     contentLanguageChoose.transform.GetChild(i).GetChild(0).GetComponent<Text>().text = "International";
                 }
@@ -292,7 +292,7 @@ public partial class EventController2 : MonoBehaviour
                 contentLanguageChoose.transform.GetChild(i).GetComponent<ChooseChatRoom>().i = i;
 
                 contentLanguageChoose.transform.GetChild(i).GetChild(2).GetChild(0).GetComponent<Text>().text = ((Country)i).ToString();
-                if (i == (int)Country.Internatial)
+                if (i == (int)Country.International)
                 {
                     contentLanguageChoose.transform.GetChild(i).GetChild(2).GetChild(0).GetComponent<Text>().text = "International";
                 }

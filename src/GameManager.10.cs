@@ -238,7 +238,7 @@ public partial class GameManager : MonoBehaviour
         {
             return;
         }
-        if (args.DatabaseError != null)
+        if (args.DatabaseError != null || args.Snapshot.Value == null)
         {
             return;
         }

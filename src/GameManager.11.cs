@@ -6,7 +6,6 @@ using UnityEngine.Networking;
 using TMPro;
 
 
-using Photon;
 
 public partial class GameManager : MonoBehaviour {
 	// ML: World

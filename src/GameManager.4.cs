@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
 using Firebase.Database;
-using I2.Loc;
 using TMPro;
 using Facebook.Unity;
-using ServerMessasges;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.EventSystems;
@@ -17,8 +15,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using UnityEngine.Analytics;
-using Stores;
-using Unity.Analytics.StandardEvents;
 public partial class GameManager : MonoBehaviour
 {
     public void AnimateAllAccessory()

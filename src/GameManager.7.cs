@@ -4,7 +4,6 @@ using System.Linq;
 using Firebase.Database;
 using UnityEngine;
 using UnityEngine.UI;
-using static AvatarGenerator;
 
 public partial class GameManager : MonoBehaviour
 {
@@ -582,8 +581,8 @@ public partial class GameManager : MonoBehaviour
 		advancedSeach1Panel.transform.GetChild (2).GetChild (0).GetComponent<Text> ().text = memberMin.ToString ();
 		advancedSeach1Panel.transform.GetChild (3).GetChild (0).GetComponent<Text> ().text = memberMax.ToString ();
 		advancedSeach1Panel.transform.GetChild (4).GetChild (0).GetComponent<Text> ().text = minimumPointSearchClub.ToString ();
-		// CountryCode.None is shown as "Any" rather than as the enum name.
-		if (locationClubSearch == CountryCode.None)
+		// Country.None is shown as "Any" rather than as the enum name.
+		if (locationClubSearch == Country.None)
 			advancedSeach1Panel.transform.GetChild (0).GetChild (0).GetComponent<Text> ().text = "Any";
 		advancedSeach1Panel.transform.GetChild (advancedSeach1Panel.transform.childCount - 1).gameObject.SetActive (false);
 		advancedSeach1Panel.transform.GetChild (advancedSeach1Panel.transform.childCount - 2).gameObject.SetActive (false);
@@ -596,7 +595,7 @@ public partial class GameManager : MonoBehaviour
 		// same number of children.
 		advancedSeach2Panel.transform.GetChild (advancedSeach1Panel.transform.childCount - 1).gameObject.SetActive (false);
 		advancedSeach2Panel.transform.GetChild (advancedSeach1Panel.transform.childCount - 2).gameObject.SetActive (false);
-		if (locationClubSearch == CountryCode.None)
+		if (locationClubSearch == Country.None)
 			advancedSeach2Panel.transform.GetChild (0).GetChild (0).GetComponent<Text> ().text = "Any";
 	}
 	public void GetWeeklyTotalWinningClub (string id) {

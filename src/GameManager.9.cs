@@ -363,7 +363,7 @@ public partial class GameManager : MonoBehaviour {
 
     public int NumUser(Country c)
     {
-        if (c == Country.World)
+        if (c == Country.International)
         {
             return 2000000;
         }

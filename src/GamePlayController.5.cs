@@ -278,8 +278,9 @@ public partial class GamePlayController : MonoBehaviour
             chatBttn.gameObject.SetActive(true);
         }
 
-        // The state is left at Menu; play is not started from here.
-        GameManager.instance.gameState = GameState.Menu;
+        // The match warms up from here; justStartingBar moves WarmUp on to Playing once the cards
+        // are dealt.
+        GameManager.instance.gameState = GameState.WarmUp;
 
 
         isJustStarting = false;

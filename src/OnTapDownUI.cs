@@ -43,7 +43,7 @@ public class OnTapDownUI : MonoBehaviour, IPointerDownHandler
             {
                 foreach(Reward rw in tmpRWLS)
                 {
-                    if(rw.type == RewardType.Tactics)
+                    if(rw.type == RewardType.Tactic)
                     {
                         GameObject g = EventController.instance.bottomRewardTournament.transform.GetChild(tacticsCount - 1).GetChild(a).gameObject;
                         g.transform.GetChild(1).GetComponent<Text>().text = "x" + rw.amount;
@@ -240,7 +240,7 @@ public class OnTapDownUI : MonoBehaviour, IPointerDownHandler
             transform.GetChild(2).gameObject.SetActive(true);
             transform.GetChild(2).GetChild(1).GetComponent<Text>().text = "x" + EventController.instance.rewardLs.First.Value.amount;
         }
-        if(EventController.instance.rewardLs.First.Value.type == RewardType.Tactics)
+        if(EventController.instance.rewardLs.First.Value.type == RewardType.Tactic)
         {
             // Counts opened tactics rewards. Deactive uses this count to choose the summary
             // layout.

@@ -167,7 +167,7 @@ public class MatchResult
     /// <summary>
     /// Only the first set decides the winner here; the second set is ignored.
     /// </summary>
-    public MatchResult(ScoreSet a, ScoreSet b, Player t)
+    public MatchResult(ScoreSet a, ScoreSet b, Player t = null)
     {
         numberOfSets = 2;
         s1 = a;
@@ -195,7 +195,7 @@ public class MatchResult
         }
     }
 
-    public MatchResult(ScoreSet a, ScoreSet b, ScoreSet c, Player t)
+    public MatchResult(ScoreSet a, ScoreSet b, ScoreSet c, Player t = null)
     {
         numberOfSets = 3;
         s1 = a;
@@ -218,7 +218,7 @@ public class MatchResult
         totalround = GameManager.instance.gameData.tournament.totalRound;     
     }
 
-    public MatchResult(ScoreSet a, ScoreSet b, ScoreSet c, ScoreSet d, Player t)
+    public MatchResult(ScoreSet a, ScoreSet b, ScoreSet c, ScoreSet d, Player t = null)
     {
         numberOfSets = 4;
         s1 = a;
@@ -242,7 +242,7 @@ public class MatchResult
         totalround = GameManager.instance.gameData.tournament.totalRound;
     }
 
-    public MatchResult(ScoreSet a, ScoreSet b, ScoreSet c, ScoreSet d, ScoreSet e, Player t)
+    public MatchResult(ScoreSet a, ScoreSet b, ScoreSet c, ScoreSet d, ScoreSet e, Player t = null)
     {
         numberOfSets = 5;
         s1 = a;

@@ -103,13 +103,13 @@ public class TacticCard : MonoBehaviour, IPointerDownHandler, IBeginDragHandler,
         }
     }
     /// <summary>
-    /// Groups tactic kinds: the BaseLine and Increase family → 0, Decrease → 1, Neuter → 2,
+    /// Groups tactic kinds: the Increase family → 0, Decrease → 1, Neuter → 2,
     /// anything else → 3. The result names the "Type/" sprite and picks the text material in
     /// GetAvatar.
     /// </summary>
     public int TypeOfTypeTactic(TypePlayingTactic t)
     {
-        if (t ==TypePlayingTactic.BaseLine || t == TypePlayingTactic.Increase2 || t == TypePlayingTactic.Increase3 || t == TypePlayingTactic.increase4 || t == TypePlayingTactic.Increase5 || t == TypePlayingTactic.Increase6 
+        if (t ==TypePlayingTactic.Increase1 || t == TypePlayingTactic.Increase2 || t == TypePlayingTactic.Increase3 || t == TypePlayingTactic.increase4 || t == TypePlayingTactic.Increase5 || t == TypePlayingTactic.Increase6 
         || t == TypePlayingTactic.Increase7)
         {
             return 0;
@@ -223,7 +223,7 @@ public class TacticCard : MonoBehaviour, IPointerDownHandler, IBeginDragHandler,
 
     public string NameTactic(TacticName type)
     {
-        if (type == TacticName.ACE)
+        if (type == TacticName.Ace)
         {
             return "ACE";
         }else if(type == TacticName.AggressiveReturn)

@@ -437,7 +437,7 @@ public class TacticInfo : MonoBehaviour
         }
         // The favourable duration row depends on the context instead. It appears whenever a
         // favourable context exists, so a duration of 0 would show "0 POINTS".
-        if (Generation.instance.tactics[index].favorableContext != ContextEnum.NONE)
+        if (Generation.instance.tactics[index].favorableContext != Context.None)
         {
             durationFavorableTxt.gameObject.SetActive(true);
             durationFavorableValueTxt.gameObject.SetActive(true);
@@ -451,7 +451,7 @@ public class TacticInfo : MonoBehaviour
         }
         // Like the favourable row, this row is gated on the context rather than the duration. Its
         // label text is "DURATION" rather than "Time effect:".
-        if (Generation.instance.tactics[index].unfavorateContext != ContextEnum.NONE)
+        if (Generation.instance.tactics[index].unfavorateContext != Context.None)
         {
             durationUnfavorableTxt.gameObject.SetActive(true);
             durationUnfavorableValueTxt.gameObject.SetActive(true);

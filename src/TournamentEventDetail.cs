@@ -98,7 +98,7 @@ public class TournamentEventDetail : MonoBehaviour {
         // Index formula, for example grandparent index 2 and parent index 3 gives 2 * 25 + 3 = 53,
         // which assumes at most 25 parents per group.
         indexTournament = transform.parent.parent.GetSiblingIndex() * 25 + transform.parent.GetSiblingIndex();
-        if (tournamentType == TournamentType.ExhibitionGS || tournamentType == TournamentType.Contender) {
+        if (tournamentType == TournamentType.Rookie || tournamentType == TournamentType.Contender) {
             // In season 1 the two lowest tiers are cut to 3 rounds, which must happen before the
             // prize and fee are computed from round.
             if (GameManager.instance.gameData.season == 1) {
@@ -144,7 +144,7 @@ public class TournamentEventDetail : MonoBehaviour {
     /// meet.
     /// </summary>
     public int RequiredRank(TournamentType t) {
-        if (t == TournamentType.ExhibitionGS)
+        if (t == TournamentType.Rookie)
             return 1000;
         else if (t == TournamentType.Contender)
             return 850;

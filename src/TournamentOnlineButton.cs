@@ -15,7 +15,7 @@ public class TournamentOnlineButton : MonoBehaviour
     public Surface surface;
     void Start()
     {
-        if (type == TournamentOnlineType.Ranked)
+        if (type == TournamentOnlineType.Single)
         {
             if (levelToUnlock > GameManager.instance.gameData.expLevel)
             {
@@ -39,7 +39,7 @@ public class TournamentOnlineButton : MonoBehaviour
     {
         MultiplayerManager.instance.onlineTypeTournament = type;
 
-        if(type == TournamentOnlineType.Ranked)
+        if(type == TournamentOnlineType.Single)
         {
             if (levelToUnlock > GameManager.instance.gameData.expLevel)
             {

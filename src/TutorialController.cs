@@ -256,7 +256,7 @@ public class TutorialController : MonoBehaviour {
 				DestroyImmediate (tutorialPanel.transform.GetChild (step).GetChild (i).gameObject);
 			}
 		}
-		if (ActiveTacticController.instance.p1TacticsOnBar.Length > 0) {
+		if (ActiveTacticController.instance.p1TacticsOnBar.Count > 0) {
 			foreach (GameObject go in ActiveTacticController.instance.p1TacticsOnBar) {
 				Debug.Log (go.name+" x");
 				GameObject tacticCard = GameManager.instance.InstantiateGameObjectUI (go);

@@ -1,0 +1,190 @@
+// The host's part of Unity: starting the player and the command set (press, wait, show, quit). The program
+// (Program.cs) reads the commands from standard input; the tests drive the same class.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public sealed class GameHost
+    {
+        readonly TextWriter output;
+
+        public GameHost(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        /// <summary>Frames allowed for the start to reach the gameplay scene (the splash takes about ten seconds).</summary>
+        public const int StartFrames = 30 * 60;
+
+        /// <summary>Starts the player: a fresh engine, the save folder, scene 0, then frames until the splash has
+        /// handed over to "gameplay". True when it got there.</summary>
+        public bool Start(string dataPath)
+        {
+            Engine.Reset();
+            StandIns.Reset();
+            Application.persistentDataPath = dataPath;
+            Engine.ErrorReported -= Print;
+            Engine.ErrorReported += Print;
+            Scenes.Register();
+            Engine.RunOnMain(() => SceneManager.LoadSceneNow(0));
+            return Engine.RunUntil(HandedOver, StartFrames);
+        }
+
+        /// <summary>The splash scene is gone and the gameplay scene is the active one.</summary>
+        public static bool HandedOver()
+        {
+            var active = SceneManager.GetActiveScene();
+            return active.IsValid() && active.name == Scenes.Gameplay && !SceneManager.GetSceneByName(Scenes.Splash).IsValid();
+        }
+
+        void Print(Exception e)
+        {
+            output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+            if (e.StackTrace != null) output.WriteLine(e.StackTrace);
+        }
+
+        /// <summary>Runs one command line; false when the game has ended.</summary>
+        public bool Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal)) return true;
+            var words = Split(line);
+            try
+            {
+                switch (words[0])
+                {
+                    case "press":
+                        Press(words[1], words.Skip(2).ToArray());
+                        break;
+                    case "wait":
+                        Engine.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+                        break;
+                    case "show":
+                        foreach (var l in Show(words[1])) output.WriteLine(l);
+                        break;
+                    case "quit":
+                        Quit();
+                        output.WriteLine("ok");
+                        return false;
+                    default:
+                        output.WriteLine("unknown command: " + words[0]);
+                        return true;
+                }
+            }
+            catch (Exception e) when (!(e is OutOfMemoryException))
+            {
+                output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+                return !Engine.QuitWasRequested;
+            }
+            output.WriteLine("ok");
+            if (Engine.QuitWasRequested)
+            {
+                Quit();
+                return false;
+            }
+            return true;
+        }
+
+        public void Quit() { Engine.Quit(); }
+
+        static string[] Split(string line)
+        {
+            var words = new List<string>();
+            var current = new StringBuilder();
+            bool quoted = false, any = false;
+            foreach (char c in line)
+            {
+                if (c == '"') { quoted = !quoted; any = true; continue; }
+                if (char.IsWhiteSpace(c) && !quoted)
+                {
+                    if (any) words.Add(current.ToString());
+                    current.Clear();
+                    any = false;
+                    continue;
+                }
+                current.Append(c);
+                any = true;
+            }
+            if (any) words.Add(current.ToString());
+            return words.ToArray();
+        }
+
+        /// <summary>Calls a public method on the scene's object of a type, or on a component at a place
+        /// ("Type.field/2/0:Component.Method"), as a button's click does; then one frame runs.</summary>
+        public void Press(string target, params string[] args)
+        {
+            object receiver;
+            string method;
+            int colon = target.LastIndexOf(':');
+            if (colon >= 0)
+            {
+                var place = SceneData.Resolve(target.Substring(0, colon));
+                var rest = target.Substring(colon + 1);
+                int dot = rest.IndexOf('.');
+                var type = Scenes.GameType(rest.Substring(0, dot)) ?? throw new ArgumentException("no type " + rest.Substring(0, dot));
+                var go = place as GameObject ?? ((Component)place).gameObject;
+                receiver = go.GetComponent(type) ?? throw new ArgumentException("no " + type.Name + " at " + target.Substring(0, colon));
+                method = rest.Substring(dot + 1);
+            }
+            else
+            {
+                int dot = target.LastIndexOf('.');
+                var typeName = target.Substring(0, dot);
+                var type = Scenes.GameType(typeName) ?? throw new ArgumentException("no type " + typeName);
+                receiver = Engine.FindAll(type).FirstOrDefault() ?? throw new ArgumentException("no " + typeName + " in the scene");
+                method = target.Substring(dot + 1);
+            }
+            var m = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                        .Where(x => x.Name == method && x.GetParameters().Length == args.Length).FirstOrDefault()
+                    ?? throw new ArgumentException("no public " + method + " with " + args.Length + " arguments on " + receiver.GetType().Name);
+            var ps = m.GetParameters();
+            var values = args.Select((a, i) => Convert(a, ps[i].ParameterType)).ToArray();
+            Engine.RunOnMain(() =>
+            {
+                var result = m.Invoke(receiver, values);
+                if (result is System.Collections.IEnumerator routine && receiver is MonoBehaviour mb) mb.StartCoroutine(routine);
+            });
+            Engine.Frame();
+        }
+
+        static object Convert(string s, Type t)
+        {
+            if (t == typeof(string)) return s;
+            if (t.IsEnum) return int.TryParse(s, out int n) ? Enum.ToObject(t, n) : Enum.Parse(t, s);
+            if (t == typeof(bool)) return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
+            return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The text of every active Text/TextMeshPro under the object at a place, as "child/path: text".</summary>
+        public IEnumerable<string> Show(string at)
+        {
+            var place = SceneData.Resolve(at);
+            var root = place as GameObject ?? ((Component)place).gameObject;
+            var lines = new List<string>();
+            Collect(root.transform, "", lines);
+            return lines;
+        }
+
+        static void Collect(Transform t, string path, List<string> lines)
+        {
+            if (!t.gameObject.activeSelf) return;
+            foreach (var c in t.GetComponents<Component>())
+            {
+                string text = c is Text tx ? tx.text : c is TMPro.TMP_Text tmp ? tmp.text : null;
+                if (text != null && ((Behaviour)c).enabled) lines.Add((path.Length == 0 ? "." : path) + ": " + text.Replace("\n", "\\n"));
+            }
+            for (int i = 0; i < t.childCount; i++)
+                Collect(t.GetChild(i), path.Length == 0 ? i.ToString() : path + "/" + i, lines);
+        }
+    }
+}
