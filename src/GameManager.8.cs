@@ -87,8 +87,8 @@ public partial class GameManager : MonoBehaviour
             gameData.Init();
 
 
-            SaveGameData();
             gameData.timeJoinedGame = DateTime.UtcNow.ToFileTimeUtc();
+            SaveGameData();
         }
         LoadGameData();
 

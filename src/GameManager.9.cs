@@ -443,7 +443,7 @@ public partial class GameManager : MonoBehaviour {
 
         double d;
         DateTime date = DateTime.UtcNow;
-        d = ((date.Subtract(DateTime.FromFileTimeUtc(instance.gameData.previousLoginTime).ToLocalTime())).TotalSeconds);
+        d = ((date.Subtract(DateTime.FromFileTimeUtc(instance.gameData.previousLoginTime))).TotalSeconds);
         // Recovery is a per-hour rate, scaled here by the elapsed seconds and the stadium boost
         // percent. For example, a rate of 36, 3600 s away and a boost of 50 give 36 * 1 * 1.5 = 54
         // energy.

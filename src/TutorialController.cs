@@ -79,8 +79,8 @@ public class TutorialController : MonoBehaviour {
 		tutorialPanel.transform.GetChild(step).gameObject.SetActive(true);
 	}
 	/// <summary>
-	/// Only this path clears isTutorial and saves; SkipTutorial just hides the panel, so the
-	/// tutorial runs again on the next launch.
+	/// Ends the tutorial: isTutorial is cleared and saved, so it does not run again on the next
+	/// launch.
 	/// </summary>
 	public void Finish(){
 		DeactiveAll();
@@ -91,6 +91,8 @@ public class TutorialController : MonoBehaviour {
 	public void SkipTutorial(){
 		activing = false;
 		tutorialPanel.gameObject.SetActive(false);
+		GameManager.instance.gameData.isTutorial = false;
+		GameManager.instance.SaveGameData();
 	}
 	public void Awake () {
 		instance = this;
