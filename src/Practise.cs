@@ -59,7 +59,7 @@ public class Practise : MonoBehaviour
             // levelPractise starts at 1, so level 1 maps to lvl[0].
             tmp = lvl[GameManager.instance.gameData.levelPractise[index] - 1];
             // When cash is short, the cost is drawn through ColorText to mark it unaffordable.
-            transform.GetChild(6).GetChild(0).GetComponent<Text>().text = (tmp.cost <= GameManager.instance.gameData.cash) ? tmp.cost.ToString() : GameManager.instance.ColorText(ColorComp.white, tmp.cost.ToString());
+            transform.GetChild(6).GetChild(0).GetComponent<Text>().text = (tmp.cost <= GameManager.instance.gameData.cash) ? tmp.cost.ToString() : GameManager.instance.ColorText("red", tmp.cost.ToString());
             tmp = lvl[GameManager.instance.gameData.levelPractise[index] - 1];
             transform.GetChild(1).GetComponent<Text>().text = name;
             transform.GetChild(2).GetComponent<Text>().text = "Level " + GameManager.instance.gameData.levelPractise[index];
@@ -592,6 +592,7 @@ public class Practise : MonoBehaviour
         // panel and the timer goes to refer, the list item.
         if (!GameManager.instance.gameData.popUpTrain)
         {
+            StartToTrain();
             // Duration in seconds, shortened by trainingSpeedReduction percent. Example: 1h 30m
             // with a reduction of 20 gives 5400 * 0.8 = 4320 s.
             time = (tmp.trainingTime.d * 24 * 60 * 60 + tmp.trainingTime.h * 60 * 60 + tmp.trainingTime.m * 60 + tmp.trainingTime.s) * (1f - GameManager.instance.gameData.personalStadium.trainingSpeedReduction * 0.01f);
@@ -638,9 +639,10 @@ public class Practise : MonoBehaviour
             tmp=lvl[GameManager.instance.gameData.levelPractise[index] - 1];
         }
         GameManager.instance.gameData.isInTheProcessTraining[index] = true;
-        // The full shortened duration is stored as the remaining time, so a restart before
-        // OnDisable resumes from the start.
+        // The full shortened duration is stored as the remaining time from now, so a refresh or a
+        // restart before OnDisable resumes the countdown where it is.
         GameManager.instance.gameData.remainingTrainingTime[index] = ((tmp.trainingTime.d * 24 * 60 * 60 + tmp.trainingTime.h * 60 * 60 + tmp.trainingTime.m * 60 + tmp.trainingTime.s)) * (1f - GameManager.instance.gameData.personalStadium.trainingSpeedReduction * 0.01f);
+        GameManager.instance.gameData.previousLoginTrain[index] = System.DateTime.UtcNow.ToFileTimeUtc();
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ public class TrainingNoticing : MonoBehaviour {
     public GameObject technicalNt;
     public GameObject physicNt;
     public GameObject metalNt;
+    int mentalC = 0, physicalC = 0, technicalC = 0;
     private void Awake() {
         instance = this;
     }
@@ -17,12 +18,30 @@ public class TrainingNoticing : MonoBehaviour {
         CheckStatusTrainings();
         UpdateNoticing();
     }
+    /// <summary>
+    /// Counts, per group of the training panel (technical, physical, mental), the facilities that
+    /// can start training now: not training, below the cap, and the trainer requirements of their
+    /// current level met.
+    /// </summary>
     public void CheckStatusTrainings() {
+        mentalC = physicalC = technicalC = 0;
+        for (int i = 0; i < 3; i++) {
+            for (int j = 0; j < EventController.instance.trainingPanel.transform.GetChild(0).GetChild(i).childCount; j++) {
+                Practise p = EventController.instance.trainingPanel.transform.GetChild(0).GetChild(i).GetChild(j).GetComponent<Practise>();
+                int level = GameManager.instance.gameData.levelPractise[p.index];
+                if (level >= 26 || GameManager.instance.gameData.isInTheProcessTraining[p.index]) continue;
+                InfoPractise t = p.lvl[level - 1];
+                if ((t.require1 == Trainer.None || GameManager.instance.gameData.staff[(int)t.require1] >= t.levelrequired1) &&
+                    (t.require2 == Trainer.None || GameManager.instance.gameData.staff[(int)t.require2] >= t.levelrequired2)) {
+                    if (i == 0) technicalC++;
+                    else if (i == 1) physicalC++;
+                    else mentalC++;
+                }
+            }
+        }
     }
     public void UpdateNoticing() {
-        // The counters are never raised, so every badge is always hidden unless code adds counting
-        // here.
-        int mentalC = 0, physicalC = 0, technicalC = 0;
+        // The counters are those of the last CheckStatusTrainings.
         if (technicalC > 0) {
             technicalNt.transform.GetChild(0).gameObject.SetActive(true);
             technicalNt.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = technicalC.ToString();

@@ -434,7 +434,8 @@ namespace UnityEngine.StandIn
             foreach (var p in due) Safe(() => DestroyNow(p.Key));
         }
 
-        /// <summary>Ends the game as Unity does on quit: OnApplicationQuit to every live component, PlayerPrefs saved.</summary>
+        /// <summary>Ends the game as Unity does on quit: OnApplicationQuit to every live component, then every object
+        /// destroyed (OnDisable, OnDestroy), then PlayerPrefs saved.</summary>
         public static void Quit()
         {
             if (quitting) return;
@@ -443,6 +444,7 @@ namespace UnityEngine.StandIn
             {
                 foreach (var mb in behaviours.ToArray())
                     if (!mb.destroyed && mb.life.awoken) Call(mb, "OnApplicationQuit");
+                foreach (var root in roots.ToArray()) DestroyNow(root);
                 PlayerPrefs.Save();
             });
         }
