@@ -120,7 +120,8 @@ namespace Host
         }
 
         /// <summary>Calls a public method on the scene's object of a type, or on a component at a place
-        /// ("Type.field/2/0:Component.Method"), as a button's click does; then one frame runs.</summary>
+        /// ("Type.field/2/0:Component.Method"), as a button's click does ("...:Button.onClick" taps a button); then
+        /// one frame runs.</summary>
         public void Press(string target, params string[] args)
         {
             object receiver;
@@ -145,8 +146,14 @@ namespace Host
                 method = target.Substring(dot + 1);
             }
             var m = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                        .Where(x => x.Name == method && x.GetParameters().Length == args.Length).FirstOrDefault()
-                    ?? throw new ArgumentException("no public " + method + " with " + args.Length + " arguments on " + receiver.GetType().Name);
+                .Where(x => x.Name == method && x.GetParameters().Length == args.Length).FirstOrDefault();
+            if (m == null && receiver.GetType().GetProperty(method)?.GetValue(receiver) is UnityEngine.Events.UnityEventBase unityEvent)
+            {
+                // A button's onClick (or another UnityEvent): invoked as a tap does, with the listeners added at run time.
+                receiver = unityEvent;
+                m = unityEvent.GetType().GetMethods().FirstOrDefault(x => x.Name == "Invoke" && x.GetParameters().Length == args.Length);
+            }
+            if (m == null) throw new ArgumentException("no public " + method + " with " + args.Length + " arguments on " + receiver.GetType().Name);
             var ps = m.GetParameters();
             var values = args.Select((a, i) => Convert(a, ps[i].ParameterType)).ToArray();
             Engine.RunOnMain(() =>
@@ -160,6 +167,14 @@ namespace Host
         static object Convert(string s, Type t)
         {
             if (t == typeof(string)) return s;
+            if (t == typeof(UnityEngine.EventSystems.PointerEventData))
+            {
+                // A pointer event for the drag and touch handlers: "dx,dy" is its movement.
+                var xy = s.Split(',');
+                var e = new UnityEngine.EventSystems.PointerEventData(null);
+                if (xy.Length == 2) e.delta = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+                return e;
+            }
             if (t.IsEnum) return int.TryParse(s, out int n) ? Enum.ToObject(t, n) : Enum.Parse(t, s);
             if (t == typeof(bool)) return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
             return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);

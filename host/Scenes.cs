@@ -32,6 +32,9 @@ namespace Host
             "TournamentOnlineController", "DoubleVSDoubleController", "Purchaser",
         };
 
+        /// <summary>Scene components without a static instance that the game reaches all the same (the store).</summary>
+        static readonly string[] alsoInScene = { "Purchaser" };
+
         /// <summary>Components that need a PhotonView beside them.</summary>
         static readonly string[] withPhotonView = { "MultiplayerManager", "TournamentOnlineController", "DoubleVSDoubleController" };
 
@@ -72,12 +75,12 @@ namespace Host
             SceneData.Apply(Splash);
         }
 
-        /// <summary>Every component of the game with a static instance, each on its own object.</summary>
+        /// <summary>Every component of the game with a static instance (and the store), each on its own object.</summary>
         public static IEnumerable<Type> GameplaySingletons()
         {
             var singletons = game.GetTypes()
                 .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !notInScene.Contains(t.Name))
-                .Where(t => t.GetField("instance", BindingFlags.Public | BindingFlags.Static)?.FieldType == t)
+                .Where(t => t.GetField("instance", BindingFlags.Public | BindingFlags.Static)?.FieldType == t || alsoInScene.Contains(t.Name))
                 .ToList();
             return singletons.OrderBy(t => Array.IndexOf(firstInScene, t.Name) is int i && i >= 0 ? i : firstInScene.Length)
                 .ThenBy(t => t.Name, StringComparer.Ordinal);

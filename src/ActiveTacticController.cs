@@ -124,14 +124,13 @@ public class ActiveTacticController : MonoBehaviour
     public GameObject topBarP2;
 
     /// <summary>
-    /// This always returns false in the code shown, so CalcualteBefore always uses the default
-    /// values.
+    /// Asks the dragged card whether its favorable context holds now.
     /// </summary>
     public bool IsFavorableContext ()
     {
         bool isOurTeam = IsOurTeam();
 
-        return false;
+        return EventController.instance.firstCardDraged.IsFavorableContext();
     }
 
     public bool IsOurTeam ()
@@ -141,7 +140,7 @@ public class ActiveTacticController : MonoBehaviour
 
     public bool IsUnfavorableContext ()
     {
-        return false;
+        return EventController.instance.firstCardDraged.IsUnfavorableContext();
     }
     public void CalcualteBefore () {
         // The previous card's results are cleared so that nothing carries over from one card to
@@ -999,13 +998,12 @@ public class ActiveTacticController : MonoBehaviour
 
                 componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().isCalculated = true;
             }
+        }
 
-            // Online legend matches send only the new damage in dy, which is never the full total
-            // again.
-            if (GameManager.instance.gameMode != GameMode.World && MultiplayerManager.instance.isLegendMatch && dy != 0)
-            {
-                MultiplayerManager.instance.SendDamagedOfPlayer(dy);
-            }
+        // Online legend matches send only the new damage in dy, once, after all cards are summed.
+        if (GameManager.instance.gameMode != GameMode.World && MultiplayerManager.instance.isLegendMatch && dy != 0)
+        {
+            MultiplayerManager.instance.SendDamagedOfPlayer(dy);
         }
 
         // The player's tactic bonus scales both totals. For example, a total of 30 with a bonus of

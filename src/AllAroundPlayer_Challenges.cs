@@ -132,12 +132,11 @@ public class AllAroundPlayer_Challenges : MonoBehaviour
 			UpdateDisplay();
 			return;
 		}
-		// This gate only needs one win on each surface, not the level targets checked in
-		// UpdateDisplay.
-		if (GameManager.instance.gameData.challenge.allRoundPlayer.winClay >= 1 &&
-			GameManager.instance.gameData.challenge.allRoundPlayer.winGrass >= 1 &&
-			GameManager.instance.gameData.challenge.allRoundPlayer.winIndoor >= 1 &&
-			GameManager.instance.gameData.challenge.allRoundPlayer.winHard >= 1)
+		// The same level targets as in UpdateDisplay.
+		if (GameManager.instance.gameData.challenge.allRoundPlayer.winClay >= lvls[level].winClay &&
+			GameManager.instance.gameData.challenge.allRoundPlayer.winGrass >= lvls[level].winGrass &&
+			GameManager.instance.gameData.challenge.allRoundPlayer.winIndoor >= lvls[level].winIndoor &&
+			GameManager.instance.gameData.challenge.allRoundPlayer.winHard >= lvls[level].winHard)
 		{
 			EventController2.instance.rewardMisstionPanel.gameObject.SetActive(true);
 			EventController2.instance.contentSpecialRewardMission.gameObject.SetActive(false);

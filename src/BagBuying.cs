@@ -25,8 +25,9 @@ public class BagBuying : MonoBehaviour
     {
         if (isTimeLockRuning == true)
         {
-            // Only an active countdown is stored; a slot left at 0 reads as unlocked.
-            GameManager.instance.gameData.remainingBagBuyingTime[index] = time;
+            // Only an active countdown is stored; a slot left at 0 reads as unlocked. It is stored
+            // from the previousLoginTime stamp, which the refresh subtracts again.
+            GameManager.instance.gameData.remainingBagBuyingTime[index] = time + DateTime.UtcNow.Subtract(DateTime.FromFileTimeUtc(GameManager.instance.gameData.previousLoginTime)).TotalSeconds;
         }
     }
     private void Start()
@@ -192,7 +193,7 @@ public class BagBuying : MonoBehaviour
         if (cost <= GameManager.instance.gameData.cash)
         {
             GameManager.instance.gameData.cash = GameManager.instance.gameData.cash - cost;
-            EventController.instance.BuyBag(index, timeNextToBuy);
+            EventController.instance.BuyBag(index, timeNextToBuy, amount);
         }
         else
         {

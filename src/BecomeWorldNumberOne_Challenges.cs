@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Card for the become world number one challenge; it uses the MentalBeast slot and RiseAllMental
-/// levels.
+/// Card for the become world number one challenge; it has its own slot and uses RiseAllMental
+/// levels for its rewards.
 /// </summary>
 public class BecomeWorldNumberOne_Challenges : MonoBehaviour
 {
@@ -14,7 +14,7 @@ public class BecomeWorldNumberOne_Challenges : MonoBehaviour
 	public RiseAllMental[] lvls;
 	public UpdateNoticing updateNoticing;
 	public bool isRungingCo;
-	ChallengeType challengeType = ChallengeType.MentalBeast;
+	ChallengeType challengeType = ChallengeType.BecomeWorldNumberOne;
 	string mission;
 	void Awake()
 	{
@@ -35,8 +35,6 @@ public class BecomeWorldNumberOne_Challenges : MonoBehaviour
 	}
 	public void UpdateDisplay()
 	{
-		// Runs before the destroy check, so display must still exist at this point.
-		display.transform.GetChild(8).GetComponent<Text>().text = "Champion Dream";
 		if (isRungingCo)
 			return;
 		if (GameManager.instance.gameData.deactiveChallenge[((int)challengeType)])
@@ -45,6 +43,8 @@ public class BecomeWorldNumberOne_Challenges : MonoBehaviour
 				DestroyImmediate(display.gameObject);
 			return;
 		}
+		// Written after the retired check, so a destroyed card is never touched.
+		display.transform.GetChild(8).GetComponent<Text>().text = "Champion Dream";
 		for (int i = 0; i <= display.transform.childCount - 1; i++)
 		{
 			display.transform.GetChild(i).gameObject.SetActive(false);

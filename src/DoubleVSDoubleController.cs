@@ -86,20 +86,21 @@ public class DoubleVSDoubleController : Photon.MonoBehaviour
                 // match per pass.
                 if (i != j && doubleOnlineObject.pairs[i].status == PairStatus.notMatched && doubleOnlineObject.pairs[j].status == PairStatus.notMatched)
                 {
-                    // Only team i's status depends on a human being present; the lines after this
-                    // always run.
+                    // Two teams are matched only when one of them has a human player.
                     if (!MultiplayerManager.instance.playersOnlineObject.playersInfos[MultiplayerManager.instance.playersOnlineObject.PositionOfPlayerWithID(doubleOnlineObject.pairs[i].x)].isAI
                         || !MultiplayerManager.instance.playersOnlineObject.playersInfos[MultiplayerManager.instance.playersOnlineObject.PositionOfPlayerWithID(doubleOnlineObject.pairs[i].y)].isAI
                         || !MultiplayerManager.instance.playersOnlineObject.playersInfos[MultiplayerManager.instance.playersOnlineObject.PositionOfPlayerWithID(doubleOnlineObject.pairs[j].x)].isAI
                         || !MultiplayerManager.instance.playersOnlineObject.playersInfos[MultiplayerManager.instance.playersOnlineObject.PositionOfPlayerWithID(doubleOnlineObject.pairs[j].y)].isAI)
+                    {
                         doubleOnlineObject.pairs[i].status = PairStatus.Matched;
-                    doubleOnlineObject.pairs[j].status = PairStatus.Matched;
-                    doubleOnlineObject.pairs[i].pairToMatchWith = j;
-                    doubleOnlineObject.pairs[j].pairToMatchWith = i;
+                        doubleOnlineObject.pairs[j].status = PairStatus.Matched;
+                        doubleOnlineObject.pairs[i].pairToMatchWith = j;
+                        doubleOnlineObject.pairs[j].pairToMatchWith = i;
 
-                    // Starting after the status change keeps later passes from choosing these
-                    // teams again before the start messages go out.
-                    StartCoroutine(StartMatch2vs2CR(i,j));
+                        // Starting after the status change keeps later passes from choosing these
+                        // teams again before the start messages go out.
+                        StartCoroutine(StartMatch2vs2CR(i,j));
+                    }
                 }
             }
         }

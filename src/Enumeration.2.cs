@@ -13,7 +13,7 @@ public enum ChallengeType
     WiningMachine, KeepYourCareerSafe, FriendshipIsImportant, BussinessOfLoyalty, UltimateTeamI, UltimateTeamIII, UltimateTeamV, TeachnicalBeast, 
     PhysicalBeast, MentalBeast, IdealTennisPlayer, TennisStar, DynastyOfChampions, KingOfTheNorth, WinterLegend, ChristmasCollector, 
     DefeatTheGiants, OldiesCollector, AustralianHallOfFame, PowerfulOneStar, PowerfulTwoStar, PowerfulThreeStar, 
-    PowerfulFourStar, PowerfulFiveStar, PowerfulSixStar
+    PowerfulFourStar, PowerfulFiveStar, PowerfulSixStar, BecomeWorldNumberOne
 }
 
 public enum CraftMaterial

@@ -557,17 +557,21 @@ public partial class EventController : MonoBehaviour
         {
             instance.gotoShopPanel.gameObject.SetActive(true);
         }
-        else
+        // An empty name is refused: nothing is renamed or charged.
+        else if (nameInpTxt.text != "")
         {
             for (int i = 0; i < GameManager.instance.gameData.players.Length; i++)
             {
                 // Every player whose formatted name equals the player's own is renamed, using the
-                // input text as both name parts. myName itself is not changed here.
+                // input text as both name parts.
                 if (instance.FormatName(GameManager.instance.gameData.players[i].name) == instance.FormatName(GameManager.instance.gameData.myName))
                 {
                     GameManager.instance.gameData.players[i].name = new Name(nameInpTxt.text, nameInpTxt.text);
                 }
             }
+            // myName is the player's own ranking entry's name (one object), so the name lookups
+            // (bracket, SortingPlayers) keep finding the player.
+            GameManager.instance.gameData.myName = GameManager.instance.gameData.players[GameManager.instance.gameData.myRank - 1].name;
             GameManager.instance.gameData.gold -= 200;
             myNameTxt.text = instance.FormatName(GameManager.instance.gameData.myName);
             renamePanel.gameObject.SetActive(false);

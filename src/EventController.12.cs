@@ -164,8 +164,8 @@ public partial class EventController : MonoBehaviour
                 MultiplayerManager.instance.totalPrize / 2,
                 MultiplayerManager.instance.p1.MMR,
                 MultiplayerManager.instance.EvaluateMmrAdding(MultiplayerManager.instance.p1.MMR),
-                 (Country)MultiplayerManager.instance.p2.country,
-                MultiplayerManager.instance.p2.name, GameManager.instance.gameData.celebratingGamesRemaining));
+                 (Country)(MultiplayerManager.instance.is2vs2 ? MultiplayerManager.instance.p3 : MultiplayerManager.instance.p2).country,
+                (MultiplayerManager.instance.is2vs2 ? MultiplayerManager.instance.p3 : MultiplayerManager.instance.p2).name, GameManager.instance.gameData.celebratingGamesRemaining));
 
         }
         else
@@ -190,8 +190,8 @@ public partial class EventController : MonoBehaviour
                MultiplayerManager.instance.totalPrize / 2,
                 MultiplayerManager.instance.p1.MMR,
                 MultiplayerManager.instance.EvaluateMmrAdding(MultiplayerManager.instance.p1.MMR),
-                (Country)MultiplayerManager.instance.p2.country,
-                MultiplayerManager.instance.p2.name, GameManager.instance.gameData.celebratingGamesRemaining));
+                (Country)(MultiplayerManager.instance.is2vs2 ? MultiplayerManager.instance.p3 : MultiplayerManager.instance.p2).country,
+                (MultiplayerManager.instance.is2vs2 ? MultiplayerManager.instance.p3 : MultiplayerManager.instance.p2).name, GameManager.instance.gameData.celebratingGamesRemaining));
         }
         else if (GamePlayController.instance.currentSet == 5)
         {
@@ -222,7 +222,7 @@ public partial class EventController : MonoBehaviour
                 MultiplayerManager.instance.totalPrize / 2,
                 MultiplayerManager.instance.p1.MMR,
                 MultiplayerManager.instance.EvaluateMmrAdding(MultiplayerManager.instance.p1.MMR),
-                 (Country)MultiplayerManager.instance.p2.country, MultiplayerManager.instance.p2.name, GameManager.instance.gameData.celebratingGamesRemaining));
+                 (Country)(MultiplayerManager.instance.is2vs2 ? MultiplayerManager.instance.p3 : MultiplayerManager.instance.p2).country, (MultiplayerManager.instance.is2vs2 ? MultiplayerManager.instance.p3 : MultiplayerManager.instance.p2).name, GameManager.instance.gameData.celebratingGamesRemaining));
         }
         else
         {
@@ -232,7 +232,7 @@ public partial class EventController : MonoBehaviour
                 MultiplayerManager.instance.p1.money, MultiplayerManager.instance.totalPrize / 2,
                MultiplayerManager.instance.p1.MMR,
                 MultiplayerManager.instance.EvaluateMmrAdding(MultiplayerManager.instance.p1.MMR),
-                 (Country)MultiplayerManager.instance.p2.country, MultiplayerManager.instance.p2.name, GameManager.instance.gameData.celebratingGamesRemaining));
+                 (Country)(MultiplayerManager.instance.is2vs2 ? MultiplayerManager.instance.p3 : MultiplayerManager.instance.p2).country, (MultiplayerManager.instance.is2vs2 ? MultiplayerManager.instance.p3 : MultiplayerManager.instance.p2).name, GameManager.instance.gameData.celebratingGamesRemaining));
         }
         // Keeps the history at 100 entries or fewer by dropping the oldest one. The first entry
         // over the cap is removed at once.

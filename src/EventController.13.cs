@@ -250,6 +250,9 @@ public partial class EventController : MonoBehaviour
             // and any slot already at zero is kept unhired.
             if (GameManager.instance.gameData.remainingContractWeek[i] <= 0)
             {
+                // A contract that runs out frees the slot as a terminated one does, so the staff
+                // is not taken back into negotiation.
+                if (GameManager.instance.gameData.isHiredStaff[i]) GameManager.instance.gameData.isOnNegotiating[i] = false;
                 GameManager.instance.gameData.isHiredStaff[i] = false;
             }
 
@@ -265,12 +268,12 @@ public partial class EventController : MonoBehaviour
     }
     public void UpdateTrainingPanels()
     {
-        // Walks the first three training groups, using the child count of group 0 for all of them;
-        // the groups must have at least as many children as group 0.
+        // Walks the three training groups of the grid (trainingPanel child 0), each by its own
+        // child count.
         for (int j = 0; j <= 2; j++)
-            for (int i = 0; i < trainingPanel.transform.GetChild(0).childCount; i++)
+            for (int i = 0; i < trainingPanel.transform.GetChild(0).GetChild(j).childCount; i++)
             {
-                trainingPanel.transform.GetChild(j).GetChild(i).GetComponent<Practise>().UpdateTrain();
+                trainingPanel.transform.GetChild(0).GetChild(j).GetChild(i).GetComponent<Practise>().UpdateTrain();
             }
     }
     public void NextWeekStarting()
@@ -463,6 +466,8 @@ public partial class EventController : MonoBehaviour
         }
         // A new empty result for the new week, which NextWeekStarting stores when this week ends.
         GameManager.instance.gameData.weekResult = new WeekResult(GameManager.instance.gameData.week);
+        // Staff contracts run down by one week.
+        UpdateOneMoreWeek();
 
         ReloadTournamentWeek();
         UpdateUIsMenu();

@@ -231,20 +231,23 @@ public partial class EventController : MonoBehaviour {
 
     /// <summary>
     /// Updating costs 150 gold. With less than that, the shop opens and neither gold nor the
-    /// licence changes.
+    /// licence changes. The gold is taken only when the licence goes through (GetMyLicence clears
+    /// isGetLicences then); a refused licence takes nothing.
     /// </summary>
     public void GetMyLicenseByGold() {
         if (GameManager.instance.gameData.gold < 150) {
             OpenShop();
             return;
         }
+        GetMyLicence();
+        if (isGetLicences) {
+            return;
+        }
         GameManager.instance.gameData.gold -= 150;
         UpdateGoldCash();
-        GetMyLicence();
     }
 
     public void GetMyLicence() {
-        GameManager.instance.gameData.remainFreeUpdateLicense--;
         if (isGetLicences) {
             bool check = true;
             // Every field is checked, rather than stopping at the first failure, so all the error
@@ -310,6 +313,7 @@ public partial class EventController : MonoBehaviour {
             if (!check) {
                 return;
             }
+            GameManager.instance.gameData.remainFreeUpdateLicense--;
             // Update club
             bool isChangeNickName = false;
             // This compares against the stored values before they are overwritten below. The

@@ -457,7 +457,8 @@ public partial class EventController : MonoBehaviour
                             {
                                 if (MultiplayerManager.instance.numberPlayersOfTeam == 1)
                                 {
-                                    if (ind % 2 == 0)
+                                    // The team's own slot in the match picks the top or bottom.
+                                    if (p.y % 2 == 0)
                                     {
                                         newEntity.transform.GetChild(5).gameObject.SetActive(true);
                                         int id2 = TournamentOnlineController.instance.onlineObject.teamsTournamentInfo.teams[i].ids.ToArray()[0];

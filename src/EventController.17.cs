@@ -115,9 +115,9 @@ public partial class EventController : MonoBehaviour
             }
         }
 
-        // The match index comes from this player's bracket position, taken from
-        // tournamentTeamsPosition[id].x and .y. It is added to the base index to pick the button.
-        GameObject button = referenceObj.transform.GetChild(counterc + TournamentOnlineController.instance.MatchOfPos(TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[MultiplayerManager.instance.id].x, TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[MultiplayerManager.instance.id].y)).gameObject;
+        // The match index comes from this player's bracket position, the x and y of this
+        // player's team in tournamentTeamsPosition. It is added to the base index to pick the button.
+        GameObject button = referenceObj.transform.GetChild(counterc + TournamentOnlineController.instance.MatchOfPos(TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[TournamentOnlineController.instance.TeamPositionWithId(MultiplayerManager.instance.id)].x, TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[TournamentOnlineController.instance.TeamPositionWithId(MultiplayerManager.instance.id)].y)).gameObject;
 
         float viewWidth, viewHeight, maxOffsetX, maxOffsetY, buttonOffsetY;
         viewWidth = referenceObj.transform.parent.parent.GetComponent<RectTransform>().rect.width;

@@ -459,10 +459,11 @@ public partial class EventController : MonoBehaviour
     public void ShowHistoryMultiplayer()
     {
         multiplayerPanel.gameObject.SetActive(true);
-        // The first child of content is kept as the row template, and every other row is destroyed
-        // before rebuilding.
+        // One row is kept as the row template (hidden while the history was empty), and every
+        // other row is destroyed before rebuilding. The row kept is the last one, which the swap
+        // below put where the first row sits.
         Transform content = multiplayerPanel.transform.GetChild(0).GetChild(0).GetChild(0);
-        content.parent.GetChild(0).gameObject.SetActive(true);
+        content.GetChild(0).gameObject.SetActive(true);
         while (content.childCount > 1)
         {
             DestroyImmediate(content.GetChild(0).gameObject);
@@ -537,7 +538,7 @@ public partial class EventController : MonoBehaviour
             // history shrinks over later opens.
             if(count>100)
             {
-                GameManager.instance.gameData.multiplayerMatches.RemoveLast();
+                GameManager.instance.gameData.multiplayerMatches.RemoveFirst();
             }
             count++;
         }
@@ -553,8 +554,8 @@ public partial class EventController : MonoBehaviour
         {
             content.parent.GetChild(1).gameObject.SetActive(false);
             // Height is at least the viewport. Example: 5 results at 80 each give count 4, so
-            // max(viewport, 320).
-            content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x, Mathf.Max(content.transform.parent.GetComponent<RectTransform>().rect.height, height * count));
+            // max(viewport, 400).
+            content.GetComponent<RectTransform>().sizeDelta = new Vector2(content.GetComponent<RectTransform>().sizeDelta.x, Mathf.Max(content.transform.parent.GetComponent<RectTransform>().rect.height, height * (count + 1)));
             int l = content.childCount;
             // Swaps the y positions of mirror rows, so the list is shown in the reverse of the
             // stored order.

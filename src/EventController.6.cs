@@ -291,11 +291,12 @@ public partial class EventController : MonoBehaviour {
         {
             lsF.AddLast(tF);
             // The level is read now, so later level changes do not affect what this entry shows.
-            lsFV.AddLast(new Vector2(ind, GameManager.instance.gameData.levelPractise[ind]));
+            // A staff index is not a practise index, and a staff finish shows no level.
+            lsFV.AddLast(new Vector2(ind, tF == TypeFinish.Staff ? 0 : GameManager.instance.gameData.levelPractise[ind]));
             return;
         }
         lsF.AddLast(tF);
-        lsFV.AddLast(new Vector2(ind, GameManager.instance.gameData.levelPractise[ind]));
+        lsFV.AddLast(new Vector2(ind, tF == TypeFinish.Staff ? 0 : GameManager.instance.gameData.levelPractise[ind]));
 
         StartCoroutine(AnimateFinishCR());
     }

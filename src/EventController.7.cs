@@ -30,7 +30,7 @@ public partial class EventController : MonoBehaviour
             GameManager.instance.gameData.gold -= 25;
             GameManager.instance.gameData.maxEnergy += 3;
             this.UpdateShopPanelUIs();
-            buy3MaxEnergyBottlePanel.gameObject.SetActive(false);
+            buy3MaxEnergyBottlePanel.transform.parent.gameObject.SetActive(false);
 
         }
         else
@@ -65,7 +65,7 @@ public partial class EventController : MonoBehaviour
             GameManager.instance.gameData.gold -= 50;
             GameManager.instance.gameData.maxEnergy += 10;
             this.UpdateShopPanelUIs();
-            buy3MaxEnergyBottlePanel.transform.parent.gameObject.SetActive(false);
+            buy10MaxEnergyBottlePanel.transform.parent.gameObject.SetActive(false);
 
         }
         else
@@ -134,9 +134,11 @@ public partial class EventController : MonoBehaviour
     }
     public void InsufficientCash()
     {
+        EventController3.instance.OfOut(1);
     }
     public void InsufficientGold()
     {
+        EventController3.instance.OfOut(0);
     }
 
     public void CloseGetmoreEnergy()
@@ -153,7 +155,7 @@ public partial class EventController : MonoBehaviour
     }
     public void BuyMax3Energ2()
     {
-        OpenGet10MaxEnergy();
+        OpenGet3MaxEnergy();
     }
     public void BuyMax10Energ2()
     {
@@ -170,7 +172,7 @@ public partial class EventController : MonoBehaviour
             cashBuyingPanel.transform.GetChild(0).GetComponent<Text>().text = "Box of cash";
         
     }
-    public void BuyBag(int i, FormatTime time)
+    public void BuyBag(int i, FormatTime time, int amount)
     {
         GameManager.instance.gameData.previousLoginTime = System.DateTime.UtcNow.ToFileTimeUtc();
         // The remaining time is stored in seconds. For example, 1d 2h 3m 4s is 86400 + 7200 + 180
@@ -180,6 +182,13 @@ public partial class EventController : MonoBehaviour
         this.contentBagBuying.transform.GetChild(i).GetComponent<BagBuying>().UpdateBagBuying();
 
         bagBuyingPanel.gameObject.SetActive(false);
+        // The bag holds amount copies of a tactic card: they are added at once, and the bag opens
+        // in the reward panel (OnRewardClick).
+        rewardLs = new LinkedList<Reward>();
+        rewardLs.AddLast(new Reward(RewardType.Tactic, amount, UnityEngine.Random.Range(0, GameManager.instance.gameData.amountOfTactic.Length)));
+        GameManager.instance.gameData.amountOfTactic[rewardLs.First.Value.index] += amount;
+        rewardPanelClick.gameObject.SetActive(true);
+        UpdateGoldCash();
     }
     IEnumerator RewardClickedCo()
     {
@@ -192,10 +201,11 @@ public partial class EventController : MonoBehaviour
         }
 
         rewardPanelClick.transform.GetChild(0).GetComponent<Animator>().Play("ClickOnBag");
-        
+        rewardLs.RemoveFirst();
     }
     public void OnRewardClick()
     {
+        StartCoroutine(RewardClickedCo());
     }
     public void ApplyWeekResultOnWeekPanel(GameObject pn, WeekResult wr)
     {
@@ -897,6 +907,12 @@ public partial class EventController : MonoBehaviour
         {
             GameManager.instance.gameData.challenge.roadToTheTop.rankRequired = GameManager.instance.gameData.myRank;
             RoadToTheTop_challenges.instance.updateNoticing.Invoke();
+            // Reaching world number 1 completes the Become World Number One challenge.
+            if (GameManager.instance.gameData.myRank == 1)
+            {
+                GameManager.instance.gameData.challenge.BecomeWorldNumberOne.complete = true;
+                BecomeWorldNumberOne_Challenges.instance.updateNoticing.Invoke();
+            }
         }
         GenerateWinners();
 

@@ -562,8 +562,13 @@ public partial class EventController2 : MonoBehaviour
         }
     }
 
+    bool vipTimeCounted;
     public void CheckForVip()
     {
+        // The time since previousLoginTime is taken off only on the first call of a session;
+        // after that Update counts the VIP time down frame by frame.
+        double elapsedVip = vipTimeCounted ? 0 : (DateTime.UtcNow - DateTime.FromFileTimeUtc(GameManager.instance.gameData.previousLoginTime)).TotalSeconds;
+        vipTimeCounted = true;
         if (!GameManager.instance.gameData.isVip)
         {
             vip.gameObject.SetActive(false);
@@ -578,15 +583,13 @@ public partial class EventController2 : MonoBehaviour
             // Elapsed time is measured from previousLoginTime, stored as a Windows file time. If
             // more seconds have passed than the VIP time left, VIP ends and the method calls
             // itself to hide the VIP objects. Otherwise the elapsed seconds are subtracted.
-            // previousLoginTime is not changed here, so calling this twice without updating it
-            // subtracts the same span twice.
-            if ((DateTime.UtcNow - DateTime.FromFileTimeUtc(GameManager.instance.gameData.previousLoginTime)).TotalSeconds > GameManager.instance.gameData.timeLeftVip)
+            if (elapsedVip > GameManager.instance.gameData.timeLeftVip)
             {
                 GameManager.instance.gameData.isVip = false;
                 CheckForVip();
             }else
             {
-                GameManager.instance.gameData.timeLeftVip -= (DateTime.UtcNow - DateTime.FromFileTimeUtc(GameManager.instance.gameData.previousLoginTime)).TotalSeconds;
+                GameManager.instance.gameData.timeLeftVip -= elapsedVip;
             }
             // The day key is the UTC day/month/year with a trailing "1", for example 5/3/2024
             // becomes "5/3/20241". The daily VIP gold is offered once whenever the stored key

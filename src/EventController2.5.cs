@@ -668,8 +668,8 @@ public partial class EventController2 : MonoBehaviour
         /*        0>1>2>0*/
         GameObject tmpObj = missionPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).gameObject;
         // Entries whose child 11 is active are moved to the bottom of the list before the panel
-        // opens.
-        for (int i = 0; i < tmpObj.transform.childCount; i++)
+        // opens. The walk runs from the end, so moving an entry never skips the next one.
+        for (int i = tmpObj.transform.childCount - 1; i >= 0; i--)
         {
             if (tmpObj.transform.GetChild(i).GetChild(11).gameObject.activeSelf)
             {

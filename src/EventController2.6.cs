@@ -163,7 +163,7 @@ public partial class EventController2 : MonoBehaviour
 
     public void UpdateAreneStatistics()
     {
-        GameManager.instance.actions.AddLast(DeactiveCareerStatisticsPanel);
+        GameManager.instance.actions.AddLast(DeactiveArenaStatisticsPanel);
         rankedStatisticsPanel.gameObject.SetActive(true);
         UpdateViewArenaStats(0);
     }

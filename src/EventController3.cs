@@ -332,7 +332,13 @@ public class EventController3 : MonoBehaviour {
 	}
     public void UpdatePanelOption()
     {
-
+        // The toggles show the saved flags (after a restart too). The sound system already runs
+        // with them, so it is not restarted here.
+        EventController2.instance.onSFX.gameObject.SetActive(GameManager.instance.gameData.sfx);
+        EventController2.instance.offSFX.gameObject.SetActive(!GameManager.instance.gameData.sfx);
+        EventController2.instance.onMusic.gameObject.SetActive(GameManager.instance.gameData.music);
+        EventController2.instance.offMusic.gameObject.SetActive(!GameManager.instance.gameData.music);
+        EventController2.instance.UpdatePushnotification();
     }
 
     public void UpdateButtonOptions(int i)

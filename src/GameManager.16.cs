@@ -654,14 +654,14 @@ public partial class GameManager : MonoBehaviour
             }
             else
             {
-                if (dealBttn.activeInHierarchy)
+                if (!dealBttn.activeInHierarchy)
                 {
-                    dealBttn.gameObject.SetActive(false);
+                    dealBttn.gameObject.SetActive(true);
                 }
 
                 // Per-slot timer: when a deal window ends (state 0), the slot moves to waiting
                 // (state 1) with a full waitTime. When a wait ends, the package is switched
-                // instead.
+                // and the slot's deal window starts again.
                 for (int i = 0; i < gameData.deal.timeRemaining.Length; i++)
                 {
                     gameData.deal.timeRemaining[i] -= Time.deltaTime;
@@ -675,6 +675,8 @@ public partial class GameManager : MonoBehaviour
                         else
                         {
                             RefreshDeals();
+                            gameData.deal.sts[i] = 0;
+                            gameData.deal.timeRemaining[i] = gameData.deal.dealTime[i];
                         }
                     }
 
@@ -706,6 +708,8 @@ public partial class GameManager : MonoBehaviour
                 gameData.freeReward.sts2 = 1;
                 gameData.freeReward.sts3 = 1;
                 gameData.freeReward.sts4 = 1;
+                // The video slots can be watched again, so the last watched slot is forgotten.
+                tmpAds = 0;
             }
 
             UpdateFreeCoinReward();
@@ -803,10 +807,10 @@ public partial class GameManager : MonoBehaviour
         if (gameState != GameState.Playing)
         {
             // Energy regenerates while not in a match. The per-hour recovery for the practise
-            // level at index 10 is divided by 3600 and added once per frame, so the rate per real
-            // second depends on the frame rate. The stadium boost adds a percentage, so a boost of
+            // level at index 10 is divided by 3600 and scaled by the frame time, so it is a rate
+            // per second. The stadium boost adds a percentage, so a boost of
             // 20 gives a factor of 1.2.
-            instance.gameData.energy += (Generation.instance.recovery[instance.gameData.levelPractise[10]] / 3600f )* (1+gameData.personalStadium.recoveryEnergySpeedBoost * 0.01f) ;
+            instance.gameData.energy += (Generation.instance.recovery[instance.gameData.levelPractise[10]] / 3600f )* (1+gameData.personalStadium.recoveryEnergySpeedBoost * 0.01f) * Time.deltaTime;
         }
 
         if (instance.gameData.energy > 100)

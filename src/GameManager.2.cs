@@ -146,7 +146,7 @@ return;
     public void ClubStadiumPress()
     {
         EventController2.instance.clubStadiumPanel.gameObject.SetActive(true);
-        actions.AddLast(DeactiveStaditum);
+        actions.AddLast(DeactiveClubStaditum);
         EventController2.instance.accessoriesUpgradePanel2.gameObject.SetActive(false);
     }
 
@@ -401,7 +401,8 @@ return;
             if (!isStardium)
             {
                 // name % 10 picks the craft material slot. Crafting a power item resets that
-                // slot's craftAmount to 0 rather than subtracting a cost.
+                // slot's craftAmount to 0 rather than subtracting a cost, and the shortfall is paid
+                // with tmpAmountGold.
                 int type = (int)Generation.instance.powerItemCards[tmpIndexPowerItem].name % 10;
                 // A level that casts to 0 is counted as a one-star item. Each later check adds to
                 // exactly one star counter.
@@ -436,6 +437,7 @@ return;
                     GettingBetterSixStar_Challenges.instance.updateNoticing();
                 }
                 instance.gameData.craftAmount[type] = 0;
+                instance.gameData.cash -= tmpAmountGold;
                 infoPowerfulItemPanel.transform.parent.gameObject.SetActive(false);
                 gameData.unlockedPowerItem[tmpIndexPowerItem] = true;
                 UpdateAllAccessories();
@@ -562,6 +564,7 @@ return;
             {
                 int type = (int)Generation.instance.powerItemCards[tmpIndexPowerItem].name % 10;
                 instance.gameData.craftAmount[type] = 0;
+                instance.gameData.cash -= tmpAmountGold;
                 infoPowerfulItemPanel.transform.parent.gameObject.SetActive(false);
                 gameData.unlockedPowerItem[tmpIndexPowerItem] = true;
                 if ((int)Generation.instance.powerItemCards[tmpIndexPowerItem].level == 0)

@@ -31,11 +31,12 @@ public partial class GameManager : MonoBehaviour
             // The menu is refreshed right after cash is taken, so the shown balance matches before
             // the panels change.
             EventController.instance.UpdateUIsMenu();
-            if (!isStardium)
+            // A power item, or a club facility; a personal facility takes the else branch below.
+            // Club facilities and personal facilities keep separate level arrays, and
+            // refAccessoryClick.inClub, read only for facilities, picks which one the purchase goes to.
+            if (!isStardium || EventController.instance.refAccessoryClick.inClub)
             {
-                // Club facilities and personal facilities keep separate level arrays.
-                // refAccessoryClick.inClub picks which one the purchase goes to.
-                if (!EventController.instance.refAccessoryClick.inClub)
+                if (!isStardium)
                 { 
                 
                         gameData.unlockedPowerItem[tmpIndexPowerItem] = true;

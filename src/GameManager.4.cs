@@ -45,6 +45,7 @@ public partial class GameManager : MonoBehaviour
     {
         optionPanel.gameObject.SetActive(true);
         EventController3.instance.UpdateButtonOptions(0);
+        EventController3.instance.UpdatePanelOption();
         actions.AddLast(DeactiveOptionPanel);
     }
     public void DeactiveOptionPanel()
@@ -92,7 +93,7 @@ public partial class GameManager : MonoBehaviour
         if(i ==2)
         {
             gameData.freeReward.sts2 = 0;
-            StartCoroutine(CollectFreeCoinsCR(EventController2.instance.baseReward2));
+            StartCoroutine(CollectFreeCoinsCR(EventController2.instance.reward2));
             EventController2.instance.itemCollected.gameObject.SetActive(false);
             EventController2.instance.itemCollected.gameObject.SetActive(true);
             EventController.instance.UpdateGoldCash();
@@ -100,7 +101,7 @@ public partial class GameManager : MonoBehaviour
         else if (i == 3)
         {
             gameData.freeReward.sts3 = 0;
-            StartCoroutine(CollectFreeCoinsCR(EventController2.instance.baseReward3));
+            StartCoroutine(CollectFreeCoinsCR(EventController2.instance.reward3));
             EventController2.instance.itemCollected.gameObject.SetActive(false);
             EventController2.instance.itemCollected.gameObject.SetActive(true);
             EventController.instance.UpdateGoldCash();
@@ -109,7 +110,7 @@ public partial class GameManager : MonoBehaviour
         {
             gameData.freeReward.sts4 = 0;
             Debug.Log("Base 4: " + EventController2.instance.baseReward4);
-            StartCoroutine(CollectFreeCoinsCR(EventController2.instance.baseReward4));
+            StartCoroutine(CollectFreeCoinsCR(EventController2.instance.reward4));
             EventController2.instance.itemCollected.gameObject.SetActive(false);
             EventController2.instance.itemCollected.gameObject.SetActive(true);
             EventController.instance.UpdateGoldCash();
@@ -120,7 +121,7 @@ public partial class GameManager : MonoBehaviour
         tmpAds = 0;
         freeCoinToCollectNow.gameObject.SetActive(true);
         freeCoinToCollectNow.transform.GetChild(0).GetChild(0).GetChild(1).GetChild(1).GetComponent<Text>().text =
-                 "x" + EventController2.instance.baseReward1;
+                 "x" + EventController2.instance.reward1;
         if(TutorialController.instance.activing)
             TutorialController.instance.ClaimReward();
     }
@@ -172,7 +173,7 @@ public partial class GameManager : MonoBehaviour
         if (i == 0)
         {
             tmpAds = 1;
-            StartCoroutine(CollectFreeCoinsCR(EventController2.instance.baseReward1));
+            StartCoroutine(CollectFreeCoinsCR(EventController2.instance.reward1));
             gameData.freeReward.sts1 = 0;
             EventController.instance.UpdateGoldCash();
         }

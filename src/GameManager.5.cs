@@ -601,7 +601,7 @@ public partial class GameManager : MonoBehaviour
             EventController2.instance.clubInfoInInfoPanel.transform.GetChild(2).GetComponent<Text>().text = pl.role.ToString();
             EventController2.instance.clubInfoInInfoPanel.transform.GetChild(EventController2.instance.clubInfoInInfoPanel.transform.childCount-1).gameObject.SetActive(false);
             EventController2.instance.clubInfoInInfoPanel.transform.GetChild(EventController2.instance.clubInfoInInfoPanel.transform.childCount - 2).gameObject.SetActive(false);
-            if (gameData.club.id == pl.clubID)
+            if (gameData.joinedClubs && gameData.club.id == pl.clubID)
             {
                if (gameData.role == RoleClub.Leader && gameData.gameID != pl.gameId)
                 {
@@ -627,7 +627,7 @@ public partial class GameManager : MonoBehaviour
                     EventController2.instance.clubInfoInInfoPanel.transform.GetChild(EventController2.instance.clubInfoInInfoPanel.transform.childCount - 2).gameObject.SetActive(true);
                 }
             }
-            Debug.Log(pl.joinedClub.ToString() + " "+ gameData.club.id + " "+pl.clubID + " ZZZ " + gameData.joinedClubs + " "+
+            Debug.Log(pl.joinedClub.ToString() + " "+ (gameData.joinedClubs ? gameData.club.id : "") + " "+pl.clubID + " ZZZ " + gameData.joinedClubs + " "+
                 gameData.role
                 );
         }

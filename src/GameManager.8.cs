@@ -601,7 +601,8 @@ public partial class GameManager : MonoBehaviour
         }
         else
         {
-            tmpINFOPlayer.gameID = gameData.gameID;
+            tmpINFOPlayer = new SimpleInfo();
+            tmpINFOPlayer.gameID = MultiplayerManager.instance.playersOnlineObject.playersInfos[tmpINDEX].gameId;
             ShowInfoPlayer();
         }
     }

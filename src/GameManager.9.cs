@@ -420,7 +420,7 @@ public partial class GameManager : MonoBehaviour {
     public void ShowGraphRank()
     {
         graphRanking.gameObject.SetActive(true);
-        graphRankingMultiplayer.GetComponent<GenerateGraphRanking>().type = 0;
+        graphRanking.GetComponent<GenerateGraphRanking>().type = 0;
         graphRanking.GetComponent<GenerateGraphRanking>().pl = GetMyPlayerInfo();
         graphRanking.GetComponent<GenerateGraphRanking>().Show();
     }

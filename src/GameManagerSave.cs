@@ -170,6 +170,11 @@ public partial class GameManager : MonoBehaviour
                     i = i + 1;
                     IDictionary gameData = (IDictionary)childSnapshot.Value;
                 }
+                // SaveMyPlayerInfoOnCloud stores the profile as one JSON string, a node without
+                // children, so it is read back from the value, as ShowInfoPlayer does. An absent
+                // node is passed over, as the loop above passes over it.
+                if (snapshot.Value != null)
+                    tmpPlayerInfo = JsonUtility.FromJson<PlayerInfo>(snapshot.Value.ToString());
             }
         });
     }

@@ -120,7 +120,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 parent.transform.GetChild(i - 1).gameObject.SetActive(true);
                 background = parent.transform.GetChild(i - 1).gameObject;
-                var player = MultiplayerManager.instance.playersOnlineObject.playersInfos[GameManager.instance.posIdAvatarT1[i]];
+                var player = MultiplayerManager.instance.playersOnlineObject.playersInfos[MultiplayerManager.instance.playersOnlineObject.PositionOfPlayerWithID(GameManager.instance.posIdAvatarT1[i])];
                 EventController.instance.ApplyAvatarToImage(background.transform.GetChild(0).gameObject, GameManager.instance.DecodeAvatar(player.encodedAvt), true);
                 EventController.instance.ApplyRatingToImage(background.transform.GetChild(0).gameObject, (int)player.tennisLevel, true);
                 EventController.instance.ApplyCountry(background.transform.GetChild(1).gameObject, player.country);
@@ -228,7 +228,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 parent.transform.GetChild(i - 1).gameObject.SetActive(true);
                 background = parent.transform.GetChild(i - 1).gameObject;
-                var player = MultiplayerManager.instance.playersOnlineObject.playersInfos[GameManager.instance.posIdAvatarT2[i]];
+                var player = MultiplayerManager.instance.playersOnlineObject.playersInfos[MultiplayerManager.instance.playersOnlineObject.PositionOfPlayerWithID(GameManager.instance.posIdAvatarT2[i])];
                 EventController.instance.ApplyAvatarToImage(background.transform.GetChild(0).gameObject, GameManager.instance.DecodeAvatar(player.encodedAvt), true);
                 EventController.instance.ApplyRatingToImage(background.transform.GetChild(0).gameObject, (int)player.tennisLevel, true);
                 EventController.instance.ApplyCountry(background.transform.GetChild(1).gameObject, player.country);

@@ -86,6 +86,10 @@ public partial class GamePlayController : MonoBehaviour
         p2NameStats.transform.GetChild(1).gameObject.SetActive(false);
         p2NameStats.transform.GetChild(2).gameObject.SetActive(false);
 
+        // The staff bonuses that the match reads from gameData follow the staff hired now and this
+        // match's surface.
+        EventController.instance.CalculateBonusesFromStaffs();
+
         if (GameManager.instance.gameMode == GameMode.MyCareer)
         {
             // single player

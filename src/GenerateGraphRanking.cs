@@ -39,13 +39,13 @@ public class GenerateGraphRanking : MonoBehaviour
         Vector5int[] data = pl.rankWeeks.ToArray();
         // sort
         int length = data.Length;
-        // Swap sort by ascending season, so entries from one season sit next to each other.
+        // Swap sort by ascending season, then week, so entries from one season sit next to each other in order.
         for (int i = 0; i < length - 1; i++)
         {
             for (int j = i + 1; j < length; j++)
             {
                 if (data[i].season > data[j].season ||
-                    (data[i].season == data[j].season && data[i].season > data[j].season))
+                    (data[i].season == data[j].season && data[i].week > data[j].week))
                 {
                     var tempVal = data[i];
                     data[i] = data[j];

@@ -16,7 +16,7 @@ public class GreatServe
 /// </summary>
 public class GreatServe_Challenge : MonoBehaviour
 {
-    ChallengeType challengeType = ChallengeType.MasterTactician;
+    ChallengeType challengeType = ChallengeType.GreatServe;
     public static GreatServe_Challenge instance;
     [Header("Level")]
     public int level;

@@ -112,7 +112,18 @@ public class HiringNoticing : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Counts the unseen staff that can be hired: per type on the type badges, in total in cnt.
+    /// </summary>
     public void CheckStatusOfHiring() {
+        this.cnt = 0;
+        GameObject[] badges = { this.coach, this.fitness, this.massage, this.phsychologist, this.doctor };
+        for (int t = 0; t < badges.Length; t++) {
+            this.tmpValue = 0;
+            this.CheckStatusStaff((StaffType)t);
+            badges[t].transform.GetChild(0).gameObject.SetActive(this.tmpValue > 0);
+            badges[t].transform.GetChild(0).GetChild(0).GetComponent<Text>().text = this.tmpValue.ToString();
+        }
     }
 
     /// <summary>

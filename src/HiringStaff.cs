@@ -11,18 +11,18 @@ public class HiringStaff : MonoBehaviour {
     }
     /// <summary>
     /// Stores the countdown left when the object is destroyed mid negotiation, truncated to whole
-    /// seconds.
+    /// seconds, counted from the previousLoginTime stamp that PreUpdate measures from.
     /// </summary>
     void OnDestroy() {
         if (this.isNegotiating == true) {
-            GameManager.instance.gameData.remainingNegotiatingTime[this.index] = (int)this.time;
+            GameManager.instance.gameData.remainingNegotiatingTime[this.index] = (int)(this.time + DateTime.UtcNow.Subtract(DateTime.FromFileTimeUtc(GameManager.instance.gameData.previousLoginTime)).TotalSeconds);
         }
     }
     /// <summary>
-    /// Cash must be strictly greater than hireMoney; an equal amount opens the shop panel instead.
+    /// Cash must be at least hireMoney; less opens the shop panel instead.
     /// </summary>
     public void Hire() {
-        if (GameManager.instance.gameData.cash > Generation.instance.staffs[this.index].hireMoney) {
+        if (GameManager.instance.gameData.cash >= Generation.instance.staffs[this.index].hireMoney) {
             GameManager.instance.gameData.cash -= Generation.instance.staffs[this.index].hireMoney;
             GameManager.instance.gameData.isOnNegotiating[this.index] = true;
             // Converts the negotiation time to seconds, for example 1d 2h 3m 4s gives 86400 + 7200
@@ -144,7 +144,7 @@ public class HiringStaff : MonoBehaviour {
 
             } else {
                 // Not yet hired: shows salary, contract length, negotiation time and hire price,
-                // red when cash does not exceed it.
+                // red when cash is below it.
                 this.transform.GetChild(27).gameObject.SetActive(false);
                 this.transform.GetChild(28).gameObject.SetActive(false);
 
@@ -159,7 +159,7 @@ public class HiringStaff : MonoBehaviour {
                 this.transform.GetChild(24).GetComponent<Text>().text = current.contractDuration +
                     " weeks";
                 this.transform.GetChild(25).GetComponent<Text>().text = this.formatTime(current.negotiationTime);
-                if (GameManager.instance.gameData.cash > Generation.instance.staffs[this.index].hireMoney) {
+                if (GameManager.instance.gameData.cash >= Generation.instance.staffs[this.index].hireMoney) {
                     this.transform.GetChild(22).GetChild(3).GetComponent<Text>().text =
                     Generation.instance.staffs[this.index].hireMoney.ToString();
                 } else {
@@ -315,13 +315,13 @@ public class HiringStaff : MonoBehaviour {
         EventController.instance.AnimateFinish(TypeFinish.Staff, this.index);
     }
     /// <summary>
-    /// Counts down per frame; the label shows minutes and seconds only, so hours and days are not
-    /// shown.
+    /// Counts down per frame; the label shows minutes and seconds, with hours and days in front
+    /// when there are any.
     /// </summary>
     void Update() {
         if (this.isNegotiating == true) {
             this.time -= Time.deltaTime;
-            this.transform.GetChild(16).GetComponent<Text>().text = TimeSpan.FromSeconds(this.time).ToString("mm\\:ss");
+            this.transform.GetChild(16).GetComponent<Text>().text = TimeSpan.FromSeconds(this.time).ToString((this.time >= 86400 ? "d\\d\\ " : "") + (this.time >= 3600 ? "hh\\:" : "") + "mm\\:ss");
 
             if (time <= 0) {
                 this.isNegotiating = false;

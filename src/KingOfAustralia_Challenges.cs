@@ -54,9 +54,6 @@ public class KingOfAustralia_Challenges : MonoBehaviour
 	}
 	public void UpdateDisplay()
 	{
-		// The title is written on every call, before both early returns, so it is set even while
-		// isRungingCo holds.
-		display.transform.GetChild (8).GetComponent<Text>().text = "King of Australia";
 		if (isRungingCo)
 			return;
 		// Once retired, the card is destroyed and every later call stops here.
@@ -66,6 +63,8 @@ public class KingOfAustralia_Challenges : MonoBehaviour
 				DestroyImmediate (display.gameObject);
 			return;
 		}
+		// The title is written after the retired check, so a destroyed card is never touched.
+		display.transform.GetChild (8).GetComponent<Text>().text = "King of Australia";
 		// Start from all children hidden; each branch then enables only its own layout.
 		for (int i = 0; i <= display.transform.childCount - 1; i++)
 			display.transform.GetChild (i).gameObject.SetActive (false);

@@ -67,13 +67,13 @@ public class MaterialUpgrade : MonoBehaviour
         }
         else
         {
-            transform.GetChild(2).GetComponent<Text>().text = EventController.instance.FormatFromEnum(((CraftMaterial)index).ToString());
-            transform.GetChild(3).GetComponent<Image>().sprite = GameManager.instance.LoadSpriteCraft(index);
+            transform.GetChild(2).GetComponent<Text>().text = EventController.instance.FormatFromEnum(((UpgradeMaterial)index).ToString());
+            transform.GetChild(3).GetComponent<Image>().sprite = GameManager.instance.LoadSpriteUpgrade(index);
             if (add)
             {
                 return;
             }
-            transform.GetChild(7).GetComponent<Text>().text = "x " + GameManager.instance.gameData.craftAmount[index];
+            transform.GetChild(7).GetComponent<Text>().text = "x " + GameManager.instance.gameData.materialAmount[index];
         }
     }
 

@@ -609,10 +609,6 @@ public class MessageInfo : MonoBehaviour {
 
                 transform.GetChild(2).GetChild(5).GetChild(0).GetComponent<Text>().text = msgMatch.c2.n;
 
-                // This overwrites the Win or Lose text set at the start of this branch with the
-                // waiting text.
-                transform.GetChild(2).GetChild(2).GetChild(0).GetComponent<Text>().text = "Waiting for players...";
-
                 obj = transform.GetChild(2).GetChild(1).gameObject;
                 // The opposing side, c2, is drawn with the same slot rules as c. Here fi of 2 uses
                 // c2's own club sprite.
@@ -1046,8 +1042,8 @@ public class MessageInfo : MonoBehaviour {
             if (MultiplayerManager.instance.msgMatch.keyMsg != msgMatch.keyMsg)
                 return;
 
-        // Any slot from 1 to 9 that the player already holds is freed first, so moving to slot p
-        // leaves only one seat. Slot 0 is never cleared here.
+        // Any slot from 1 to 4 (1 to 9 on a legend card's ten) that the player already holds is
+        // freed first, so moving to slot p leaves only one seat. Slot 0 is never cleared here.
         if (msgMatch.c.fi[1] == 1 && msgMatch.c.m[1].gameID == GameManager.instance.gameData.gameID)
             msgMatch.c.fi[1] = 0;
 
@@ -1060,20 +1056,23 @@ public class MessageInfo : MonoBehaviour {
         if (msgMatch.c.fi[4] == 1 && msgMatch.c.m[4].gameID == GameManager.instance.gameData.gameID)
             msgMatch.c.fi[4] = 0;
 
-        if (msgMatch.c.fi[5] == 1 && msgMatch.c.m[5].gameID == GameManager.instance.gameData.gameID)
-            msgMatch.c.fi[5] = 0;
+        if (msgMatch.c.fi.Length > 5)
+        {
+            if (msgMatch.c.fi[5] == 1 && msgMatch.c.m[5].gameID == GameManager.instance.gameData.gameID)
+                msgMatch.c.fi[5] = 0;
 
-        if (msgMatch.c.fi[6] == 1 && msgMatch.c.m[6].gameID == GameManager.instance.gameData.gameID)
-            msgMatch.c.fi[6] = 0;
+            if (msgMatch.c.fi[6] == 1 && msgMatch.c.m[6].gameID == GameManager.instance.gameData.gameID)
+                msgMatch.c.fi[6] = 0;
 
-        if (msgMatch.c.fi[7] == 1 && msgMatch.c.m[7].gameID == GameManager.instance.gameData.gameID)
-            msgMatch.c.fi[7] = 0;
+            if (msgMatch.c.fi[7] == 1 && msgMatch.c.m[7].gameID == GameManager.instance.gameData.gameID)
+                msgMatch.c.fi[7] = 0;
 
-        if (msgMatch.c.fi[8] == 1 && msgMatch.c.m[8].gameID == GameManager.instance.gameData.gameID)
-            msgMatch.c.fi[8] = 0;
+            if (msgMatch.c.fi[8] == 1 && msgMatch.c.m[8].gameID == GameManager.instance.gameData.gameID)
+                msgMatch.c.fi[8] = 0;
 
-        if (msgMatch.c.fi[9] == 1 && msgMatch.c.m[9].gameID == GameManager.instance.gameData.gameID)
-            msgMatch.c.fi[9] = 0;
+            if (msgMatch.c.fi[9] == 1 && msgMatch.c.m[9].gameID == GameManager.instance.gameData.gameID)
+                msgMatch.c.fi[9] = 0;
+        }
 
         // The seat change is written back to the match and the card is redrawn at once.
         msgMatch.c.Push(p, EventController.instance.GetMySimpleInfo());

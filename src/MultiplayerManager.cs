@@ -1486,16 +1486,17 @@ public class MultiplayerManager : Photon.MonoBehaviour
         EventController.instance.scoreboard.gameObject.SetActive(false);
         EventController.instance.bottomBar.gameObject.SetActive(false);
         EventController.instance.TopBarBottomButtons.gameObject.SetActive(true);
+        // The bracket first: a won final pays its prize as it is drawn.
+        if (isTournament || isTournament2vs2)
+        {
+            EventController.instance.onlineTournamentRoundsPanel.gameObject.SetActive(true);
+            EventController.instance.UpdateScoreboardOnlineTournamentPanel();
+        }
         EventController.instance.UpdateUIsMenu();
         EventController.instance.UpdateGoldCash();
         if (is1vs1 || is2vs2)
         {
             EventController.instance.ShowHistoryMultiplayer();
-        }
-        if (isTournament || isTournament2vs2)
-        {
-            EventController.instance.onlineTournamentRoundsPanel.gameObject.SetActive(true);
-            EventController.instance.UpdateScoreboardOnlineTournamentPanel();
         }
         if (isFriendly1vs1 || isTeamMatch || isLegendMatch)
         {

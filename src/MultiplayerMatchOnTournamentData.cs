@@ -14,12 +14,12 @@ using UnityEngine;
         public string nameOpponent;
         public int numbersCelabratingGames;
         /// <summary>
-        /// The match result is copied shallowly, so the copy's isP1Win is false and round info is
-        /// dropped.
+        /// The match result is copied shallowly, with its winner; round info is dropped.
         /// </summary>
         public ResultMatchMultiplayer(MatchResult ms_, bool iW, int currM, int bonusMoney_, int currMMR, int bonMMR, Country countryOp, string na, int nrCelabrating_)
         {
             ms = new MatchResult(ms_);
+            ms.isP1Win = ms_.isP1Win;
             isWin = iW;
             currentMoney = currM;
             bonusMoney = bonusMoney_;

@@ -213,8 +213,6 @@ IBeginDragHandler, IEndDragHandler, IPointerUpHandler, IPointerEnterHandler, IDr
                                 }
                             }
                         }
-                        // Placing a card in the deck clears its just-unlocked flag.
-                        GameManager.instance.gameData.justUnlockTactics[pwOne.index] = false;
                     }
                     GameManager.instance.UpdateAllAccessories();
                 }

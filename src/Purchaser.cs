@@ -346,13 +346,13 @@ public class Purchaser : MonoBehaviour, IStoreListener
         }
         // if product equal goldPack3
         else if (String.Equals(args.purchasedProduct.definition.id, pack4400, StringComparison.Ordinal)){
-            GameManager.instance.gameData.gold += 8_400;
+            GameManager.instance.gameData.gold += 2_400;
             EventController.instance.UpdateGoldCash();
             EventController.instance.UpdateShopPanelUIs();
         }
         // if product equal goldPack4
         else if (String.Equals(args.purchasedProduct.definition.id, pack7200, StringComparison.Ordinal)){
-            GameManager.instance.gameData.gold += 2_400;
+            GameManager.instance.gameData.gold += 8_400;
             EventController.instance.UpdateGoldCash();
             EventController.instance.UpdateShopPanelUIs();
         }

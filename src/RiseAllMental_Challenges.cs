@@ -16,6 +16,8 @@ public class RiseAllMental_Challenges : MonoBehaviour
 
     void Awake() {
         instance = this;
+        // Training that ends before Start (IconTiming, Practise) already refreshes this card.
+        updateNoticing = UpdateDisplay;
     }
 
     public void Start()
@@ -30,8 +32,6 @@ public class RiseAllMental_Challenges : MonoBehaviour
 
     public void UpdateDisplay()
     {
-        display.transform.GetChild(8).GetComponent<Text>().text = "Metal Beast";
-
         // Calculate num
         int x = 0;
         for(int i = 12 ; i < 18 ; i++)
@@ -48,6 +48,7 @@ public class RiseAllMental_Challenges : MonoBehaviour
             }
             return;
         }
+        display.transform.GetChild(8).GetComponent<Text>().text = "Metal Beast";
         for(int i = 0; i <= display.transform.childCount-1; i++){
             display.transform.GetChild(i).gameObject.SetActive(false);
         }

@@ -23,6 +23,8 @@ public class RiseAllPhysical_Challenges : MonoBehaviour
     {
         // Set in Awake so other scripts can reach this before any Start runs; Start sets it again.
         instance = this;
+        // Training that ends before Start (IconTiming, Practise) already refreshes this card.
+        updateNoticing = UpdateDisplay;
     }
     public void Start()
     {
@@ -45,7 +47,6 @@ public class RiseAllPhysical_Challenges : MonoBehaviour
     public void UpdateDisplay()
     {
 
-        display.transform.GetChild(8).GetComponent<Text>().text = "Physical Beast";
         int num = 0;
         // Physical skills are practice slots 6 to 11; with all six at 26 or above, num is 6.
         for (int i = 6; i < 12; i++)
@@ -68,6 +69,7 @@ public class RiseAllPhysical_Challenges : MonoBehaviour
                 DestroyImmediate(display.gameObject);
             return;
         }
+        display.transform.GetChild(8).GetComponent<Text>().text = "Physical Beast";
         for (int i = 0; i <= display.transform.childCount - 1; i++)
         {
             display.transform.GetChild(i).gameObject.SetActive(false);

@@ -23,6 +23,8 @@ public class RiseAllSkills_Challenges : MonoBehaviour
     {
         // Set in Awake so other scripts can reach this before any Start runs.
         instance = this;
+        // Training that ends before Start (IconTiming, Practise) already refreshes this card.
+        updateNoticing = UpdateDisplay;
     }
     public void Start()
     {
@@ -43,7 +45,6 @@ public class RiseAllSkills_Challenges : MonoBehaviour
     public void UpdateDisplay()
     {
 
-        display.transform.GetChild(8).GetComponent<Text>().text = "Ideal Tennis Player";
         int num = 0;
         // All practice slots 0 to 17 are counted; with every one at 26 or above, num is 18.
         for (int i = 0; i < 18; i++)
@@ -65,6 +66,7 @@ public class RiseAllSkills_Challenges : MonoBehaviour
                 DestroyImmediate(display.gameObject);
             return;
         }
+        display.transform.GetChild(8).GetComponent<Text>().text = "Ideal Tennis Player";
         for (int i = 0; i <= display.transform.childCount - 1; i++)
         {
             display.transform.GetChild(i).gameObject.SetActive(false);

@@ -23,6 +23,8 @@ public class RiseAllTechnical_Challenges : MonoBehaviour
     {
         // Set in Awake so other scripts can reach this before any Start runs.
         instance = this;
+        // Training that ends before Start (IconTiming, Practise) already refreshes this card.
+        updateNoticing = UpdateDisplay;
     }
     public void Start()
     {
@@ -54,7 +56,6 @@ public class RiseAllTechnical_Challenges : MonoBehaviour
         // Stored before the early returns so progress stays current even when the card is hidden
         // or gone.
         GameManager.instance.gameData.challenge.riseAllTechinical.num = num;
-        display.transform.GetChild(8).GetComponent<Text>().text = "Techincal Beast";
         if (isRungingCo)
             return;
         if (GameManager.instance.gameData.deactiveChallenge[(int)challengeType])
@@ -64,6 +65,7 @@ public class RiseAllTechnical_Challenges : MonoBehaviour
                 DestroyImmediate(display.gameObject);
             return;
         }
+        display.transform.GetChild(8).GetComponent<Text>().text = "Techincal Beast";
         for (int i = 0; i <= display.transform.childCount - 1; i++)
         {
             display.transform.GetChild(i).gameObject.SetActive(false);

@@ -51,8 +51,7 @@ public class Tactic
     public TacticName nameCoutnerTactic;
 
     /// <summary>
-    /// Copies the default and favorable sets only; the unfavorable context, vectors, values and
-    /// duration are left at defaults, and favorableDuration is assigned twice.
+    /// Copies the default, favorable and unfavorable sets.
     /// </summary>
     public Tactic (Tactic tmp)
     {
@@ -78,7 +77,12 @@ public class Tactic
 
         favorableMe = tmp.favorableMe;
         favorableOpponent = tmp.favorableOpponent;
-        favorableDuration = tmp.favorableDuration;
+        unfavorableDuration = tmp.unfavorableDuration;
+        unfavorateContext = tmp.unfavorateContext;
+        meUnfavorableVector = tmp.meUnfavorableVector;
+        opUnfavorableVector = tmp.opUnfavorableVector;
+        unfavorableMe = tmp.unfavorableMe;
+        unfavorableOpponent = tmp.unfavorableOpponent;
     }
 
 

@@ -663,14 +663,12 @@ public class TacticCard : MonoBehaviour, IPointerDownHandler, IBeginDragHandler,
     public bool IsFavorableContext()
     {
         bool isOurTeam = IsOurTeam();
-        // Always returns false, so CheckingContext never takes the favorable branch and keeps the
-        // default vectors and duration.
-        return false;
+        // The favorable context holds when StringFavorableContext names it.
+        return StringFavorableContext() != "None";
     }
     public bool IsUnfavorableContext()
     {
-        // Always returns false, so the unfavorable branch in CheckingContext is never taken.
-        return false;
+        return StringUnfavorableContext() != "None";
     }
     public IEnumerator CheckBonusCR()
     {

@@ -190,7 +190,7 @@ public class TournamentOnlineController : Photon.MonoBehaviour
 
             if (TournamentOnlineController.instance.onlineObject.onlineMatchesStatus.listMatches[TournamentOnlineController.instance.MatchOfPos(
                 TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[winner].x,
-                TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[winner].y)].matchStatus == MatchStatus.NotStart)
+                TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[winner].y)].matchStatus == MatchStatus.NotReached)
             {
                 TournamentOnlineController.instance.onlineObject.onlineMatchesStatus.listMatches[TournamentOnlineController.instance.MatchOfPos(
                     TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[winner].x,
@@ -230,7 +230,7 @@ public class TournamentOnlineController : Photon.MonoBehaviour
 
             if (TournamentOnlineController.instance.onlineObject.onlineMatchesStatus.listMatches[TournamentOnlineController.instance.MatchOfPos(
                 TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[winner].x,
-                TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[winner].y)].matchStatus == MatchStatus.NotStart)
+                TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[winner].y)].matchStatus == MatchStatus.NotReached)
             {
                 TournamentOnlineController.instance.onlineObject.onlineMatchesStatus.listMatches[TournamentOnlineController.instance.MatchOfPos(
                     TournamentOnlineController.instance.onlineObject.teamsPosition.tournamentTeamsPosition[winner].x,
