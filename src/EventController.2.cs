@@ -99,7 +99,7 @@ public partial class EventController : MonoBehaviour
         GameManager.instance.gameData.club.requiredTrophies = trophiesRequiredCreateClub;
         GameManager.instance.gameData.club.region = locationCreateClub;
         GameManager.instance.gameData.club.leader = GameManager.instance.gameData.myNickName;
-        GameManager.instance.gameData.club.maximumMember = 5;
+        GameManager.instance.gameData.club.maximumMember = 10;
         GameManager.instance.gameData.club.leaderGameID = GameManager.instance.gameData.gameID;
         // Derived club values are recomputed after the edited fields are written and before the
         // club is saved.
@@ -120,6 +120,8 @@ public partial class EventController : MonoBehaviour
 
         // An empty name stops creation before the panels are hidden.
         if (clubName_CreateClubTxt.text.Length == 0) return;
+        GameManager.instance.gameData.gold -= 50;
+        UpdateGoldCash();
         notInClubPanel.gameObject.SetActive(false);
         EventController2.instance.createClubPanel.gameObject.SetActive(false);
 
@@ -141,8 +143,7 @@ public partial class EventController : MonoBehaviour
         club.maximumMember = 10;
         club.numMember = 0;
         club.leaderGameID = GameManager.instance.gameData.gameID;
-        // The new club starts with no members and a limit of 10, while SaveSettingClub writes a
-        // limit of 5 when settings are saved.
+        // The new club starts with no members and a limit of 10, which SaveSettingClub keeps.
         GameManager.instance.CreateClub(club);
     }
 

@@ -519,8 +519,9 @@ public partial class EventController : MonoBehaviour {
 
     /// <summary>
     /// Club search used outside a club. Here the unfiltered branch depends only on the name field
-    /// and the minimum score, not on the trophy requirement. It takes the 30 lowest-scored clubs by
-    /// score order, and the client-side filters then apply as in SearchClubsClub.
+    /// and the minimum score, not on the trophy requirement. It takes the 30 highest-scored clubs
+    /// (listed in ascending score order), and the client-side filters then apply as in
+    /// SearchClubsClub.
     /// </summary>
     public void SearchingClub()
     {
@@ -535,7 +536,7 @@ public partial class EventController : MonoBehaviour {
             Debug.Log("2xx");
             GameManager.instance.getDBRmessage()
            .Child("clubSearchID")
-           .OrderByChild("score").LimitToFirst(30).GetValueAsync().ContinueWith(task => {
+           .OrderByChild("score").LimitToLast(30).GetValueAsync().ContinueWith(task => {
                if (task.IsFaulted)
                {
                    Debug.Log("error in search");

@@ -72,6 +72,8 @@ public partial class EventController2 : MonoBehaviour
              contentLootReward.transform.GetChild(ind).gameObject.SetActive(true);
             contentLootReward.transform.GetChild(ind).GetChild(0).GetComponent<MaterialUpgrade>().index = _i;
             contentLootReward.transform.GetChild(ind).GetChild(0).GetComponent<MaterialUpgrade>().amountReward = _data[_i];
+            // The cells are shared with ShowAgainRewardLegendCoach, which marks them display-only.
+            contentLootReward.transform.GetChild(ind).GetChild(0).GetComponent<MaterialUpgrade>().notAdd = false;
             contentLootReward.transform.GetChild(ind).GetChild(0).GetComponent<MaterialUpgrade>().FromReward();
             ind++;
             }

@@ -657,7 +657,10 @@ public partial class EventController2 : MonoBehaviour
         insuffiientDonate.gameObject.SetActive(false);
         confirmDonatePanel.gameObject.SetActive(false);
         donatePanel.gameObject.SetActive(false);
-        GameManager.instance.gameData.craftAmount[typeDonate] = 0;
+        if (typeDonate < 10)
+            GameManager.instance.gameData.craftAmount[typeDonate] = 0;
+        else
+            GameManager.instance.gameData.materialAmount[typeDonate % 10] = 0;
         GameManager.instance.gameData.club.As[typeDonate] += amountDonate;
         GameManager.instance.SendSystemMessage(GameManager.instance.ColorText(GameManager.instance.codeVersion, GameManager.instance.gameData.myNickName) + " has donated to clan " 
             + GameManager.instance.CodeMaterial(typeDonate, amountDonate) + " " + (typeDonate < 10 ? GameManager.instance.CodeMaterial(typeDonate, EventController.instance.FormatFromEnum(((CraftMaterial)typeDonate).ToString())) :

@@ -12,27 +12,26 @@ public partial class EventController2 : MonoBehaviour
 	/// indexed by typeDonate % 10.
 	/// </summary>
 	public void Donate () {
-        // The check always reads craftAmount, even for material types, because the index is taken
-        // mod 10. For typeDonate 12 it compares against craftAmount[2], not materialAmount[2].
-        if(amountDonate > GameManager.instance.gameData.craftAmount[typeDonate % 10])
+        // The player's own stock: craftAmount below 10, materialAmount[typeDonate % 10] from 10 up.
+        int owned = typeDonate < 10 ? GameManager.instance.gameData.craftAmount[typeDonate] : GameManager.instance.gameData.materialAmount[typeDonate % 10];
+        if(amountDonate > owned)
         {
             insuffiientDonate.gameObject.SetActive(true);
             insuffiientDonate.gameObject.SetActive(true);
             // The gold price of the shortfall is (needed - owned) * costPerItem. With 3 owned, 5
-            // asked and a cost of 10, the panel shows 20. This line indexes craftAmount by
-            // typeDonate itself, so it only matches the check above when typeDonate is below 10.
-            insuffiientDonate.transform.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetChild(1).GetComponent<Text>().text = ((-GameManager.instance.gameData.craftAmount[typeDonate] + amountDonate) * GameManager.instance.costPerItem).ToString();
+            // asked and a cost of 10, the panel shows 20.
+            insuffiientDonate.transform.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetChild(1).GetComponent<Text>().text = ((-owned + amountDonate) * GameManager.instance.costPerItem).ToString();
 			// This keeps the same shortfall cost so a later purchase step can charge it. It must
 			// use the same formula as the text above or the shown price and the charged price
 			// differ.
-			tmpAmountGold = ((-GameManager.instance.gameData.craftAmount[typeDonate] + amountDonate) * GameManager.instance.costPerItem);
+			tmpAmountGold = ((-owned + amountDonate) * GameManager.instance.costPerItem);
             // In the shortfall row, child 2 is hidden and child 1 is shown, so the item icon and
             // count appear in place of whatever child 2 holds.
             insuffiientDonate.transform.GetChild(0).GetChild(1).GetChild(1).GetChild(2).gameObject.SetActive(false);
             insuffiientDonate.transform.GetChild(0).GetChild(1).GetChild(1).GetChild(1).gameObject.SetActive(true);
-            insuffiientDonate.transform.GetChild(0).GetChild(1).GetChild(1).GetChild(1).GetChild(0).GetComponent<Image>().sprite = GameManager.instance.LoadSpriteCraft(typeDonate);
+            insuffiientDonate.transform.GetChild(0).GetChild(1).GetChild(1).GetChild(1).GetChild(0).GetComponent<Image>().sprite = (typeDonate < 10) ? GameManager.instance.LoadSpriteCraft(typeDonate) : GameManager.instance.LoadSpriteUpgrade(typeDonate % 10);
             // This is the number of missing items, for example 5 - 3 = 2.
-            insuffiientDonate.transform.GetChild(0).GetChild(1).GetChild(1).GetChild(1).GetChild(1).GetComponent<Text>().text = (-GameManager.instance.gameData.craftAmount[typeDonate % 10] + amountDonate).ToString();
+            insuffiientDonate.transform.GetChild(0).GetChild(1).GetChild(1).GetChild(1).GetChild(1).GetComponent<Text>().text = (-owned + amountDonate).ToString();
             // The early return leaves both panels open and stock unchanged, so nothing is donated
             // until the player has enough.
             return;
@@ -282,15 +281,15 @@ public partial class EventController2 : MonoBehaviour
 			trainingSpeedPersonalStadium.text = "+ " + GameManager.instance.gameData.club.B.b + "% => +" + ((GameManager.instance.gameData.club.B.b + plusValue) + "%") .ToString() + "\n( + " + plusValue.ToString() + "% )";
 		}
 
-		// This pairs legenBon with the child 5 text and field c, while AddBonusUpgradeClubStadium
-		// adds legenBon to field d. The same is true of troBon with d and c.
-		if(EventController.instance.refAccessoryClick.accessoryLvl[GameManager.instance.LevelFalcilites()].typeIncrease == TypeIncrease.legenBon)
+		// troBon goes with the child 5 text and field c, legenBon with child 6 and field d, as
+		// AddBonusUpgradeClubStadium adds them.
+		if(EventController.instance.refAccessoryClick.accessoryLvl[GameManager.instance.LevelFalcilites()].typeIncrease == TypeIncrease.troBon)
 		{
 			int plusValue = EventController.instance.refAccessoryClick.accessoryLvl[GameManager.instance.LevelFalcilites()].speed;
 			sponsorBoostPersonalStadium.text = "+ " +GameManager.instance.gameData.club.B.c + "% => +" + ((GameManager.instance.gameData.club.B.c + plusValue) + "%") .ToString() + "\n( + " + plusValue.ToString() + "% )";
 		}
 
-		if(EventController.instance.refAccessoryClick.accessoryLvl[GameManager.instance.LevelFalcilites()].typeIncrease == TypeIncrease.troBon)
+		if(EventController.instance.refAccessoryClick.accessoryLvl[GameManager.instance.LevelFalcilites()].typeIncrease == TypeIncrease.legenBon)
 		{
 			int plusValue = EventController.instance.refAccessoryClick.accessoryLvl[GameManager.instance.LevelFalcilites()].speed;
 			recoveryEnerySpeedPersonalStadium.text = "+ " + GameManager.instance.gameData.club.B.d + "% => +" + ((GameManager.instance.gameData.club.B.d + plusValue) + "%") .ToString() + "\n( + " + plusValue.ToString() + "% )";

@@ -854,7 +854,7 @@ public partial class GameManager : MonoBehaviour
             encodedAvt = EncodeAvatar(gameData.avatar),
             mmr = gameData.mmr,
             rating = (int) Mathf.RoundToInt(gameData.myTennisLevel),
-            clubName = gameData.clubName,
+            clubName = gameData.club.name,
             gid = gameData.gameID
         };
     }

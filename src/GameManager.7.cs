@@ -415,6 +415,10 @@ public partial class GameManager : MonoBehaviour
 			EventController2.instance.OutOfPass ();
 		}else {
 	
+		// The request spends a pass; from a full count the 1800 s refill timer starts now.
+		if (instance.gameData.trainingPass >= maxTrainingPass) instance.gameData.timeUseTrainingPass = DateTime.UtcNow.ToFileTimeUtc ();
+		instance.gameData.trainingPass--;
+		EventController.instance.UpdateGoldCash ();
 		iCreatedMatchFriendly = true;
 		DatabaseReference dbr = getDBRmessage();
 

@@ -949,7 +949,7 @@ public partial class GameManager : MonoBehaviour {
 
 
         // Marks every club reward as already taken for the player who just joined.
-        gameData.gotClubLocalRewarded = gameData.gotClubGlobalRewarded = gameData.gotClubAmericaRewared = gameData.gotClubAsiaRewarded = gameData.gotClubEuropeRewarded = gameData.gotClubAfricaRewarded = true;
+        gameData.gotClubLocalRewarded = gameData.gotClubGlobalRewarded = gameData.gotClubAmericaRewared = gameData.gotClubAsiaRewarded = gameData.gotClubEuropeRewarded = gameData.gotClubOceanaRewarded = gameData.gotClubAfricaRewarded = true;
     }
 
     public void PlayAccessoriesNumberOfTime(int times)
@@ -990,15 +990,23 @@ public partial class GameManager : MonoBehaviour {
     {
         FirebaseDatabase.DefaultInstance
         .GetReferenceFromUrl("https://sample-project.example/")
-      .Child("clubID").Child(gameData.club.id).Child("members").OrderByChild("ratting").LimitToLast(5).GetValueAsync().ContinueWith(task =>
+      .Child("clubID").Child(gameData.club.id).Child("member").GetValueAsync().ContinueWith(task =>
       {
           if (!task.IsFaulted && task.IsCompleted)
           {
               DataSnapshot snapshot = task.Result;
               float avrg = 0;
+              // Each member's entry is the InfoDisplayPlayers JSON that UpdateHighScore writes; the
+              // five best ratings are summed.
+              List<int> ratings = new List<int>();
               foreach (var child in snapshot.Children)
               {
-                  avrg += Int32.Parse(child.Child("ratting").Value.ToString());
+                  ratings.Add(JsonUtility.FromJson<InfoDisplayPlayers>(child.Value.ToString()).rating);
+              }
+              ratings.Sort();
+              for (int i = Math.Max(0, ratings.Count - 5); i < ratings.Count; i++)
+              {
+                  avrg += ratings[i];
               }
               // Always divides by 5, even when fewer members came back. For example, ratings 10,
               // 20 and 30 give 60 / 5 = 12.
@@ -1015,7 +1023,7 @@ public partial class GameManager : MonoBehaviour {
     }
     public void SubHandleClubDataChange()
     {
-        getDBRmessage().Child("clubID").Child(gameData.club.id).Child("data").ValueChanged += HandleClubValueChange;
+        getDBRmessage().Child("clubID").Child(gameData.club.id).Child("data").ValueChanged -= HandleClubValueChange;
     }
 
     public void CloseClubInfo()

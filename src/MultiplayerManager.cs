@@ -164,6 +164,15 @@ public class MultiplayerManager : Photon.MonoBehaviour
                 level1 += playersOpponentSubtractTenisLevel[k] * 10;
             }
         }
+        // The club's fillers on the card (no player behind them) play with their rating.
+        if ((isTeamMatch || isLegendMatch) && c1 != null)
+        {
+            level1 += c1.TotalRattingNotByMember();
+        }
+        if (isTeamMatch && c2 != null)
+        {
+            level2 += c2.TotalRattingNotByMember();
+        }
         // Team 2 of a legend match is the coach alone; the damage of the cards is already taken off
         // its rating (SendDamagedOfPlayer).
         if (isLegendMatch)

@@ -12,15 +12,6 @@ public class ProfileTests
     /// The scene's links that scene data cannot state: the ranking list is one object under two
     /// names, and the licence's name texts are its input fields' text components.
     /// </summary>
-    static void LinkScene()
-    {
-        EventController.instance.backgroundRankingList = EventController2.instance.contentllTour;
-        var panel = EventController.instance.getLicencesPanel.transform;
-        panel.GetChild(0).GetChild(0).GetComponent<InputField>().textComponent = EventController.instance.firstNameGetLicense;
-        panel.GetChild(1).GetChild(0).GetComponent<InputField>().textComponent = EventController.instance.lastNameGetLicense;
-        panel.GetChild(5).GetChild(0).GetComponent<InputField>().textComponent = EventController.instance.nickNameTxt;
-    }
-
     static void FillLicence(TestGame game, string first, string last)
     {
         game.Press("EventController.PopupGetLicences");
@@ -47,7 +38,6 @@ public class ProfileTests
     public void ALicenceRenamesThePlayerInTheDataTheRankingAndTheCloudProfile()
     {
         var game = new TestGame();
-        LinkScene();
         int free = Data.remainFreeUpdateLicense;
         FillLicence(game, "roger", "federer");
         game.Press("EventController.GetMyLicence");
@@ -71,7 +61,6 @@ public class ProfileTests
     public void ARefusedLicenceTakesNeitherAFreeChangeNorGold()
     {
         var game = new TestGame();
-        LinkScene();
         string first = Data.myName.firstName;
         Data.gold = 400;
         FillLicence(game, "ro", "federer");

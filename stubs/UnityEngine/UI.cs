@@ -458,6 +458,16 @@ namespace UnityEngine.UI
                 var v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
                 if (v == normalized) return;
                 normalized = v;
+                if (content != null)
+                {
+                    // The content moves so that the normalized position shows: 1 is the top (vertical), 0 the left.
+                    var view = (viewport != null ? viewport : (RectTransform)transform).rect.size;
+                    var hidden = content.rect.size - view;
+                    var p = content.anchoredPosition;
+                    if (horizontal) p.x = -v.x * Mathf.Max(0, hidden.x);
+                    if (vertical) p.y = (1 - v.y) * Mathf.Max(0, hidden.y);
+                    content.anchoredPosition = p;
+                }
                 onValueChanged.Invoke(v);
             }
         }
