@@ -39,18 +39,18 @@ public partial class GameManager : MonoBehaviour {
             EventController2.instance.RankMeLeagueGlobalLastWeek.gameObject.SetActive(true);
             // A rank of -1 means the player was not found in this snapshot. It is shown as "---"
             // and never qualifies for a prize.
-            int rank = RankLeagueOverDataSnapshot(dataSnapShot, Country.International);
+            int rank = RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.International);
 
-            // Each league has its own reward flag. The flag is set only after the cash is added,
-            // so this block runs once per flag. Opening the screen again only logs.
+            // Each league has its own reward flag. The flag is set at the end of this block, so it
+            // runs once per flag. Opening the screen again only logs.
             if (!instance.gameData.gotGlobalRewarded)
             {
                 // The path through the reward panel's children depends on the prefab hierarchy.
                 // Index 0 is shown, index 1 holds the prize text and index 2 is hidden.
                 GameObject t = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                // Only ranks 0 to 49 are counted as top 50, and -1 is excluded explicitly.
-                if (rank < 50 && rank != -1)
+                // Only ranks 1 to 50 are counted as top 50 and paid, and -1 is excluded explicitly.
+                if (rank <= 50 && rank != -1)
                 {
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                     // The prize depends on both the league index and the rank. It is stored on
@@ -58,6 +58,10 @@ public partial class GameManager : MonoBehaviour {
                     // value.
                     EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, true, rank);
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                    // Cash goes up by the same value that the panel shows, and UpdateGoldCash then
+                    // refreshes the displayed balance.
+                    instance.gameData.cash += EventController2.instance.prizeLeague;
+                    EventController.instance.UpdateGoldCash();
                 }
 
                 EventController2.instance.textDetailPrize.text = "Congratulation! You have finished rank " + rank +
@@ -67,10 +71,6 @@ public partial class GameManager : MonoBehaviour {
                 t.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                 t.transform.GetChild(0).gameObject.SetActive(true);
                 t.transform.GetChild(2).gameObject.SetActive(false);
-                // Cash goes up by the same value that the panel shows, and UpdateGoldCash then
-                // refreshes the displayed balance.
-                instance.gameData.cash += EventController2.instance.prizeLeague;
-                EventController.instance.UpdateGoldCash();
                 instance.gameData.gotGlobalRewarded = true;
 
             }
@@ -81,7 +81,7 @@ public partial class GameManager : MonoBehaviour {
 
             // The rank is looked up again here rather than reusing the earlier value. Both lookups
             // read the same snapshot.
-            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week Global Rank: " + (RankLeagueOverDataSnapshot(dataSnapShot, Country.International) == -1 ? "---" : RankLeagueOverDataSnapshot(dataSnapShot, Country.International).ToString());
+            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week Global Rank: " + (RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.International) == -1 ? "---" : RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.International).ToString());
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.lastWeekTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;
@@ -100,18 +100,20 @@ public partial class GameManager : MonoBehaviour {
         {
             // The national league ranks against the player's own country instead of
             // Country.International.
-            int rank = RankLeagueOverDataSnapshot(dataSnapShot, gameData.myCountry);
+            int rank = RankLeagueOverDataSnapshotLastWeek(dataSnapShot, gameData.myCountry);
 
             // NATIONAL REWARD
             if (!instance.gameData.gotLocalRewarded)
             {
                 GameObject t = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                if (rank < 50 && rank != -1)
+                if (rank <= 50 && rank != -1)
                 {
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                     EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, true, rank);
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                    instance.gameData.cash += EventController2.instance.prizeLeague;
+                    EventController.instance.UpdateGoldCash();
                 }
 
                 EventController2.instance.textDetailPrize.text = "Congratulation! You have finished rank " + rank +
@@ -122,8 +124,6 @@ public partial class GameManager : MonoBehaviour {
                 t.transform.GetChild(0).gameObject.SetActive(true);
                 t.transform.GetChild(2).gameObject.SetActive(false);
                
-                instance.gameData.cash += EventController2.instance.prizeLeague;
-                EventController.instance.UpdateGoldCash();
                
                 instance.gameData.gotLocalRewarded = true;
             }
@@ -136,7 +136,7 @@ public partial class GameManager : MonoBehaviour {
             // activates it before. The order makes no difference here because nothing in between
             // reads the row.
             EventController2.instance.RankMeLeagueGlobalLastWeek.gameObject.SetActive(true);
-            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week Local Rank: " + (RankLeagueOverDataSnapshot(dataSnapShot, gameData.myCountry) == -1 ? "---" : RankLeagueOverDataSnapshot(dataSnapShot, gameData.myCountry).ToString());
+            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week Local Rank: " + (RankLeagueOverDataSnapshotLastWeek(dataSnapShot, gameData.myCountry) == -1 ? "---" : RankLeagueOverDataSnapshotLastWeek(dataSnapShot, gameData.myCountry).ToString());
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.lastWeekTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;
@@ -148,7 +148,7 @@ public partial class GameManager : MonoBehaviour {
 
         if (showWhichLeagueLastWeek == 2 && EventController.instance.FindMyContinent() == Continent.America)
         {
-            int rank = RankLeagueOverDataSnapshot(dataSnapShot, Country.America);
+            int rank = RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.America);
 
 
             // Each continent has its own reward flag, so one player can collect prizes from the
@@ -157,11 +157,13 @@ public partial class GameManager : MonoBehaviour {
             {
                 GameObject t = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                if (rank < 50 && rank != -1)
+                if (rank <= 50 && rank != -1)
                 {
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                     EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, true, rank);
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                    instance.gameData.cash += EventController2.instance.prizeLeague;
+                    EventController.instance.UpdateGoldCash();
                 }
 
                 EventController2.instance.textDetailPrize.text = "Congratulation! You have finished rank " + rank +
@@ -170,8 +172,6 @@ public partial class GameManager : MonoBehaviour {
                 t.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                 t.transform.GetChild(0).gameObject.SetActive(true);
                 t.transform.GetChild(2).gameObject.SetActive(false);
-                instance.gameData.cash += EventController2.instance.prizeLeague;
-                EventController.instance.UpdateGoldCash();
                 instance.gameData.gotAmericaRewared = true;
 
             }
@@ -181,7 +181,7 @@ public partial class GameManager : MonoBehaviour {
             }
 
             EventController2.instance.RankMeLeagueGlobalLastWeek.gameObject.SetActive(true);
-            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week League America Rank: " + (RankLeagueOverDataSnapshot(dataSnapShot, Country.America) == -1 ? "---" : RankLeagueOverDataSnapshot(dataSnapShot, Country.America).ToString());
+            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week League America Rank: " + (RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.America) == -1 ? "---" : RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.America).ToString());
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.lastWeekTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;
@@ -193,18 +193,20 @@ public partial class GameManager : MonoBehaviour {
 
         if (showWhichLeagueLastWeek == 4 && EventController.instance.FindMyContinent() == Continent.Europe)
         {
-            int rank = RankLeagueOverDataSnapshot(dataSnapShot, Country.Europe);
+            int rank = RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Europe);
 
 
             if (!instance.gameData.gotEuropeRewarded)
             {
                 GameObject t = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                if (rank < 50 && rank != -1)
+                if (rank <= 50 && rank != -1)
                 {
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                     EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, true, rank);
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                    instance.gameData.cash += EventController2.instance.prizeLeague;
+                    EventController.instance.UpdateGoldCash();
                 }
 
                 EventController2.instance.textDetailPrize.text = "Congratulation! You have finished rank " + rank +
@@ -213,8 +215,6 @@ public partial class GameManager : MonoBehaviour {
                 t.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                 t.transform.GetChild(0).gameObject.SetActive(true);
                 t.transform.GetChild(2).gameObject.SetActive(false);
-                instance.gameData.cash += EventController2.instance.prizeLeague;
-                EventController.instance.UpdateGoldCash();
                 instance.gameData.gotEuropeRewarded = true;
 
             }
@@ -224,7 +224,7 @@ public partial class GameManager : MonoBehaviour {
             }
 
             EventController2.instance.RankMeLeagueGlobalLastWeek.gameObject.SetActive(true);
-            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week League Europe Rank: " + (RankLeagueOverDataSnapshot(dataSnapShot, Country.Europe) == -1 ? "---" : RankLeagueOverDataSnapshot(dataSnapShot, Country.Europe).ToString());
+            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week League Europe Rank: " + (RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Europe) == -1 ? "---" : RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Europe).ToString());
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.lastWeekTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;
@@ -236,17 +236,19 @@ public partial class GameManager : MonoBehaviour {
 
         if (showWhichLeagueLastWeek == 3 && EventController.instance.FindMyContinent() == Continent.Asia)
         {
-            int rank = RankLeagueOverDataSnapshot(dataSnapShot, Country.Asian);
+            int rank = RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Asian);
 
             if (!instance.gameData.gotAsiaRewarded)
             {
                 GameObject t = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                if (rank < 50 && rank != -1)
+                if (rank <= 50 && rank != -1)
                 {
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                     EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, true, rank);
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                    instance.gameData.cash += EventController2.instance.prizeLeague;
+                    EventController.instance.UpdateGoldCash();
                 }
 
                 EventController2.instance.textDetailPrize.text = "Congratulation! You have finished rank " + rank +
@@ -255,8 +257,6 @@ public partial class GameManager : MonoBehaviour {
                 t.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                 t.transform.GetChild(0).gameObject.SetActive(true);
                 t.transform.GetChild(2).gameObject.SetActive(false);
-                instance.gameData.cash += EventController2.instance.prizeLeague;
-                EventController.instance.UpdateGoldCash();
                 instance.gameData.gotAsiaRewarded = true;
 
             }
@@ -266,7 +266,7 @@ public partial class GameManager : MonoBehaviour {
             }
 
             EventController2.instance.RankMeLeagueGlobalLastWeek.gameObject.SetActive(true);
-            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week League Asia Rank: " + (RankLeagueOverDataSnapshot(dataSnapShot, Country.Asian) == -1 ? "---" : RankLeagueOverDataSnapshot(dataSnapShot, Country.Asian).ToString());
+            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week League Asia Rank: " + (RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Asian) == -1 ? "---" : RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Asian).ToString());
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.lastWeekTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;
@@ -278,18 +278,20 @@ public partial class GameManager : MonoBehaviour {
 
         if (showWhichLeagueLastWeek == 5 && EventController.instance.FindMyContinent() == Continent.Oceania)
         {
-            int rank = RankLeagueOverDataSnapshot(dataSnapShot, Country.Oceania);
+            int rank = RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Oceania);
 
 
             if (!instance.gameData.gotOceanaRewarded)
             {
                 GameObject t = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                if (rank < 50 && rank != -1)
+                if (rank <= 50 && rank != -1)
                 {
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                     EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, true, rank);
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                    instance.gameData.cash += EventController2.instance.prizeLeague;
+                    EventController.instance.UpdateGoldCash();
                 }
 
                 EventController2.instance.textDetailPrize.text = "Congratulation! You have finished rank " + rank +
@@ -298,8 +300,6 @@ public partial class GameManager : MonoBehaviour {
                 t.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                 t.transform.GetChild(0).gameObject.SetActive(true);
                 t.transform.GetChild(2).gameObject.SetActive(false);
-                instance.gameData.cash += EventController2.instance.prizeLeague;
-                EventController.instance.UpdateGoldCash();
                 instance.gameData.gotOceanaRewarded = true;
 
             }
@@ -309,9 +309,7 @@ public partial class GameManager : MonoBehaviour {
             }
 
             EventController2.instance.RankMeLeagueGlobalLastWeek.gameObject.SetActive(true);
-            // This label uses RankOverDataSnapshot, while the reward check above uses
-            // RankLeagueOverDataSnapshot.
-            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week Ocenia and Australia Rank: " + (RankOverDataSnapshot(dataSnapShot, Country.Oceania) == -1 ? "---" : RankOverDataSnapshot(dataSnapShot, Country.Oceania).ToString());
+            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week Ocenia and Australia Rank: " + (RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Oceania) == -1 ? "---" : RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Oceania).ToString());
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.lastWeekTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;
@@ -322,17 +320,19 @@ public partial class GameManager : MonoBehaviour {
         // AFRICA
         if (showWhichLeagueLastWeek == 6 && EventController.instance.FindMyContinent() == Continent.Africa)
         {
-            int rank = RankLeagueOverDataSnapshot(dataSnapShot, Country.Africa);
+            int rank = RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Africa);
 
             if (!instance.gameData.gotAfricaRewarded)
             {
                 GameObject t = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                if (rank < 50 && rank != -1)
+                if (rank <= 50 && rank != -1)
                 {
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                     EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, true, rank);
                     EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                    instance.gameData.cash += EventController2.instance.prizeLeague;
+                    EventController.instance.UpdateGoldCash();
                 }
 
                 EventController2.instance.textDetailPrize.text = "Congratulation! You have finished rank " + rank +
@@ -341,8 +341,6 @@ public partial class GameManager : MonoBehaviour {
                 t.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                 t.transform.GetChild(0).gameObject.SetActive(true);
                 t.transform.GetChild(2).gameObject.SetActive(false);
-                instance.gameData.cash += EventController2.instance.prizeLeague;
-                EventController.instance.UpdateGoldCash();
                 instance.gameData.gotAfricaRewarded = true;
 
             }
@@ -352,7 +350,7 @@ public partial class GameManager : MonoBehaviour {
             }
 
             EventController2.instance.RankMeLeagueGlobalLastWeek.gameObject.SetActive(true);
-            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week Africa Rank: " + (RankOverDataSnapshot(dataSnapShot, Country.Africa) == -1 ? "---" : RankOverDataSnapshot(dataSnapShot, Country.Africa).ToString());
+            EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Last Week Africa Rank: " + (RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Africa) == -1 ? "---" : RankLeagueOverDataSnapshotLastWeek(dataSnapShot, Country.Africa).ToString());
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.lastWeekTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobalLastWeek.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;

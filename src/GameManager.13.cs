@@ -91,7 +91,7 @@ public partial class GameManager : MonoBehaviour
         if (showWhichLeague == 5 && EventController.instance.FindMyContinent() == Continent.Oceania) //Oceania
         {
             EventController2.instance.RankMeLeagueGlobal.gameObject.SetActive(true);
-            EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Rank In Ocenia and Australia: " + (RankOverDataSnapshot(dataSnapShot, Country.Oceania) != -1 ? RankOverDataSnapshot(dataSnapShot, Country.Oceania) + "" : "---");
+            EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Rank In Ocenia and Australia: " + (RankLeagueOverDataSnapshot(dataSnapShot, Country.Oceania) != -1 ? RankLeagueOverDataSnapshot(dataSnapShot, Country.Oceania) + "" : "---");
             EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.weeklyTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;
@@ -101,7 +101,7 @@ public partial class GameManager : MonoBehaviour
         if (showWhichLeague == 6 && EventController.instance.FindMyContinent() == Continent.Africa) //Africa
         {
             EventController2.instance.RankMeLeagueGlobal.gameObject.SetActive(true);
-            EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Rank In Africa: " + (RankOverDataSnapshot(dataSnapShot, Country.Africa) != -1 ? RankOverDataSnapshot(dataSnapShot, Country.Africa) + "" : "---");
+            EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Your Rank In Africa: " + (RankLeagueOverDataSnapshot(dataSnapShot, Country.Africa) != -1 ? RankLeagueOverDataSnapshot(dataSnapShot, Country.Africa) + "" : "---");
             EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = gameData.weeklyTotalWinning.ToString();
             EventController.instance.ApplyAvatarToImage(EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(2).gameObject, gameData.avatar, true);
             EventController2.instance.RankMeLeagueGlobal.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = gameData.myNickName;

@@ -49,23 +49,22 @@ public partial class GameManager : MonoBehaviour
             {
                  GameObject reward = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                    // A rank of -1 is treated as "not ranked". Only ranks 0 to 49 compute a new
-                    // prize from PrizeLeague.
-                    if (rank < 50 && rank != -1)
+                    // A rank of -1 is treated as "not ranked". Only ranks 1 to 50 compute a new
+                    // prize from PrizeLeague and are paid it.
+                    if (rank <= 50 && rank != -1)
                     {
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                         EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, false, rank);
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                        // The gold is added, and UpdateGoldCash runs right after so the shown
+                        // balance matches gameData.gold.
+                        instance.gameData.gold += EventController2.instance.prizeLeague;
+                        EventController.instance.UpdateGoldCash();
                     }
                     EventController2.instance.textDetailPrize.text = "Congratulation! Your clan have finished rank " +  rank + " Global in the last week, Here is your reward!";
                     reward.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                     reward.transform.GetChild(0).gameObject.SetActive(false);
                     reward.transform.GetChild(2).gameObject.SetActive(true);
-
-                    // The gold is added, and UpdateGoldCash runs right after so the shown balance
-                    // matches gameData.gold.
-                    instance.gameData.gold += EventController2.instance.prizeLeague;
-                    EventController.instance.UpdateGoldCash();
 
                     instance.gameData.gotClubGlobalRewarded = true;
                 
@@ -107,18 +106,18 @@ public partial class GameManager : MonoBehaviour
             {
                  GameObject reward = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                    if (rank < 50 && rank != -1)
+                    if (rank <= 50 && rank != -1)
                     {
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                         EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, false, rank);
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                        instance.gameData.gold += EventController2.instance.prizeLeague;
+                        EventController.instance.UpdateGoldCash();
                     }
                     EventController2.instance.textDetailPrize.text = "Congratulation! Your clan have finished rank " +  rank + " Local in the last week, Here is your reward!";
                     reward.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                     reward.transform.GetChild(0).gameObject.SetActive(false);
                     reward.transform.GetChild(2).gameObject.SetActive(true);
-                    instance.gameData.gold += EventController2.instance.prizeLeague;
-                    EventController.instance.UpdateGoldCash();
 
                     instance.gameData.gotClubLocalRewarded = true;
                 
@@ -152,18 +151,18 @@ public partial class GameManager : MonoBehaviour
             {
                  GameObject reward = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                    if (rank < 50 && rank != -1)
+                    if (rank <= 50 && rank != -1)
                     {
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                         EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, false, rank);
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                        instance.gameData.gold += EventController2.instance.prizeLeague;
+                        EventController.instance.UpdateGoldCash();
                     }
                     EventController2.instance.textDetailPrize.text = "Congratulation! Your clan have finished rank " +  rank + " America in the last week, Here is your reward!";
                     reward.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                     reward.transform.GetChild(0).gameObject.SetActive(false);
                     reward.transform.GetChild(2).gameObject.SetActive(true);
-                    instance.gameData.gold += EventController2.instance.prizeLeague;
-                    EventController.instance.UpdateGoldCash();
 
                     instance.gameData.gotClubAmericaRewared = true;
                
@@ -194,18 +193,18 @@ public partial class GameManager : MonoBehaviour
             {
                  GameObject reward = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                    if (rank < 50 && rank != -1)
+                    if (rank <= 50 && rank != -1)
                     {
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                         EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, false, rank);
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                        instance.gameData.gold += EventController2.instance.prizeLeague;
+                        EventController.instance.UpdateGoldCash();
                     }
                     EventController2.instance.textDetailPrize.text = "Congratulation! Your clan have finished rank " +  rank + " Asia in the last week, Here is your reward!";
                     reward.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                     reward.transform.GetChild(0).gameObject.SetActive(false);
                     reward.transform.GetChild(2).gameObject.SetActive(true);
-                    instance.gameData.gold += EventController2.instance.prizeLeague;
-                    EventController.instance.UpdateGoldCash();
 
                     instance.gameData.gotClubAsiaRewarded = true;
                 
@@ -236,18 +235,18 @@ public partial class GameManager : MonoBehaviour
             {
                  GameObject reward = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                    if (rank < 50 && rank != -1)
+                    if (rank <= 50 && rank != -1)
                     {
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                         EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, false, rank);
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                        instance.gameData.gold += EventController2.instance.prizeLeague;
+                        EventController.instance.UpdateGoldCash();
                     }
                     EventController2.instance.textDetailPrize.text = "Congratulation! Your clan have finished rank " +  rank + " Europe in the last week, Here is your reward!";
                     reward.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                     reward.transform.GetChild(0).gameObject.SetActive(false);
                     reward.transform.GetChild(2).gameObject.SetActive(true);
-                    instance.gameData.gold += EventController2.instance.prizeLeague;
-                    EventController.instance.UpdateGoldCash();
 
                     instance.gameData.gotClubEuropeRewarded = true;
                
@@ -278,18 +277,18 @@ public partial class GameManager : MonoBehaviour
             {
                  GameObject reward = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                   if (rank < 50 && rank != -1)
+                   if (rank <= 50 && rank != -1)
                     {
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                         EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, false, rank);
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                        instance.gameData.gold += EventController2.instance.prizeLeague;
+                        EventController.instance.UpdateGoldCash();
                     }
                     EventController2.instance.textDetailPrize.text = "Congratulation! Your clan have finished rank " +  rank + " Oceana in the last week, Here is your reward!";
                     reward.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                     reward.transform.GetChild(0).gameObject.SetActive(false);
                     reward.transform.GetChild(2).gameObject.SetActive(true);
-                    instance.gameData.gold += EventController2.instance.prizeLeague;
-                    EventController.instance.UpdateGoldCash();
 
                     instance.gameData.gotClubOceanaRewarded = true;
                 
@@ -321,18 +320,18 @@ public partial class GameManager : MonoBehaviour
             {
                  GameObject reward = EventController2.instance.leagueRewardPanel.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(1).gameObject;
 
-                    if (rank < 50 && rank != -1)
+                    if (rank <= 50 && rank != -1)
                     {
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
                         EventController2.instance.prizeLeague = PrizeLeague(showWhichLeagueLastWeek, false, rank);
                         EventController2.instance.leagueRewardPanel.gameObject.SetActive(true);
+                        instance.gameData.gold += EventController2.instance.prizeLeague;
+                        EventController.instance.UpdateGoldCash();
                     }
                     EventController2.instance.textDetailPrize.text = "Congratulation! Your clan have finished rank " +  rank + " Africa in the last week, Here is your reward!";
                     reward.transform.GetChild(1).GetComponent<Text>().text = FormatPrize(EventController2.instance.prizeLeague);
                     reward.transform.GetChild(0).gameObject.SetActive(false);
                     reward.transform.GetChild(2).gameObject.SetActive(true);
-                    instance.gameData.gold += EventController2.instance.prizeLeague;
-                    EventController.instance.UpdateGoldCash();
 
                     instance.gameData.gotClubAfricaRewarded = true;
                 

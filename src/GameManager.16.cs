@@ -99,9 +99,10 @@ public partial class GameManager : MonoBehaviour
         interMsgs = args.Snapshot;
         EventController.instance.ListMessage(args.Snapshot);
         SubtractHandleInternational();
-        // The room is capped at 150 messages. One change deletes only the first child, the oldest
-        // one; that deletion fires this handler again until the count drops below the cap.
-        if (args.Snapshot.ChildrenCount >= 150)
+        // The room is capped at the 100 messages this query lists. One notification deletes only
+        // the first child, the oldest one listed; the handler is detached above, so the next
+        // opening of the room prunes the next one.
+        if (args.Snapshot.ChildrenCount >= 100)
         {
             // Get the first child, the oldest message.
             var getDb = getDBRmessage();
@@ -154,10 +155,11 @@ public partial class GameManager : MonoBehaviour
             return; 
         }
         int now = int.Parse(args.Snapshot.Value.ToString());
-        // A counter of 0 means nothing has been synced yet. It is set one below the server count
-        // so that only the newest message is fetched. Example: server count 40 sets it to 39, and
-        // one message is fetched.
-        if (GameManager.instance.gameData.currentTotalMsg == 0)
+        // A counter of 0 means nothing has been synced yet, and a counter above the server's was
+        // synced with another club's count. It is set one below the server count so that only
+        // the newest message is fetched. Example: server count 40 sets it to 39, and one message
+        // is fetched.
+        if (GameManager.instance.gameData.currentTotalMsg == 0 || now < GameManager.instance.gameData.currentTotalMsg)
         {
             GameManager.instance.gameData.totalMsg = new LinkedList<MessageClubFormat>();
             GameManager.instance.gameData.initNrChatClub = now - 1;

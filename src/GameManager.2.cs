@@ -101,9 +101,29 @@ return;
         EventController.instance.mainCanvas.gameObject.SetActive(true);
         actions.Remove(DeactiveLeague);
 
-        // Drops the references to the league ranking lists when the panel closes.
+        // Drops the references to the league ranking lists when the panel closes, and detaches
+        // the boards' listeners (the queries the subscribe methods built), so that reopening
+        // subscribes each board once again instead of adding a second listener.
         EventController2.instance.llGlobal = EventController2.instance.llLocal = EventController2.instance.llAmerica = EventController2.instance.llAsia = EventController2.instance.llOceana = EventController2.instance.llEurope = EventController2.instance.llAfrica = null;
         EventController2.instance.llClubGlobal = EventController2.instance.llClubAsia = EventController2.instance.llClubAmerica = EventController2.instance.llClubAsia = EventController2.instance.llClubEurope = EventController2.instance.llClubOceana = EventController2.instance.llClubAfrica = EventController2.instance.llClubLocal = null;
+        DatabaseReference db = getDBRmessage();
+        db.Child("ThisWeekU").OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleGlobalLeagueChange;
+        db.Child("ThisWeekUCountry").Child("" + gameData.myCountry).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleUserLeagueCountryValueChanged;
+        db.Child("ThisWeekUContinent").Child("" + Continent.America).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankAmericaValueChangedLeague;
+        db.Child("ThisWeekUContinent").Child("" + Continent.Asia).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankAsiaValueChangedLeague;
+        db.Child("ThisWeekUContinent").Child("" + Continent.Europe).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankEuropeValueChangedLeague;
+        db.Child("ThisWeekUContinent").Child("" + Continent.Oceania).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankOceaniaValueChangedLeague;
+        db.Child("ThisWeekUContinent").Child("" + Continent.Africa).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankAfricaValueChangedLeague;
+        db.Child("ThisWeekT").OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankTeamGlobalValueChangedLeague;
+        if (gameData.joinedClubs)
+        {
+            db.Child("ThisWeekTCountry").Child("" + gameData.club.region).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankTeamLocalValueChangedLeague;
+        }
+        db.Child("ThisWeekTContinent").Child("" + Continent.America).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankTeamAmericaValueChangedLeague;
+        db.Child("ThisWeekTContinent").Child("" + Continent.Asia).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankTeamAsiaValueChangedLeague;
+        db.Child("ThisWeekTContinent").Child("" + Continent.Europe).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankTeamEuropeValueChangedLeague;
+        db.Child("ThisWeekTContinent").Child("" + Continent.Oceania).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankTeamOceaniaValueChangedLeague;
+        db.Child("ThisWeekTContinent").Child("" + Continent.Africa).OrderByChild("winning").LimitToLast(100).ValueChanged -= HandleRankTeamAfricaValueChangedLeague;
     }
     public void DeactiveLeagueLastWeek()
     {
@@ -116,9 +136,23 @@ return;
     {
         EventController.instance.mainCanvas.gameObject.SetActive(true);
 
-        // Drops the references to the world leaderboard lists when the leaderboard closes.
+        // Drops the references to the world leaderboard lists when the leaderboard closes, and
+        // detaches the boards' listeners, so that reopening subscribes each board once again.
         EventController2.instance.worldClubGlobal = EventController2.instance.worldClubAmerica = EventController2.instance.worldClubAsia = EventController2.instance.worldClubEurope = EventController2.instance.worldClubOceana = EventController2.instance.worldClubAfrica = null;
         EventController2.instance.worldLocal = EventController2.instance.worldAmerica = EventController2.instance.worldAsia = EventController2.instance.worldEurope = EventController2.instance.worldOceana = EventController2.instance.worldAfrica = null;
+        SubHandleRankUserGlobal();
+        SubHandleRankUserLocal();
+        SubHandleRankUserAmerica();
+        SubHandleRankUserAsia();
+        SubHandleRankUserEurope();
+        SubHandleRankUserOceana();
+        SubHandleRankUserAfrica();
+        SubHandleRankTeamGlobal();
+        SubHandleRankClubAmerica();
+        SubHandleRankClubAsia();
+        SubHandleRankClubEurope();
+        SubHandleRankClubOceania();
+        SubHandleRankClubAfrica();
 
         isShowingllRanking = false;
         llRanking.gameObject.SetActive(false);

@@ -585,8 +585,9 @@ public partial class GameManager : MonoBehaviour
 		advancedSeach1Panel.transform.GetChild (2).GetChild (0).GetComponent<Text> ().text = memberMin.ToString ();
 		advancedSeach1Panel.transform.GetChild (3).GetChild (0).GetComponent<Text> ().text = memberMax.ToString ();
 		advancedSeach1Panel.transform.GetChild (4).GetChild (0).GetComponent<Text> ().text = minimumPointSearchClub.ToString ();
-		// Country.None is shown as "Any" rather than as the enum name.
-		if (locationClubSearch == Country.None)
+		// Country 0 (International), which matches every club, is shown as "Any" rather than as
+		// the enum name, as in the location list.
+		if (locationClubSearch == Country.International)
 			advancedSeach1Panel.transform.GetChild (0).GetChild (0).GetComponent<Text> ().text = "Any";
 		advancedSeach1Panel.transform.GetChild (advancedSeach1Panel.transform.childCount - 1).gameObject.SetActive (false);
 		advancedSeach1Panel.transform.GetChild (advancedSeach1Panel.transform.childCount - 2).gameObject.SetActive (false);
@@ -599,7 +600,7 @@ public partial class GameManager : MonoBehaviour
 		// same number of children.
 		advancedSeach2Panel.transform.GetChild (advancedSeach1Panel.transform.childCount - 1).gameObject.SetActive (false);
 		advancedSeach2Panel.transform.GetChild (advancedSeach1Panel.transform.childCount - 2).gameObject.SetActive (false);
-		if (locationClubSearch == Country.None)
+		if (locationClubSearch == Country.International)
 			advancedSeach2Panel.transform.GetChild (0).GetChild (0).GetComponent<Text> ().text = "Any";
 	}
 	public void GetWeeklyTotalWinningClub (string id) {

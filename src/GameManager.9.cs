@@ -351,8 +351,9 @@ public partial class GameManager : MonoBehaviour {
             return UnityEngine.Random.Range(101, unit);
         }
         // Scales the player's MMR against the 100th-best MMR. For example, mmr100=2000,
-        // actualMMR=1000 and unit=2000000 give 1000*2000000*0.1/2000 = 100000.
-        return Mathf.RoundToInt(actualMMR * unit * 0.1f / mmr100);
+        // actualMMR=1000 and unit=2000000 give 1000*2000000*0.1/2000 = 100000. The product is
+        // taken in float, as it passes the int range.
+        return Mathf.RoundToInt(actualMMR * (float)unit * 0.1f / mmr100);
     }
 
     public int NumUserLeague(Country c)

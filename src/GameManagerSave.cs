@@ -665,10 +665,6 @@ public partial class GameManager : MonoBehaviour
             return;
         }
 
-        // This redraw always runs, and the showWhichLeague check below can redraw the same
-        // snapshot a second time.
-        UpdateRankLeaguePlayer(EventController2.instance.contentMeGlobalLeague, args.Snapshot);
-
         EventController2.instance.meAmericaDS = args.Snapshot;
 
         EventController2.instance.llAmerica = args.Snapshot;

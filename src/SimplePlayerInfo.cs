@@ -26,17 +26,19 @@ public class SimplePlayerInfo : MonoBehaviour
         SoundController.instance.PlayPos();
 
         // Types 0 and 1 open the profile by simpleInfo.gameID. Type 2 uses playerWinning.id
-        // instead.
+        // instead. The name goes with it for the block and unblock panels and the block list.
         if (type < 2)
         {
             GameManager.instance.tmpINFOPlayer = new SimpleInfo();
             GameManager.instance.tmpINFOPlayer.gameID = simpleInfo.gameID;
+            GameManager.instance.tmpINFOPlayer.name = simpleInfo.name;
             GameManager.instance.ShowInfoPlayer();
             return;
         }
 
         GameManager.instance.tmpINFOPlayer = new SimpleInfo();
         GameManager.instance.tmpINFOPlayer.gameID = playerWinning.id;
+        GameManager.instance.tmpINFOPlayer.name = playerWinning.name;
         GameManager.instance.ShowInfoPlayer();
     }
 
