@@ -30,6 +30,7 @@ namespace Host
         /// handed over to "gameplay". True when it got there.</summary>
         public bool Start(string dataPath)
         {
+            ResetStatics();
             Engine.Reset();
             StandIns.Reset();
             Application.persistentDataPath = dataPath;
@@ -38,6 +39,24 @@ namespace Host
             Scenes.Register();
             Engine.RunOnMain(() => SceneManager.LoadSceneNow(0));
             return Engine.RunUntil(HandedOver, StartFrames);
+        }
+
+        static List<KeyValuePair<FieldInfo, object>> firstStatics;
+
+        /// <summary>A start of the player is a new process: the game's static fields (singletons, flags) begin at
+        /// the values they had at the first start.</summary>
+        static void ResetStatics()
+        {
+            if (firstStatics == null)
+            {
+                firstStatics = Assembly.Load("Game").GetTypes().Where(t => !t.IsGenericTypeDefinition)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false))
+                    .Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)))
+                    .Where(p => p.Value == null || p.Value is string || p.Value.GetType().IsValueType).ToList();
+                return;
+            }
+            foreach (var p in firstStatics) p.Key.SetValue(null, p.Value);
         }
 
         /// <summary>The splash scene is gone and the gameplay scene is the active one.</summary>

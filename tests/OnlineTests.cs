@@ -6,23 +6,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class OnlineTests : IDisposable
+public class OnlineTests
 {
     const string Ranked = "EventController2.vs11Panel/0/0/0/0/";
 
-    /// <summary>A new start is a new process in Unity: the game's statics are back at their defaults (a found search
-    /// stops SearchingMap for the rest of the process).</summary>
-    static TestGame NewGame()
-    {
-        SearchingMap.stop = false;
-        return new TestGame();
-    }
-
-    public void Dispose() { SearchingMap.stop = false; }
-
     static TestGame Begin()
     {
-        var game = NewGame();
+        var game = new TestGame();
         game.Press("TutorialController.SkipTutorial");
         game.Press("EventController.RankedPanelPress");
         return game;
@@ -191,7 +181,7 @@ public class OnlineTests : IDisposable
 
     static TestGame BeginInClub()
     {
-        var game = NewGame();
+        var game = new TestGame();
         game.Press("TutorialController.SkipTutorial");
         EventController.instance.clubName_CreateClubTxt.text = "Club";
         game.Press("EventController.CreateClub");

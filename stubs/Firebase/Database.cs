@@ -1,16 +1,14 @@
 // Stand-in for the Firebase Realtime Database (Firebase.Database): the client API the game calls. Every URL maps to
 // the root of the one in-process database (StandIn/Server in Server.cs). Writes apply at once and return completed
 // tasks, and reads return completed tasks, so a ContinueWith runs on the caller's scheduler (the main loop).
-// Queries: OrderByChild/Key/Value, StartAt, EndAt, EqualTo, LimitToFirst/LimitToLast; a query's children come in
-// ascending query order (by child value: null, false, true, numbers, strings, objects; ties by key). Listeners
-// (ValueChanged, ChildAdded/Changed/Removed) fire on the main loop; -= detaches from an equal query, even one built
-// again from scratch.
+// Queries: OrderByChild, StartAt/EndAt (string), LimitToFirst/LimitToLast; a query's children come in ascending
+// query order (by child value: null, false, true, numbers, strings, objects; ties by key; unordered, by key).
+// ValueChanged listeners fire on the main loop; -= detaches from an equal query, even one built again from scratch.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Firebase.Database.StandIn;
-using Newtonsoft.Json;
 
 namespace Firebase.Database
 {
@@ -40,26 +38,8 @@ namespace Firebase.Database
 
         public event EventHandler<ValueChangedEventArgs> ValueChanged
         {
-            add { Server.Attach(this, EventKind.Value, value); }
-            remove { Server.Detach(this, EventKind.Value, value); }
-        }
-
-        public event EventHandler<ChildChangedEventArgs> ChildAdded
-        {
-            add { Server.Attach(this, EventKind.ChildAdded, value); }
-            remove { Server.Detach(this, EventKind.ChildAdded, value); }
-        }
-
-        public event EventHandler<ChildChangedEventArgs> ChildChanged
-        {
-            add { Server.Attach(this, EventKind.ChildChanged, value); }
-            remove { Server.Detach(this, EventKind.ChildChanged, value); }
-        }
-
-        public event EventHandler<ChildChangedEventArgs> ChildRemoved
-        {
-            add { Server.Attach(this, EventKind.ChildRemoved, value); }
-            remove { Server.Detach(this, EventKind.ChildRemoved, value); }
+            add { Server.Attach(this, value); }
+            remove { Server.Detach(this, value); }
         }
 
         public Task<DataSnapshot> GetValueAsync()
@@ -69,35 +49,30 @@ namespace Firebase.Database
 
         public Query OrderByChild(string path)
         {
-            var s = Ordered();
-            s.Order = OrderBy.Child;
+            if (spec.OrderPath != null)
+                throw new InvalidOperationException("Firebase Database: a query can be ordered only once.");
+            var s = spec.Copy();
             s.OrderPath = Tree.ParsePath(path, false);
-            return Checked(s);
+            return new Query(s);
         }
 
-        public Query OrderByKey()
+        public Query StartAt(string value)
         {
-            var s = Ordered();
-            s.Order = OrderBy.Key;
-            return Checked(s);
+            if (spec.HasStart) throw new InvalidOperationException("Firebase Database: the start of the query was already set.");
+            var s = spec.Copy();
+            s.HasStart = true;
+            s.Start = value;
+            return new Query(s);
         }
 
-        public Query OrderByValue()
+        public Query EndAt(string value)
         {
-            var s = Ordered();
-            s.Order = OrderBy.Value;
-            return Checked(s);
+            if (spec.HasEnd) throw new InvalidOperationException("Firebase Database: the end of the query was already set.");
+            var s = spec.Copy();
+            s.HasEnd = true;
+            s.End = value;
+            return new Query(s);
         }
-
-        public Query StartAt(string value) { return WithStart(value); }
-        public Query StartAt(double value) { return WithStart(Tree.Number(value)); }
-        public Query StartAt(bool value) { return WithStart(value); }
-        public Query EndAt(string value) { return WithEnd(value); }
-        public Query EndAt(double value) { return WithEnd(Tree.Number(value)); }
-        public Query EndAt(bool value) { return WithEnd(value); }
-        public Query EqualTo(string value) { return WithEqual(value); }
-        public Query EqualTo(double value) { return WithEqual(Tree.Number(value)); }
-        public Query EqualTo(bool value) { return WithEqual(value); }
 
         public Query LimitToFirst(int limit)
         {
@@ -113,63 +88,12 @@ namespace Firebase.Database
             return new Query(s);
         }
 
-        /// <summary>Equal when the path and every query parameter are equal.</summary>
-        public override bool Equals(object obj)
-        {
-            var other = obj as Query;
-            return other != null && spec.Equals(other.spec);
-        }
-
-        public override int GetHashCode() { return spec.GetHashCode(); }
-
-        QuerySpec Ordered()
-        {
-            if (spec.Order != OrderBy.None)
-                throw new InvalidOperationException("Firebase Database: a query can be ordered only once.");
-            return spec.Copy();
-        }
-
         QuerySpec Limited(int limit)
         {
             if (limit <= 0) throw new ArgumentException("Firebase Database: a limit must be a positive integer, not " + limit + ".");
             if (spec.First > 0 || spec.Last > 0)
                 throw new InvalidOperationException("Firebase Database: a query can be limited only once.");
             return spec.Copy();
-        }
-
-        Query WithStart(object bound)
-        {
-            if (spec.HasStart) throw new InvalidOperationException("Firebase Database: the start of the query was already set.");
-            var s = spec.Copy();
-            s.HasStart = true;
-            s.Start = bound;
-            return Checked(s);
-        }
-
-        Query WithEnd(object bound)
-        {
-            if (spec.HasEnd) throw new InvalidOperationException("Firebase Database: the end of the query was already set.");
-            var s = spec.Copy();
-            s.HasEnd = true;
-            s.End = bound;
-            return Checked(s);
-        }
-
-        Query WithEqual(object bound)
-        {
-            if (spec.HasStart || spec.HasEnd)
-                throw new InvalidOperationException("Firebase Database: EqualTo can't follow StartAt or EndAt.");
-            var s = spec.Copy();
-            s.HasStart = s.HasEnd = true;
-            s.Start = s.End = bound;
-            return Checked(s);
-        }
-
-        static Query Checked(QuerySpec s)
-        {
-            if (s.Order == OrderBy.Key && ((s.HasStart && !(s.Start is string)) || (s.HasEnd && !(s.End is string))))
-                throw new ArgumentException("Firebase Database: ordered by key, StartAt/EndAt/EqualTo take a string.");
-            return new Query(s);
         }
     }
 
@@ -199,14 +123,6 @@ namespace Firebase.Database
             return Task.CompletedTask;
         }
 
-        public Task SetRawJsonValueAsync(string jsonValue)
-        {
-            if (jsonValue == null) throw new ArgumentNullException("jsonValue");
-            var node = Tree.Parse(jsonValue);
-            Server.Write(new[] { new KeyValuePair<string[], object>(spec.Path, node) });
-            return Task.CompletedTask;
-        }
-
         /// <summary>Sets each value at its path under this reference ("a", "a/b" or "/a/b"), all as one change.</summary>
         public Task UpdateChildrenAsync(IDictionary<string, object> update)
         {
@@ -228,8 +144,6 @@ namespace Firebase.Database
             Server.Write(new[] { new KeyValuePair<string[], object>(spec.Path, null) });
             return Task.CompletedTask;
         }
-
-        public override string ToString() { return "/" + Tree.Join(spec.Path); }
     }
 
     public sealed class DataSnapshot
@@ -253,8 +167,6 @@ namespace Firebase.Database
 
         public bool Exists { get { return node != null; } }
 
-        public bool HasChildren { get { return node is Node; } }
-
         public long ChildrenCount { get { var obj = node as Node; return obj == null ? 0 : obj.Count; } }
 
         /// <summary>In query order for a query's snapshot, otherwise in key order.</summary>
@@ -269,23 +181,11 @@ namespace Firebase.Database
             }
         }
 
-        public DatabaseReference Reference { get { return new DatabaseReference(path); } }
-
         /// <summary>Never null: an absent child gives an empty snapshot.</summary>
         public DataSnapshot Child(string path)
         {
             var p = Tree.ParsePath(path, false);
             return new DataSnapshot(Tree.Append(this.path, p), Tree.Get(node, p), null);
-        }
-
-        public bool HasChild(string path) { return Tree.Get(node, Tree.ParsePath(path, false)) != null; }
-
-        /// <summary>The value as JSON; null when absent.</summary>
-        public string GetRawJsonValue() { return node == null ? null : Tree.Serialize(node, order, Formatting.None); }
-
-        public override string ToString()
-        {
-            return "DataSnapshot { key = " + (Key ?? "null") + ", value = " + (GetRawJsonValue() ?? "null") + " }";
         }
     }
 
@@ -306,19 +206,5 @@ namespace Firebase.Database
 
         public DataSnapshot Snapshot { get; private set; }
         public DatabaseError DatabaseError { get; private set; }
-    }
-
-    public class ChildChangedEventArgs : EventArgs
-    {
-        public ChildChangedEventArgs(DataSnapshot snapshot, DatabaseError error, string previousChildName)
-        {
-            Snapshot = snapshot;
-            DatabaseError = error;
-            PreviousChildName = previousChildName;
-        }
-
-        public DataSnapshot Snapshot { get; private set; }
-        public DatabaseError DatabaseError { get; private set; }
-        public string PreviousChildName { get; private set; }
     }
 }

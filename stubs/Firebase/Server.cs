@@ -3,8 +3,8 @@
 // tree through to persistentDataPath/firebase-database.json. When that file does not exist yet it starts from the
 // server's own content, Firebase/database.json beside the program. It reloads when persistentDataPath changes, and
 // Server.Reset() makes it load again (for the host and tests).
-// Listeners (ValueChanged, ChildAdded/Changed/Removed) get the current value when attached and then every change of
-// their (query) result, never a write that leaves it as it was; their handlers run on the main loop
+// ValueChanged listeners get the current value when attached and then every change of their (query) result, never
+// a write that leaves it as it was; their handlers run on the main loop
 // (UnityEngine.StandIn.Engine.MainScheduler), never inside += or a write call, and an exception in one is reported
 // (Engine.Report) while the others still run.
 using System;
@@ -30,9 +30,6 @@ namespace Firebase.Database.StandIn
         static bool loaded;
         static string loadedDir;
 
-        /// <summary>Where the database lives: persistentDataPath/firebase-database.json.</summary>
-        public static string DataFile { get { return Path.Combine(Application.persistentDataPath, FileName); } }
-
         /// <summary>The server's own content, used while DataFile does not exist: Firebase/database.json in the output.</summary>
         public static string SeedFile { get { return Path.Combine(AppContext.BaseDirectory, "Firebase", "database.json"); } }
 
@@ -46,16 +43,6 @@ namespace Firebase.Database.StandIn
                 root = null;
                 loaded = false;
                 loadedDir = null;
-            }
-        }
-
-        /// <summary>The whole tree as JSON ("{}" when empty).</summary>
-        public static string ToJson()
-        {
-            lock (gate)
-            {
-                Load();
-                return root == null ? "{}" : Tree.Serialize(root, null, Formatting.Indented);
             }
         }
 
@@ -91,7 +78,7 @@ namespace Firebase.Database.StandIn
         static void Save()
         {
             Directory.CreateDirectory(loadedDir);
-            File.WriteAllText(Path.Combine(loadedDir, FileName), root == null ? "{}" : Tree.Serialize(root, null, Formatting.Indented));
+            File.WriteAllText(Path.Combine(loadedDir, FileName), root == null ? "{}" : Tree.Serialize(root, Formatting.Indented));
         }
 
         // ---------- reads and writes ----------
@@ -171,11 +158,11 @@ namespace Firebase.Database.StandIn
             if (obj == null) return new Result(null, new string[0]);
 
             var items = obj.ToList();
-            if (spec.Order == OrderBy.Child || spec.Order == OrderBy.Value)
+            if (spec.OrderPath != null)
             {
                 items.Sort((a, b) =>
                 {
-                    int c = Tree.CompareValues(SortValue(spec, a.Value), SortValue(spec, b.Value));
+                    int c = Tree.CompareValues(Tree.Get(a.Value, spec.OrderPath), Tree.Get(b.Value, spec.OrderPath));
                     return c != 0 ? c : Tree.CompareKeys(a.Key, b.Key);
                 });
             }
@@ -190,45 +177,30 @@ namespace Firebase.Database.StandIn
             return new Result(result, items.Select(kv => kv.Key).ToArray());
         }
 
-        static object SortValue(QuerySpec spec, object child)
+        static int CompareToBound(QuerySpec spec, KeyValuePair<string, object> item, string bound)
         {
-            return spec.Order == OrderBy.Child ? Tree.Get(child, spec.OrderPath) : child;
-        }
-
-        static int CompareToBound(QuerySpec spec, KeyValuePair<string, object> item, object bound)
-        {
-            // By key (and, here, with no OrderBy at all) the bound is compared with the key.
-            if (spec.Order == OrderBy.Key || spec.Order == OrderBy.None)
-                return Tree.CompareKeys(item.Key, Convert.ToString(bound, System.Globalization.CultureInfo.InvariantCulture) ?? "");
-            return Tree.CompareValues(SortValue(spec, item.Value), bound);
+            // With no OrderBy the bound is compared with the key.
+            if (spec.OrderPath == null) return Tree.CompareKeys(item.Key, bound ?? "");
+            return Tree.CompareValues(Tree.Get(item.Value, spec.OrderPath), bound);
         }
 
         // ---------- listeners ----------
 
-        internal static void Attach(Query sender, EventKind kind, Delegate handler)
+        internal static void Attach(Query sender, EventHandler<ValueChangedEventArgs> handler)
         {
             if (handler == null) return;
             lock (gate)
             {
                 Load();
-                var l = new Listener { Spec = sender.spec, Sender = sender, Kind = kind, Handler = handler, Attached = true };
+                var l = new Listener { Spec = sender.spec, Sender = sender, Handler = handler, Attached = true };
                 l.Last = Evaluate(l.Spec);
                 listeners.Add(l);
-                if (kind == EventKind.Value) PostValue(l, l.Last);
-                else if (kind == EventKind.ChildAdded)
-                {
-                    string previous = null;
-                    foreach (var key in l.Last.Keys)
-                    {
-                        PostChild(l, l.Last.Child(l.Spec.Path, key), previous);
-                        previous = key;
-                    }
-                }
+                Post(l, l.Last);
             }
         }
 
         /// <summary>Detaches the handler from the last listener of an equal query (same path and parameters).</summary>
-        internal static void Detach(Query sender, EventKind kind, Delegate handler)
+        internal static void Detach(Query sender, EventHandler<ValueChangedEventArgs> handler)
         {
             if (handler == null) return;
             lock (gate)
@@ -236,7 +208,7 @@ namespace Firebase.Database.StandIn
                 for (int i = listeners.Count - 1; i >= 0; i--)
                 {
                     var l = listeners[i];
-                    if (l.Kind == kind && l.Spec.Equals(sender.spec) && l.Handler.Equals(handler))
+                    if (l.Spec.Equals(sender.spec) && l.Handler.Equals(handler))
                     {
                         l.Attached = false;
                         listeners.RemoveAt(i);
@@ -252,96 +224,48 @@ namespace Firebase.Database.StandIn
             {
                 if (!changed.Any(p => Tree.Related(p, l.Spec.Path))) continue;
                 var before = l.Last;
-                var now = Evaluate(l.Spec);
-                l.Last = now;
-                if (before.SameAs(now)) continue;
-                switch (l.Kind)
-                {
-                    case EventKind.Value:
-                        PostValue(l, now);
-                        break;
-                    case EventKind.ChildRemoved:
-                        foreach (var key in before.Keys.Where(k => !now.Has(k)))
-                            PostChild(l, before.Child(l.Spec.Path, key), null);
-                        break;
-                    default:
-                    {
-                        string previous = null;
-                        foreach (var key in now.Keys)
-                        {
-                            bool fire = l.Kind == EventKind.ChildAdded
-                                ? !before.Has(key)
-                                : before.Has(key) && !Tree.Same(before.Get(key), now.Get(key));
-                            if (fire) PostChild(l, now.Child(l.Spec.Path, key), previous);
-                            previous = key;
-                        }
-                        break;
-                    }
-                }
+                l.Last = Evaluate(l.Spec);
+                if (!before.SameAs(l.Last)) Post(l, l.Last);
             }
         }
 
-        static void PostValue(Listener l, Result result)
+        /// <summary>Runs the handler on the main loop before the next frame, if it is still attached then.</summary>
+        static void Post(Listener l, Result result)
         {
             var args = new ValueChangedEventArgs(result.ToSnapshot(l.Spec.Path), null);
-            Post(l, h => ((EventHandler<ValueChangedEventArgs>)h)(l.Sender, args));
-        }
-
-        static void PostChild(Listener l, DataSnapshot child, string previous)
-        {
-            var args = new ChildChangedEventArgs(child, null, previous);
-            Post(l, h => ((EventHandler<ChildChangedEventArgs>)h)(l.Sender, args));
-        }
-
-        /// <summary>Runs the handler on the main loop before the next frame, if it is still attached then.</summary>
-        static void Post(Listener l, Action<Delegate> invoke)
-        {
             Task.Factory.StartNew(() =>
             {
                 if (!l.Attached) return;
-                foreach (var h in l.Handler.GetInvocationList())
+                foreach (EventHandler<ValueChangedEventArgs> h in l.Handler.GetInvocationList())
                 {
-                    try { invoke(h); }
+                    try { h(l.Sender, args); }
                     catch (Exception e) { Engine.Report(e); }
                 }
             }, CancellationToken.None, TaskCreationOptions.None, Engine.MainScheduler);
         }
     }
 
-    internal enum OrderBy { None, Child, Key, Value }
-
-    internal enum EventKind { Value, ChildAdded, ChildChanged, ChildRemoved }
-
     /// <summary>A location and its query parameters; equal specs name the same query (for -=).</summary>
-    internal sealed class QuerySpec : IEquatable<QuerySpec>
+    internal sealed class QuerySpec
     {
         public string[] Path;
-        public OrderBy Order;
-        public string[] OrderPath;
+        public string[] OrderPath; // OrderByChild's path; null when unordered
         public bool HasStart, HasEnd;
-        public object Start, End;
+        public string Start, End;
         public int First, Last;
 
         public QuerySpec(string[] path) { Path = path; }
 
-        public bool IsQuery { get { return Order != OrderBy.None || HasStart || HasEnd || First > 0 || Last > 0; } }
+        public bool IsQuery { get { return OrderPath != null || HasStart || HasEnd || First > 0 || Last > 0; } }
 
         public QuerySpec Copy() { return (QuerySpec)MemberwiseClone(); }
 
         public bool Equals(QuerySpec other)
         {
-            return other != null && Path.SequenceEqual(other.Path) && Order == other.Order
-                   && (OrderPath ?? Tree.RootPath).SequenceEqual(other.OrderPath ?? Tree.RootPath)
-                   && HasStart == other.HasStart && HasEnd == other.HasEnd
-                   && Tree.Same(Start, other.Start) && Tree.Same(End, other.End)
+            return other != null && Path.SequenceEqual(other.Path)
+                   && (OrderPath == null ? other.OrderPath == null : other.OrderPath != null && OrderPath.SequenceEqual(other.OrderPath))
+                   && HasStart == other.HasStart && HasEnd == other.HasEnd && Start == other.Start && End == other.End
                    && First == other.First && Last == other.Last;
-        }
-
-        public override bool Equals(object obj) { return Equals(obj as QuerySpec); }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(Tree.Join(Path), Order, OrderPath == null ? "" : Tree.Join(OrderPath), HasStart, HasEnd, First, Last);
         }
     }
 
@@ -367,30 +291,19 @@ namespace Firebase.Database.StandIn
             }
         }
 
-        public bool Has(string key) { return Get(key) != null; }
-
-        public object Get(string key)
-        {
-            var obj = Node as Node;
-            return obj != null && obj.TryGetValue(key, out var v) ? v : null;
-        }
-
         public bool SameAs(Result other)
         {
             return Tree.Same(Node, other.Node) && Keys.SequenceEqual(other.Keys);
         }
 
         public DataSnapshot ToSnapshot(string[] path) { return new DataSnapshot(path, Node, Order); }
-
-        public DataSnapshot Child(string[] path, string key) { return new DataSnapshot(Tree.Append(path, new[] { key }), Get(key), null); }
     }
 
     internal sealed class Listener
     {
         public QuerySpec Spec;
         public Query Sender;
-        public EventKind Kind;
-        public Delegate Handler;
+        public EventHandler<ValueChangedEventArgs> Handler;
         public Result Last;
         public volatile bool Attached;
     }

@@ -3,8 +3,7 @@
 // key order). Numbers are stored as Firebase stores JSON numbers: a whole number as long, any other as double. Lists
 // are stored as objects with keys "0", "1", ...; empty objects and null children are not stored. Nodes are never
 // changed once built: a write copies the path from the root down (Set), so a snapshot can keep its node as it was.
-// Also here: Firebase's orderings (keys, and values for OrderByChild/OrderByValue) and JSON in and out
-// (Newtonsoft.Json).
+// Also here: Firebase's orderings (keys, and child values for OrderByChild) and JSON in and out (Newtonsoft.Json).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -226,15 +225,15 @@ namespace Firebase.Database.StandIn
             return dict;
         }
 
-        public static string Serialize(object node, IEnumerable<string> order, Formatting formatting)
+        public static string Serialize(object node, Formatting formatting)
         {
             var text = new StringWriter(CultureInfo.InvariantCulture);
             using (var writer = new JsonTextWriter(text) { Formatting = formatting })
-                Write(writer, node, order);
+                Write(writer, node);
             return text.ToString();
         }
 
-        static void Write(JsonWriter writer, object node, IEnumerable<string> order)
+        static void Write(JsonWriter writer, object node)
         {
             switch (node)
             {
@@ -245,10 +244,10 @@ namespace Firebase.Database.StandIn
                 case bool b: writer.WriteValue(b); break;
                 case Node obj:
                     writer.WriteStartObject();
-                    foreach (var key in order ?? obj.Keys)
+                    foreach (var kv in obj)
                     {
-                        writer.WritePropertyName(key);
-                        Write(writer, obj[key], null);
+                        writer.WritePropertyName(kv.Key);
+                        Write(writer, kv.Value);
                     }
                     writer.WriteEndObject();
                     break;
