@@ -834,43 +834,44 @@ public class ActiveTacticController : MonoBehaviour
 
         foreach (var componentTemp in tacticMe)
         {
-            meX = 0;
-            opX = 0;
+            // This card's share of the opponent's energy, which a legend match sends on its own.
+            float opCardX = 0f;
             if (componentTemp != null && componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>() != null)
             {
                 // tinh me
                 // kiem tra secondaryType xem co add energy khong
                 if (componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().meType.First == EffectType.Energy && componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().me.x != 0 && !componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().isEnergyAddedOnEffect)
                 {
-                    meX = componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().me.x * (1 + p1BonnusEffect);
+                    meX += componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().me.x * (1 + p1BonnusEffect);
                 }
 
                 if (componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().meType.Second == EffectType.Energy && componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().me.y != 0 && !componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().isEnergyAddedOnEffect)
                 {
-                    meX = componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().me.y * (1 + p1BonnusEffect);
+                    meX += componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().me.y * (1 + p1BonnusEffect);
                 }
 
                 // tinh opp
                 if (componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().opType.First == EffectType.Energy && componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().op.x != 0 && !componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().isEnergyAddedOnEffect)
                 {
-                    opX = componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().op.x * (1 + p1BonnusEffect);
+                    opCardX += componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().op.x * (1 + p1BonnusEffect);
 
                 }
 
                 if (componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().opType.Second == EffectType.Energy && componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().op.y != 0 && !componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().isEnergyAddedOnEffect)
                 {
-                    opX = componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().op.y * (1 + p1BonnusEffect);
+                    opCardX += componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().op.y * (1 + p1BonnusEffect);
                 }
                 // The flag marks this card's energy as already paid. Later calls, made whenever
                 // any card is added or removed, then do not pay it again.
                 componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().isEnergyAddedOnEffect = true;
             }
 
+            opX += opCardX;
             // Only the master client in a legend match sends the energy effect on the opponent, so
             // it is sent once.
-            if (opX != 0 && MultiplayerManager.instance.isLegendMatch && PhotonNetwork.isMasterClient)
+            if (opCardX != 0 && MultiplayerManager.instance.isLegendMatch && PhotonNetwork.isMasterClient)
             {
-                MultiplayerManager.instance.SendEnergyEffectOfPlayer(opX, componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().id);
+                MultiplayerManager.instance.SendEnergyEffectOfPlayer(opCardX, componentTemp.gameObject.transform.GetChild(5).GetComponent<TacticCard>().id);
             }
         }
 

@@ -114,9 +114,9 @@ public partial class EventController : MonoBehaviour
                     clone.GetComponent<RectTransform>().offsetMin = pairPrefab.GetComponent<RectTransform>().offsetMin;
                     clone.GetComponent<RectTransform>().offsetMax = pairPrefab.GetComponent<RectTransform>().offsetMax;
                     clone.GetComponent<RectTransform>().localScale = pairPrefab.GetComponent<RectTransform>().localScale;
-                    // With pairWidth 200 and xPadding 90, round 2 sits at 290 + 90 + 30 + 100 =
-                    // 510.
-                    xPos = (i - 1) * (pairWidth + xPadding) + xPadding * (i - 1) + xStartPadding + pairWidth / 2;
+                    // With pairWidth 200 and xPadding 90, round 2 sits at 290 + 30 + 100 = 420,
+                    // in the same column as its title.
+                    xPos = (i - 1) * (pairWidth + xPadding) + xStartPadding + pairWidth / 2;
                     if (i == 1)
                     {
                         // First-round pairs are spaced 2 * pairHeight apart, starting at 1.5 *
@@ -138,7 +138,7 @@ public partial class EventController : MonoBehaviour
                 }
                 else
                 {
-                    xPos = (i - 1) * (pairWidth + xPadding) + xPadding * (i - 1) + xStartPadding + pairWidth / 2;
+                    xPos = (i - 1) * (pairWidth + xPadding) + xStartPadding + pairWidth / 2;
                     if (i == 1)
                     {
                         yPos = -(2 * (j - 1) * pairHeight + (3 * pairHeight / 2));
@@ -257,6 +257,9 @@ public partial class EventController : MonoBehaviour
                 {
                     followingContentPanel.transform.GetChild(k / 2).GetChild(23).gameObject.SetActive(true);
                     isHasPlayNowButton = true;
+                    // The template pair is reused on every rebuild, so its old listener is
+                    // removed first; Play must run once per tap.
+                    followingContentPanel.transform.GetChild(k / 2).GetChild(23).GetComponent<Button>().onClick.RemoveListener(instance.Play);
                     followingContentPanel.transform.GetChild(k / 2).GetChild(23).GetComponent<Button>().onClick.AddListener(instance.Play);
                    
                     followingContentPanel.transform.GetChild(k / 2).GetChild(26).gameObject.SetActive(true);
@@ -506,7 +509,8 @@ public partial class EventController : MonoBehaviour
 
     /// <summary>
     /// The int form of Random.Range excludes its upper bound, so Rookie yields 850 to 999 and
-    /// GrandSlam 0 to 127. Higher tiers draw from lower numbers.
+    /// GrandSlam 0 to 127. Each tier draws from the ranks that ChooseTeam puts in its draw, so
+    /// higher tiers draw from lower numbers.
     /// </summary>
     public int RandomWinner(TournamentType t)
     {
@@ -518,17 +522,21 @@ public partial class EventController : MonoBehaviour
         {
             return UnityEngine.Random.Range(600, 850);
         }
+        else if (t == TournamentType.ATP100)
+        {
+            return UnityEngine.Random.Range(300, 600);
+        }
         else if (t == TournamentType.ATP250)
         {
-            return UnityEngine.Random.Range(400, 600);
+            return UnityEngine.Random.Range(200, 300);
         }
         else if (t == TournamentType.ATP500)
         {
-            return UnityEngine.Random.Range(250, 300);
+            return UnityEngine.Random.Range(50, 200);
         }
         else if (t == TournamentType.ATP1000)
         {
-            return UnityEngine.Random.Range(1, 250);
+            return UnityEngine.Random.Range(35, 150);
         }
         else if (t == TournamentType.GrandSlam)
         {

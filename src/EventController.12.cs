@@ -350,11 +350,11 @@ public partial class EventController : MonoBehaviour
         // more often. Example: 80 against 20 becomes 65 against 20.
         if (RD01() < 0.5f)
         {
-            if (aRating > bRating)
+            if (aRating > bRating + 45)
             {
                 aRating = bRating + 45;
             }
-            else if (aRating < bRating)
+            else if (bRating > aRating + 45)
             {
                 bRating = aRating + 45;
             }
@@ -368,15 +368,15 @@ public partial class EventController : MonoBehaviour
             {
                 if (!tb)
                 {
-                    // jb is false only when p1 won a game while whoTurn was 0. It is passed in as
-                    // justBreak for the next game.
+                    // jb is true only when the receiver won the game (whoTurn 1 means p1 serves),
+                    // as in the real game. It is passed in as justBreak for the next game.
                     GamePlayController.instance.justBreak = jb;
                     var x = GamePlayController.instance.WhoWon(aRating, bRating);
-                    if (x == true && GamePlayController.instance.whoTurn == 0)
+                    if (x == true && GamePlayController.instance.whoTurn == 0 || x == false && GamePlayController.instance.whoTurn == 1)
                     {
-                        jb = false;
+                        jb = true;
                     }
-                    else jb = true;
+                    else jb = false;
                     if (x == true) sd1++;
                     else sd2++;
                     // The server changes every game.
@@ -611,10 +611,10 @@ public partial class EventController : MonoBehaviour
         }
         if (GameManager.instance.gameState == GameState.Win && TutorialController.instance.activing
              &&GameManager.instance.gameData.currentRoundTournament == 2) TutorialController.instance.ActivePlay2RoundTournament();
-        // The tutorial's finish step runs on a loss in the tutorial, or on any tournament win.
-        if (GameManager.instance.gameState == GameState.Lose && TutorialController.instance.activing ||
+        // The tutorial's finish step runs in the tutorial only: on a loss, or on a tournament win.
+        if (TutorialController.instance.activing && (GameManager.instance.gameState == GameState.Lose ||
             GameManager.instance.gameState == GameState.Win && GameManager.instance.gameData.currentRoundTournament ==
-            GameManager.instance.gameData.tournament.totalRound + 1) TutorialController.instance.ActiveFinishTournament();
+            GameManager.instance.gameData.tournament.totalRound + 1)) TutorialController.instance.ActiveFinishTournament();
         instance.inGameTacticUsingPanel.gameObject.SetActive(false);
     }
     public void ContinueAfterMatch()
@@ -709,6 +709,11 @@ public partial class EventController : MonoBehaviour
             vertical = 1;
         }
 
+        // bottom is moved off the player's own index before the draw, so the draw below never
+        // takes it too. If the player holds index 0, it becomes 1 instead.
+        if (bottom == GameManager.instance.gameData.myRank - 1) bottom--;
+        if (bottom == -1) bottom = 1;
+
         List<int> part = new List<int>();
 
         int[] needVisit = new int[arr.Length / 2];
@@ -749,10 +754,6 @@ public partial class EventController : MonoBehaviour
         {
             arr[k + 1] = arr[k];
         }
-        // bottom is moved off the player's own index. If the player holds index 0, it becomes 1
-        // instead.
-        if (bottom == GameManager.instance.gameData.myRank - 1) bottom--;
-        if (bottom == -1) bottom = 1;
         arr[pos] = bottom;
 
         UnityEngine.Random.seed = DateTime.UtcNow.Millisecond;

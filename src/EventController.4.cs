@@ -224,7 +224,7 @@ public partial class EventController : MonoBehaviour
             transformWeek.transform.GetChild(2).GetChild(1).GetChild(3).GetComponent<Text>().text = ws.result;
             transformWeek.transform.GetChild(3).GetChild(0).GetComponent<Text>().text = ws.pointAward + " point won";
             if(ws.isPlaying)
-                transformWeek.transform.GetChild(3).GetChild(0).GetComponent<Text>().text ??="";
+                transformWeek.transform.GetChild(3).GetChild(0).GetComponent<Text>().text = "";
 
             if (ws.isPlaying)
             {

@@ -481,7 +481,7 @@ public partial class EventController : MonoBehaviour
 
                 // tmpRound and flg come from the EvaluateResultOfPlayers call just above. flg is
                 // reset inside that call for each player.
-                int tmp = EvaluatePointAward((TournamentType)type, tmpRound, flg);
+                int tmp = EvaluatePointAward2((TournamentType)type, tmpRound, flg);
                 GameManager.instance.gameData.players[i].pointAward = tmp;
             }
             

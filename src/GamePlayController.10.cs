@@ -85,7 +85,8 @@ using UnityEngine.UI;
     public void Invert()
     {
         whoServe = 1 - whoServe;
-        whoWin = 1 - whoWin;
+        // whoWin is stored as 1 for p1 and 2 for p2, so 3 - whoWin swaps the two.
+        whoWin = 3 - whoWin;
         int temp = p2Score;
         p2Score = p1Score;
         p1Score = temp;

@@ -280,10 +280,16 @@ public partial class GamePlayController : MonoBehaviour {
         p2S1Tie = 0;
         p2S2Tie = 0;
         p2S3Tie = 0;
+        p1S4Tie = 0;
+        p2S4Tie = 0;
+        p1S5Tie = 0;
+        p2S5Tie = 0;
         isOnTieBreak = false;
         isSet1Tie = false;
         isSet2Tie = false;
         isSet3Tie = false;
+        isSet4Tie = false;
+        isSet5Tie = false;
         p1Set = 0;
         p2Set = 0;
         
@@ -503,7 +509,7 @@ public partial class GamePlayController : MonoBehaviour {
                 GameManager.instance.DecodeAvatar((GameManager.instance.gameData.players[GameManager.instance.gameData.opponent]).encodedAvatar));
             EventController.instance.ApplyRatingToImage(
                 rowP2.transform.GetChild(0).GetChild(0).GetChild(0).gameObject,
-                (int)(Generation.instance.players[GameManager.instance.gameData.opponent].tennisLevel));
+                (int)(Generation.instance.players[Mathf.Min(GameManager.instance.gameData.opponent, Generation.instance.players.Length - 1)].tennisLevel));
             EventController.instance.ApplyCountry(rowP2.transform.GetChild(0).GetChild(0).GetChild(1).gameObject,
                 GameManager.instance.gameData.players[GameManager.instance.gameData.opponent].country);
             rowP2.transform.GetChild(0).GetChild(0).GetChild(4).GetComponent<Text>().text =

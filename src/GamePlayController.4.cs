@@ -153,7 +153,7 @@ public partial class GamePlayController : MonoBehaviour
             EventController.instance.ApplyAvatarToImage(background.transform.GetChild(0).gameObject, GameManager.instance.DecodeAvatar(GameManager.instance.gameData.players[GameManager.instance.gameData.opponent].encodedAvatar), true);
             // The rating comes from Generation.instance.players, while the avatar, country and
             // name come from gameData.players. Both lists are indexed by the same opponent index.
-            EventController.instance.ApplyRatingToImage(background.transform.GetChild(0).gameObject, (int)Generation.instance.players[GameManager.instance.gameData.opponent].tennisLevel, true);
+            EventController.instance.ApplyRatingToImage(background.transform.GetChild(0).gameObject, (int)Generation.instance.players[Mathf.Min(GameManager.instance.gameData.opponent, Generation.instance.players.Length - 1)].tennisLevel, true);
             EventController.instance.ApplyCountry(background.transform.GetChild(1).gameObject, GameManager.instance.gameData.players[GameManager.instance.gameData.opponent].country);
             // The opponent's index is already 0-based, so it goes to RankOfRank as is. One is
             // added only for the displayed number, so index 0 shows as "1".

@@ -114,7 +114,9 @@ public partial class GamePlayController : MonoBehaviour
             p1FinalSetBonus = EventController.instance.BonusFinalSet();
             p1TiebreakBonus = EventController.instance.BonusTieBreak();
 
-            var x = Generation.instance.players[GameManager.instance.gameData.opponent].tennisLevel;
+            // Generation.players is a rank-to-level table with one entry fewer than the ranking
+            // (the player's own place), so the last rank reads its last entry.
+            var x = Generation.instance.players[Mathf.Min(GameManager.instance.gameData.opponent, Generation.instance.players.Length - 1)].tennisLevel;
             Debug.Log(x + " OPPONENTOPPONENT " + GameManager.instance.gameData.opponent);
             // In the first tournament round with the tutorial running, the opponent level is
             // forced to 100, whatever the generated player's level is.
@@ -311,18 +313,24 @@ public partial class GamePlayController : MonoBehaviour
         p1S7Score = 0;
         p2S7Score = 0;
 
-        // Tiebreak scores are kept only for sets 1 to 3, while game scores exist for seven sets.
+        // Tiebreak scores exist for five sets, while game scores exist for seven sets.
         p1S1Tie = 0;
         p1S2Tie = 0;
         p1S3Tie = 0;
         p2S1Tie = 0;
         p2S2Tie = 0;
         p2S3Tie = 0;
+        p1S4Tie = 0;
+        p2S4Tie = 0;
+        p1S5Tie = 0;
+        p2S5Tie = 0;
 
         isOnTieBreak = false;
         isSet1Tie = false;
         isSet2Tie = false;
         isSet3Tie = false;
+        isSet4Tie = false;
+        isSet5Tie = false;
         p1Set = 0;
         p2Set = 0;
 

@@ -429,7 +429,7 @@ public partial class GamePlayController : MonoBehaviour
             else
             {
                 aScore = p1S1Tie;
-                bScore = p2S2Tie;
+                bScore = p2S1Tie;
             }
         }
         if (currentSet == 2)
@@ -532,7 +532,7 @@ public partial class GamePlayController : MonoBehaviour
             else
             {
                 aScore = p1S1Tie;
-                bScore = p2S2Tie;
+                bScore = p2S1Tie;
             }
         }
         if (currentSet == 2)

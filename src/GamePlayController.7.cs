@@ -329,7 +329,6 @@ public partial class GamePlayController : MonoBehaviour
                         p1S2Score++;
                         totalTime += timeClock;
                         timeClock = 0;
-                        StartCoroutine(SetWinCo(1));
                         // Set 2 can end a best-of-three match, but not a best-of-five one. In best
                         // of five, play always moves to set 3.
                         if (Mathf.Max(p1Set, p2Set) >= 2 && GameManager.instance.matchFormat == MatchFormat.BestOf3)
@@ -366,7 +365,6 @@ public partial class GamePlayController : MonoBehaviour
                         p1S3Score++;
                         totalTime += timeClock;
                         timeClock = 0;
-                        StartCoroutine(SetWinCo(1));
                         // Set 3 ends the match when someone reaches 2 sets in best of three or 3
                         // sets in best of five. Otherwise play moves to set 4.
                         if ((Mathf.Max(p1Set, p2Set) >= 2 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (Mathf.Max(p1Set, p2Set) >= 3 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
@@ -401,7 +399,6 @@ public partial class GamePlayController : MonoBehaviour
                         p1S4Score++;
                         totalTime += timeClock;
                         timeClock = 0;
-                        StartCoroutine(SetWinCo(1));
                         if ((Mathf.Max(p1Set, p2Set) >= 2 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (Mathf.Max(p1Set, p2Set) >= 3 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
                         {
                             if (p1WonPoint)

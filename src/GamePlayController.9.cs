@@ -598,8 +598,8 @@ public partial class GamePlayController : MonoBehaviour
     }
 
     /// <summary>
-    /// For isOurTeam, this returns true when p2 holds the set count that ends the match (2 in best
-    /// of 3, 3 in best of 5) while p1 has fewer. It also returns true when both sides sit on that
+    /// For isOurTeam, this returns true when p2 is one set from winning the match (1 set in best of
+    /// 3, 2 in best of 5) while p1 has fewer. It also returns true when both sides sit on that
     /// count and p1 trails in games in the current set. The false branch applies the same test with
     /// the sides swapped.
     /// </summary>
@@ -609,18 +609,18 @@ public partial class GamePlayController : MonoBehaviour
         {
             if (p1Set < p2Set)
             {
-                if ((p2Set == 2 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (p2Set == 3 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
+                if ((p2Set == 1 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (p2Set == 2 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
                 {
                     return true;
                 }
             }
             if (p1Set == p2Set)
             {
-                if ((p2Set == 2 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (p2Set == 3 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
+                if ((p2Set == 1 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (p2Set == 2 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
                 {
                     // && binds tighter than ||, so the first pair groups as (currentSet == 2 &&
                     // p1S2Score < p2S2Score), the same as the parenthesised ones. Set 1 is never
-                    // checked, since equal counts of 2 or 3 can't occur there.
+                    // checked, since equal counts of 1 or 2 can't occur there.
                     if(currentSet==2 && p1S2Score<p2S2Score || (currentSet == 3 && p1S3Score < p2S3Score) || (currentSet == 4 && p1S4Score < p2S4Score) || (currentSet == 5 && p1S5Score < p2S5Score))
                     {
                         return true;
@@ -632,7 +632,7 @@ public partial class GamePlayController : MonoBehaviour
         {
             if (p1Set > p2Set)
             {
-                if ((p1Set == 2 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (p1Set == 3 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
+                if ((p1Set == 1 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (p1Set == 2 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
                 {
                     return true;
                 }
@@ -640,7 +640,7 @@ public partial class GamePlayController : MonoBehaviour
             if (p1Set == p2Set)
             {
                 // This tests p2Set, but inside p1Set == p2Set that is the same value as p1Set.
-                if ((p2Set == 2 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (p2Set == 3 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
+                if ((p2Set == 1 && GameManager.instance.matchFormat == MatchFormat.BestOf3) || (p2Set == 2 && GameManager.instance.matchFormat == MatchFormat.BestOf5))
                 {
                     if (currentSet == 2 && p1S2Score > p2S2Score || (currentSet == 3 && p1S3Score > p2S3Score) || (currentSet == 4 && p1S4Score > p2S4Score) || (currentSet == 5 && p1S5Score > p2S5Score))
                     {

@@ -629,8 +629,8 @@ public partial class GamePlayController : MonoBehaviour
         tmpStats.breakingPointConverted += tmpp2BreakPointConverted;
         // Return points for player two are the points player one served.
         tmpStats.totalReturnPoint += tmpp1TotalServePoint;
-        tmpStats.firstServeReturnPointWon += tmpp2FirstServeReturnPointWonPercent * tmpp2TotalServePoint / 100;
-        tmpStats.secondServeReturnPointWon += tmpp2SecondServeReturnPointWonPercent * tmpp2TotalServePoint / 100;
+        tmpStats.firstServeReturnPointWon += tmpp2FirstServeReturnPointWonPercent * tmpp1TotalServePoint / 100;
+        tmpStats.secondServeReturnPointWon += tmpp2SecondServeReturnPointWonPercent * tmpp1TotalServePoint / 100;
         tmpStats.totalReturnGame += tmpp2TotalGameReturn;
         // Return games won grow by the number of break points converted.
         tmpStats.returnGameWon += tmpp2BreakPointConverted;

@@ -85,7 +85,7 @@ public class WeekPanel : MonoBehaviour
 
             played.transform.GetChild(6).GetComponent<Text>().text = ws.tournament.name;
             played.transform.GetChild(3).GetComponent<Text>().text = ws.tournament.city + ", " + ws.tournament.country;
-            played.transform.GetChild(2).GetComponent<Image>().sprite = EventController.instance.tournamentSprites[GameManager.instance.gameData.tournamentIconInfo.i][GameManager.instance.gameData.tournamentIconInfo.j];
+            played.transform.GetChild(2).GetComponent<Image>().sprite = EventController.instance.tournamentSprites[ws.iconTournament.i][ws.iconTournament.j];
             played.transform.GetChild(7).gameObject.SetActive(false);
             played.transform.GetChild(8).gameObject.SetActive(false);
             played.transform.GetChild(9).gameObject.SetActive(false);
@@ -204,7 +204,7 @@ public class WeekPanel : MonoBehaviour
         played.transform.GetChild(0).GetChild(4).GetComponent<Text>().text = ws.result;
         played.transform.GetChild(6).GetComponent<Text>().text = ws.tournament.name;
         played.transform.GetChild(3).GetComponent<Text>().text = ws.tournament.city + ", " + ws.tournament.country;
-        played.transform.GetChild(2).GetComponent<Image>().sprite = EventController.instance.tournamentSprites[GameManager.instance.gameData.tournamentIconInfo.i][GameManager.instance.gameData.tournamentIconInfo.j];
+        played.transform.GetChild(2).GetComponent<Image>().sprite = EventController.instance.tournamentSprites[ws.iconTournament.i][ws.iconTournament.j];
         played.transform.GetChild(7).gameObject.SetActive(false);
         played.transform.GetChild(8).gameObject.SetActive(false);
         played.transform.GetChild(9).gameObject.SetActive(false);

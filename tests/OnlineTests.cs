@@ -20,14 +20,15 @@ public class OnlineTests
 
     static bool Over { get { return GameManager.instance.gameState == GameState.Win || GameManager.instance.gameState == GameState.Lose; } }
 
-    /// <summary>Runs the game second by second until done holds; the AI players of the room play at rating 1, so
+    /// <summary>Runs the game frame by frame until done holds; the AI players of the room play at rating 1, so
     /// this player wins.</summary>
     static void PlayUntil(TestGame game, Func<bool> done, int seconds = 300)
     {
-        for (int t = 0; t < seconds && !done(); t++)
+        for (int frame = 0; frame < seconds * 30 && !done(); frame++)
         {
-            game.Wait(1);
-            foreach (var ai in UnityEngine.Object.FindObjectsOfType<MatchData>().Where(m => m.isAI)) ai.tennisLevel = 1;
+            game.Wait(1 / 30f);
+            if (frame % 30 == 0)
+                foreach (var ai in UnityEngine.Object.FindObjectsOfType<MatchData>().Where(m => m.isAI)) ai.tennisLevel = 1;
         }
         Assert.True(done(), "not done after " + seconds + " s, state " + GameManager.instance.gameState + "\n" + string.Join("\n", game.Errors));
     }
