@@ -175,6 +175,10 @@ namespace Host
             if (m == null) throw new ArgumentException("no public " + method + " with " + args.Length + " arguments on " + receiver.GetType().Name);
             var ps = m.GetParameters();
             var values = args.Select((a, i) => Convert(a, ps[i].ParameterType)).ToArray();
+            // A pointer argument puts a finger on the screen (Input.touches) that stays there, moved by its "dx,dy",
+            // until a pointer argument "-" lifts it.
+            var pointer = values.OfType<UnityEngine.EventSystems.PointerEventData>().FirstOrDefault();
+            if (pointer != null) Finger(pointer);
             Engine.RunOnMain(() =>
             {
                 var result = m.Invoke(receiver, values);
@@ -183,15 +187,31 @@ namespace Host
             Engine.Frame();
         }
 
+        static void Finger(UnityEngine.EventSystems.PointerEventData e)
+        {
+            if (!e.dragging)
+            {
+                Input.touches = new Touch[0];
+                return;
+            }
+            var at = Input.touches.Length > 0 ? Input.touches[0].position : new Vector2(Screen.width / 2f, Screen.height / 2f);
+            e.position = at + e.delta;
+            Input.touches = new[] { new Touch { position = e.position, deltaPosition = e.delta, phase = TouchPhase.Moved } };
+        }
+
         static object Convert(string s, Type t)
         {
             if (t == typeof(string)) return s;
             if (t == typeof(UnityEngine.EventSystems.PointerEventData))
             {
-                // A pointer event for the drag and touch handlers: "dx,dy" is its movement.
+                // A pointer event for the drag and touch handlers: "dx,dy" is a finger moving by that much, "-" none.
                 var xy = s.Split(',');
                 var e = new UnityEngine.EventSystems.PointerEventData(null);
-                if (xy.Length == 2) e.delta = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+                if (xy.Length == 2)
+                {
+                    e.delta = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+                    e.dragging = true;
+                }
                 return e;
             }
             if (t.IsEnum) return int.TryParse(s, out int n) ? Enum.ToObject(t, n) : Enum.Parse(t, s);

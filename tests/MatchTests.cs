@@ -92,11 +92,9 @@ public class MatchTests
         Assert.Equal(GameManager.instance.maxNumCardDesk, tactics.p1TacticsOnBar.Count);
         // The card is dragged from the bar up onto the court and released there.
         game.Press("ActiveTacticController.p1TacticsOnBar/0/5:TacticCard.OnPointerDown", "0,0");
-        Input.touches = new[] { new Touch { position = new Vector2(540, 1500) } };
-        game.Press("ActiveTacticController.p1TacticsOnBar/0/5:TacticCard.OnDrag", "0,50");
+        game.Press("ActiveTacticController.p1TacticsOnBar/0/5:TacticCard.OnDrag", "0,540");
         game.Wait(0.5f);
-        Input.touches = new Touch[0];
-        game.Press("ActiveTacticController.p1TacticsOnBar/0/5:TacticCard.OnPointerUp", "0,0");
+        game.Press("ActiveTacticController.p1TacticsOnBar/0/5:TacticCard.OnPointerUp", "-");
         Assert.Equal(GameManager.instance.maxNumCardDesk - 1, tactics.p1TacticsOnBar.Count);
         Assert.Single(tactics.tacticMe);
 

@@ -20,7 +20,7 @@ public class TacticsTests
 
     static TacticCard CollectionCard(int tactic)
     {
-        var panel = EventController.instance.referToEquippedPanel.allTacticPanel.transform;
+        var panel = GameManager.instance.tactic1Star.transform.GetChild(0).GetComponent<EquippedTactics>().allTacticPanel.transform;
         return Enumerable.Range(0, panel.childCount).Select(i => panel.GetChild(i))
             .Where(t => t.gameObject.activeSelf).Select(t => t.GetChild(5).GetComponent<TacticCard>()).Single(c => c.index == tactic);
     }
