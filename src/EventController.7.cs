@@ -542,21 +542,10 @@ public partial class EventController : MonoBehaviour
             GameManager.instance.gameData.weekResult.result = Simplify(1 << GameManager.instance.gameData.tournamentRoundResult,
                                                           1 << GameManager.instance.gameData.totalRoundTournament);
         }
+        // RewardTournament also counts a won tournament's surface for the all-round-player
+        // challenge, once.
         this.RewardTournament();
         bottomRewardTournament.gameObject.SetActive(true);
-
-        if (GameManager.instance.gameState == GameState.Win)
-        {
-            if (GameManager.instance.matchSurface == Surface.Clay)
-                GameManager.instance.gameData.challenge.allRoundPlayer.winClay += 1;
-            else if (GameManager.instance.matchSurface == Surface.Hard)
-                GameManager.instance.gameData.challenge.allRoundPlayer.winHard += 1;
-            else if (GameManager.instance.matchSurface == Surface.Indoor)
-                GameManager.instance.gameData.challenge.allRoundPlayer.winIndoor += 1;
-            else if (GameManager.instance.matchSurface == Surface.Grass)
-                GameManager.instance.gameData.challenge.allRoundPlayer.winGrass += 1;
-            
-        }
         AllAroundPlayer_Challenges.instance.updateNoticing.Invoke();
 
 

@@ -59,6 +59,8 @@ public class TournamentTests
         Assert.InRange(d.gold - gold, 1, 4);
         Assert.InRange(d.energyBottle - bottles, 1, 2);
         Assert.Equal(1, d.cupsWon[(int)TournamentType.Rookie]);
+        var wins = d.challenge.allRoundPlayer;
+        Assert.Equal(1, wins.winClay + wins.winGrass + wins.winHard + wins.winIndoor);
         // A Rookie title is worth 5 points; season 1 has no earlier season to give back.
         Assert.Equal(points0 + 5, d.myPoint);
         Assert.Equal(d.myPoint, d.players[d.myRank - 1].point);
