@@ -22,7 +22,6 @@ namespace Facebook.Unity
         string Error { get; }
         IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
-        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult { }
@@ -112,14 +111,12 @@ namespace Facebook.Unity
         public string Error { get; private set; }
         public IDictionary<string, object> ResultDictionary { get; private set; }
         public string RawResult { get; private set; }
-        public bool Cancelled { get; private set; }
         public Texture2D Texture { get { return null; } }
 
         public static FacebookResult Cancel()
         {
             return new FacebookResult
             {
-                Cancelled = true,
                 RawResult = "{\"cancelled\":true}",
                 ResultDictionary = new Dictionary<string, object> { { "cancelled", true } }
             };

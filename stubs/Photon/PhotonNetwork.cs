@@ -26,7 +26,6 @@ public static class PhotonNetwork
 
     static Stage stage;
     static bool offline;
-    static bool lobby;
     static Room currentRoom;
     static PhotonPlayer localPlayer = new PhotonPlayer(true, 1, "");
     static int epoch;
@@ -37,9 +36,6 @@ public static class PhotonNetwork
     static readonly Dictionary<(Type, string), MethodInfo[]> rpcCache = new Dictionary<(Type, string), MethodInfo[]>();
 
     public static bool autoJoinLobby;
-    public static bool automaticallySyncScene;
-    public static int sendRate = 20;
-    public static int sendRateOnSerialize = 10;
 
     /// <summary>Forgets the connection, the room, the view ids and the registered custom types: a fresh start.</summary>
     public static void ResetStandIn()
@@ -47,16 +43,12 @@ public static class PhotonNetwork
         epoch++;
         stage = Stage.Disconnected;
         offline = false;
-        lobby = false;
         currentRoom = null;
         localPlayer = new PhotonPlayer(true, 1, "");
         lastSubId = 0;
         lastSceneViewId = 0;
         manuallyAllocated.Clear();
         autoJoinLobby = false;
-        automaticallySyncScene = false;
-        sendRate = 20;
-        sendRateOnSerialize = 10;
         Protocol.Reset();
     }
 
@@ -67,33 +59,13 @@ public static class PhotonNetwork
         get { return stage != Stage.Disconnected && stage != Stage.Connecting; }
     }
 
-    public static bool connectedAndReady
-    {
-        get { return stage == Stage.OnMaster || stage == Stage.InRoom; }
-    }
-
     public static bool inRoom { get { return stage == Stage.InRoom; } }
-
-    public static bool insideLobby { get { return lobby; } }
 
     public static bool isMasterClient { get { return currentRoom != null; } }
 
     public static PhotonPlayer player { get { return localPlayer; } }
 
-    public static string playerName
-    {
-        get { return localPlayer.NickName; }
-        set { localPlayer.NickName = value; }
-    }
-
     public static Room room { get { return currentRoom; } }
-
-    public static PhotonPlayer[] playerList { get { return currentRoom != null ? new[] { localPlayer } : new PhotonPlayer[0]; } }
-
-    public static PhotonPlayer[] otherPlayers { get { return new PhotonPlayer[0]; } }
-
-    /// <summary>Rooms listed in the lobby: none, as no other player is online.</summary>
-    public static RoomInfo[] GetRoomList() { return new RoomInfo[0]; }
 
     public static bool offlineMode
     {
@@ -116,7 +88,6 @@ public static class PhotonNetwork
             {
                 CleanUpRoom();
                 offline = false;
-                lobby = false;
                 stage = Stage.Disconnected;
             }
         }
@@ -124,9 +95,6 @@ public static class PhotonNetwork
 
     /// <summary>Seconds of the (one machine's) server clock.</summary>
     public static double time { get { return Time.unscaledTime; } }
-
-    /// <summary>Round trip to the server in milliseconds: the server is in-process.</summary>
-    public static int GetPing() { return 0; }
 
     // ---------- connection and matchmaking ----------
 
@@ -154,7 +122,6 @@ public static class PhotonNetwork
         stage = Stage.OnMaster;
         if (autoJoinLobby && !offline)
         {
-            lobby = true;
             Send("OnJoinedLobby");
             Send("OnReceivedRoomListUpdate");
         }
@@ -174,7 +141,6 @@ public static class PhotonNetwork
         {
             bool wasInRoom = currentRoom != null;
             CleanUpRoom();
-            lobby = false;
             stage = Stage.Disconnected;
             if (wasInRoom) Send("OnLeftRoom");
             Send("OnDisconnectedFromPhoton");
@@ -195,8 +161,6 @@ public static class PhotonNetwork
         });
         return true;
     }
-
-    public static bool CreateRoom(string roomName) { return CreateRoom(roomName, null, null); }
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
@@ -266,7 +230,6 @@ public static class PhotonNetwork
     {
         currentRoom = new Room(name, options);
         stage = Stage.InRoom;
-        lobby = false;
         if (created) Send("OnCreatedRoom");
         Send("OnJoinedRoom");
     }
@@ -332,16 +295,6 @@ public static class PhotonNetwork
         }
     }
 
-    public static void Destroy(PhotonView targetView)
-    {
-        if (targetView == null)
-        {
-            Fail("Failed to network-remove a PhotonView: it is null.");
-            return;
-        }
-        Destroy(targetView.gameObject);
-    }
-
     /// <summary>Destroys (at the end of the frame) an object made by PhotonNetwork.Instantiate; outside a room any
     /// object with a PhotonView is destroyed locally.</summary>
     public static void Destroy(GameObject targetGo)
@@ -363,15 +316,6 @@ public static class PhotonNetwork
             return;
         }
         UnityEngine.Object.Destroy(targetGo);
-    }
-
-    /// <summary>A view id of this player's range (ID*1000 + 1..999) that no live view uses and that was not handed
-    /// out by this call before (until the room is left).</summary>
-    public static int AllocateViewID()
-    {
-        int id = AllocateIn(localPlayer.ID, ref lastSubId);
-        manuallyAllocated.Add(id);
-        return id;
     }
 
     internal static int AllocateSceneViewID() { return AllocateIn(0, ref lastSceneViewId); }

@@ -2,7 +2,7 @@
 // photonView), the [PunRPC] attribute, PhotonTargets, PhotonMessageInfo and PhotonStream. This machine has one
 // player, who owns every view. An RPC to targets that include this player runs the view's [PunRPC] method at
 // once (see PhotonNetwork.RPC); OnPhotonSerializeView is not called, as PUN does not call it while a player is
-// alone in the room, but a PhotonStream can be written and read (a test may feed one).
+// alone in the room, so no PhotonStream is made.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -17,7 +17,6 @@ public class PhotonView : MonoBehaviour
 {
     [SerializeField] int viewIdField;
     public byte group;
-    public List<Component> ObservedComponents = new List<Component>();
 
     /// <summary>Set on views made by PhotonNetwork.Instantiate (0 for the scene's views).</summary>
     public int instantiationId { get; internal set; }
@@ -38,16 +37,6 @@ public class PhotonView : MonoBehaviour
     public PhotonPlayer owner { get { return PhotonNetwork.player; } }
 
     public bool isSceneView { get { return viewIdField > 0 && viewIdField < PhotonNetwork.MaxViewIds; } }
-
-    public Component observed
-    {
-        get { return ObservedComponents.Count > 0 ? ObservedComponents[0] : null; }
-        set
-        {
-            if (ObservedComponents.Count == 0) ObservedComponents.Add(value);
-            else ObservedComponents[0] = value;
-        }
-    }
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
@@ -92,17 +81,7 @@ public class PhotonStream
     readonly List<object> data;
     int next;
 
-    public PhotonStream(bool write, object[] incomingData)
-    {
-        this.write = write;
-        data = incomingData == null ? new List<object>() : new List<object>(incomingData);
-    }
-
     public bool isWriting { get { return write; } }
-
-    public bool isReading { get { return !write; } }
-
-    public int Count { get { return data.Count; } }
 
     public void SendNext(object obj)
     {
@@ -124,18 +103,6 @@ public class PhotonStream
         if (next >= data.Count) throw new IndexOutOfRangeException("PhotonStream: read past the end (" + data.Count + " values were sent).");
         return data[next++];
     }
-
-    public object PeekNext()
-    {
-        if (write)
-        {
-            PhotonNetwork.Fail("You cannot read from a PhotonStream that you are writing to.");
-            return null;
-        }
-        return next < data.Count ? data[next] : null;
-    }
-
-    public object[] ToArray() { return data.ToArray(); }
 }
 
 namespace Photon

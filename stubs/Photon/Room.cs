@@ -25,22 +25,8 @@ public class PhotonPlayer
         set { nickName = value ?? ""; }
     }
 
-    public string name
-    {
-        get { return NickName; }
-        set { NickName = value; }
-    }
-
-    public bool IsLocal { get { return local; } }
-
     /// <summary>This player is the master of every room it is in.</summary>
     public bool IsMasterClient { get { return local && PhotonNetwork.isMasterClient; } }
-
-    public static PhotonPlayer Find(int ID)
-    {
-        var me = PhotonNetwork.player;
-        return me.ID == ID ? me : null;
-    }
 
     public override string ToString()
     {
@@ -55,24 +41,12 @@ public class RoomInfo
     protected int playerCountField;
     protected bool openField = true;
     protected bool visibleField = true;
-    protected readonly Hashtable customPropertiesField = new Hashtable();
 
     public string Name { get { return nameField; } }
-
-    public string name { get { return nameField; } }
 
     public int PlayerCount { get { return playerCountField; } }
 
     public int playerCount { get { return playerCountField; } }
-
-    /// <summary>0 means no limit.</summary>
-    public byte MaxPlayers { get { return maxPlayersField; } }
-
-    public bool IsOpen { get { return openField; } }
-
-    public bool IsVisible { get { return visibleField; } }
-
-    public Hashtable CustomProperties { get { return customPropertiesField; } }
 
     public override string ToString()
     {
@@ -89,33 +63,19 @@ public class Room : RoomInfo
         maxPlayersField = options.MaxPlayers;
         openField = options.IsOpen;
         visibleField = options.IsVisible;
-        if (options.CustomRoomProperties != null)
-            foreach (var pair in options.CustomRoomProperties) customPropertiesField[pair.Key] = pair.Value;
         playerCountField = 1;
     }
 
-    public new int MaxPlayers
+    public int MaxPlayers
     {
         get { return maxPlayersField; }
         set { maxPlayersField = (byte)value; }
     }
 
-    public int maxPlayers
-    {
-        get { return MaxPlayers; }
-        set { MaxPlayers = value; }
-    }
-
-    public new bool IsOpen
+    public bool IsOpen
     {
         get { return openField; }
         set { openField = value; }
-    }
-
-    public new bool IsVisible
-    {
-        get { return visibleField; }
-        set { visibleField = value; }
     }
 }
 
@@ -128,19 +88,8 @@ public class RoomOptions
     public string[] CustomRoomPropertiesForLobby = new string[0];
 }
 
-/// <summary>A lobby by name (PUN's lobby type is left out: the game declares LobbyType itself and no caller sets it).</summary>
-public class TypedLobby
-{
-    public static readonly TypedLobby Default = new TypedLobby();
-
-    public string Name = "";
-
-    public TypedLobby() { }
-
-    public TypedLobby(string name) { Name = name ?? ""; }
-
-    public bool IsDefault { get { return string.IsNullOrEmpty(Name); } }
-}
+/// <summary>A lobby (PUN's lobby type is left out: the game declares LobbyType itself and no caller sets it).</summary>
+public class TypedLobby { }
 
 public enum DisconnectCause
 {

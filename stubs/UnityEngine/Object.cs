@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -26,10 +25,6 @@ namespace UnityEngine
         internal virtual string GetObjectName() { return objectName; }
         internal virtual void SetObjectName(string value) { objectName = value; }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return instanceId; }
-
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -40,8 +35,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-
-        public static implicit operator bool(Object o) { return !IsNull(o); }
 
         public override bool Equals(object other)
         {
@@ -70,34 +63,9 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) Engine.MoveToDontDestroy(go);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, false, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Engine.Instantiate(original, parent, worldPositionStays, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Engine.Instantiate(original, null, true, Tuple.Create(position, rotation));
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Engine.Instantiate(original, parent, true, Tuple.Create(position, rotation));
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Instantiate(original, null, true, Tuple.Create(position, rotation));
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -105,11 +73,7 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) { return Engine.FindObjectsOfType(type, false).FirstOrDefault(); }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjectsOfType(typeof(T), false).Cast<T>().ToArray(); }
-
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjectsOfType(type, false).ToArray(); }
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     public sealed class GameObject : Object
     {
@@ -126,11 +90,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -145,15 +104,11 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
 
-        public int layer { get; set; }
-
         public string tag
         {
             get { return tagValue; }
             set { tagValue = value ?? "Untagged"; }
         }
-
-        public bool CompareTag(string tag) { return tagValue == tag; }
 
         public bool activeSelf { get { return activeSelfValue; } }
 
@@ -167,10 +122,6 @@ namespace UnityEngine
                 return true;
             }
         }
-
-        public bool isStatic { get; set; }
-
-        public Scene scene { get { return new Scene(Engine.RootOf(this).sceneHandle); } }
 
         public void SetActive(bool value)
         {
@@ -195,45 +146,9 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            foreach (var c in Engine.Descendants(this, includeInactive))
-                if (c is T t) return t;
-            if (isBlank) return GetComponent<T>();
-            return default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Engine.Descendants(this, includeInactive).OfType<T>().ToArray(); }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parentTransform)
-                foreach (var c in t.gameObject.components)
-                    if (!c.destroyed && c is T found) return found;
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parentTransform)
-                list.AddRange(t.gameObject.components.Where(c => !c.destroyed).OfType<T>());
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
@@ -242,18 +157,6 @@ namespace UnityEngine
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour mb && !c.destroyed) Engine.SendByName(mb, methodName, value);
         }
-
-        public void BroadcastMessage(string methodName, object parameter = null)
-        {
-            foreach (var c in Engine.Descendants(this, false).ToArray())
-                if (c is MonoBehaviour mb) Engine.SendByName(mb, methodName, parameter);
-        }
-
-        public static GameObject Find(string name) { return Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllGameObjects().Where(g => g.tagValue == tag && g.activeInHierarchy).ToArray(); }
     }
@@ -285,35 +188,11 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public bool CompareTag(string tag) { return owner.CompareTag(tag); }
-
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-
-        public bool TryGetComponent<T>(out T component) { return owner.TryGetComponent(out component); }
 
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
-
-        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-
-        public T[] GetComponentsInParent<T>() { return owner.GetComponentsInParent<T>(); }
-
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-
-        public void BroadcastMessage(string methodName, object parameter = null) { owner.BroadcastMessage(methodName, parameter); }
     }
 
     public class Behaviour : Component
@@ -338,8 +217,6 @@ namespace UnityEngine
     {
         internal readonly LifeState life = new LifeState();
 
-        public bool useGUILayout { get; set; }
-
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
@@ -353,31 +230,8 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-
-        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-
-        public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-    }
-
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.SceneManagement): scenes are built by the builders that the host
 // registers for their names and build indexes (the scenes themselves are not written). LoadScene (single) destroys
-// the objects of the loaded scenes, DontDestroyOnLoad ones excepted, and builds the new one at the next frame;
-// LoadSceneAsync returns an AsyncOperation whose progress stops at 0.9 until allowSceneActivation.
+// the objects of the loaded scenes and builds the new one at the next frame; LoadSceneAsync returns an
+// AsyncOperation whose progress stops at 0.9 until allowSceneActivation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,12 +14,10 @@ namespace UnityEngine
     {
         internal bool isDoneValue;
         internal float progressValue;
-        internal Action activate;
 
         public bool isDone { get { return isDoneValue; } }
         public float progress { get { return progressValue; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed;
 
@@ -45,14 +43,9 @@ namespace UnityEngine.SceneManagement
         public int handle { get { return handleValue; } }
         public string name { get { return SceneManager.Info(handleValue)?.name; } }
         public int buildIndex { get { return SceneManager.Info(handleValue)?.buildIndex ?? -1; } }
-        public bool isLoaded { get { return SceneManager.Info(handleValue)?.loaded ?? false; } }
-        public string path { get { return name; } }
-        public int rootCount { get { return Engine.RootsOfScene(handleValue).Count(); } }
         public bool IsValid() { return SceneManager.Info(handleValue) != null; }
         public GameObject[] GetRootGameObjects() { return Engine.RootsOfScene(handleValue).ToArray(); }
 
-        public static bool operator ==(Scene a, Scene b) { return a.handleValue == b.handleValue; }
-        public static bool operator !=(Scene a, Scene b) { return a.handleValue != b.handleValue; }
         public override bool Equals(object o) { return o is Scene s && s.handleValue == handleValue; }
         public override int GetHashCode() { return handleValue; }
     }
@@ -63,7 +56,6 @@ namespace UnityEngine.SceneManagement
         {
             public string name;
             public int buildIndex, handle;
-            public bool loaded;
         }
 
         sealed class Builder
@@ -81,7 +73,6 @@ namespace UnityEngine.SceneManagement
             public int framesWaited;
         }
 
-        internal const int DontDestroyHandle = -1;
         static readonly List<Builder> builders = new List<Builder>();
         static readonly Dictionary<int, SceneInfo> scenes = new Dictionary<int, SceneInfo>();
         static readonly List<PendingLoad> pending = new List<PendingLoad>();
@@ -110,14 +101,10 @@ namespace UnityEngine.SceneManagement
 
         internal static SceneInfo Info(int handle)
         {
-            if (handle == DontDestroyHandle) return new SceneInfo { name = "DontDestroyOnLoad", buildIndex = -1, handle = handle, loaded = true };
             return scenes.TryGetValue(handle, out var s) ? s : null;
         }
 
         internal static int CurrentTargetScene() { return buildingHandle != 0 ? buildingHandle : activeHandle; }
-
-        public static int sceneCount { get { return scenes.Count; } }
-        public static int sceneCountInBuildSettings { get { return builders.Count; } }
 
         public static Scene GetActiveScene() { return new Scene(activeHandle); }
 
@@ -135,14 +122,6 @@ namespace UnityEngine.SceneManagement
             var s = scenes.Values.FirstOrDefault(i => i.name == name);
             return new Scene(s?.handle ?? 0);
         }
-
-        public static Scene GetSceneByBuildIndex(int index)
-        {
-            var s = scenes.Values.FirstOrDefault(i => i.buildIndex == index);
-            return new Scene(s?.handle ?? 0);
-        }
-
-        public static Scene GetSceneAt(int index) { return new Scene(scenes.Values.ElementAt(index).handle); }
 
         static Builder Find(string name)
         {
@@ -163,10 +142,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Find(sceneName), mode, false); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(Find(sceneBuildIndex), mode, false); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Queue(Find(sceneName), LoadSceneMode.Single, true); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(Find(sceneBuildIndex), LoadSceneMode.Single, true); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(Find(sceneName), mode, true); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(Find(sceneBuildIndex), mode, true); }
 
         static AsyncOperation Queue(Builder b, LoadSceneMode mode, bool async)
         {
@@ -176,8 +152,6 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>Builds a scene at once (the host's first scene).</summary>
-        public static Scene LoadSceneNow(string sceneName) { return Build(Find(sceneName), LoadSceneMode.Single); }
-
         public static Scene LoadSceneNow(int buildIndex) { return Build(Find(buildIndex), LoadSceneMode.Single); }
 
         internal static void ProcessLoads()
@@ -206,7 +180,7 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (var info in scenes.Values.ToArray()) Unload(info);
             }
-            var infoNew = new SceneInfo { name = b.name, buildIndex = b.buildIndex, handle = nextHandle++, loaded = true };
+            var infoNew = new SceneInfo { name = b.name, buildIndex = b.buildIndex, handle = nextHandle++ };
             scenes[infoNew.handle] = infoNew;
             var scene = new Scene(infoNew.handle);
             if (mode == LoadSceneMode.Single || activeHandle == 0) activeHandle = infoNew.handle;
@@ -240,10 +214,6 @@ namespace UnityEngine.SceneManagement
             sceneUnloaded?.Invoke(s);
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-
-        public static AsyncOperation UnloadSceneAsync(int buildIndex) { return UnloadSceneAsync(GetSceneByBuildIndex(buildIndex)); }
-
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             var op = new AsyncOperation();
@@ -251,7 +221,5 @@ namespace UnityEngine.SceneManagement
             op.Complete();
             return op;
         }
-
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) { Engine.MoveToScene(go, scene.handle); }
     }
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -42,8 +41,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
-        public bool hasChanged { get; set; }
-
         public Transform GetChild(int index)
         {
             if (index >= children.Count && index >= 0 && owner != null && owner.isBlank && !owner.destroyed)
@@ -51,25 +48,6 @@ namespace UnityEngine
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }
-
-        public Transform Find(string n)
-        {
-            Transform found = this;
-            foreach (var part in n.Split('/'))
-            {
-                var next = found.children.FirstOrDefault(c => c.name == part);
-                if (next == null && found.owner != null && found.owner.isBlank)
-                {
-                    next = Engine.GrowChildren(found, found.children.Count);
-                    next.name = part;
-                }
-                if (next == null) return null;
-                found = next;
-            }
-            return found;
-        }
-
-        public Transform FindChild(string n) { return Find(n); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -109,11 +87,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        public void DetachChildren()
-        {
-            foreach (var c in children.ToArray()) c.SetParent(null, true);
-        }
-
         public bool IsChildOf(Transform p)
         {
             for (var t = this; t != null; t = t.parentTransform)
@@ -126,19 +99,19 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return localPositionValue; }
-            set { localPositionValue = value; hasChanged = true; }
+            set { localPositionValue = value; }
         }
 
         public Quaternion localRotation
         {
             get { return localRotationValue; }
-            set { localRotationValue = value; hasChanged = true; }
+            set { localRotationValue = value; }
         }
 
         public Vector3 localScale
         {
             get { return localScaleValue; }
-            set { localScaleValue = value; hasChanged = true; }
+            set { localScaleValue = value; }
         }
 
         public Vector3 localEulerAngles
@@ -174,13 +147,7 @@ namespace UnityEngine
             set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -188,19 +155,6 @@ namespace UnityEngine
             var s = lossyScale;
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
-
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
@@ -211,31 +165,11 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
         public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            var dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0) rotation = Quaternion.LookRotation(dir);
-        }
-
-        public void SetPositionAndRotation(Vector3 p, Quaternion r)
-        {
-            position = p;
-            rotation = r;
-        }
     }
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-
-        public enum Edge { Left, Right, Top, Bottom }
-
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
@@ -296,38 +230,5 @@ namespace UnityEngine
                 anchoredPosition += Vector2.Scale(offset, pivot);
             }
         }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var ps = ParentSize;
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size - ps.x * (anchorMax.x - anchorMin.x), sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size - ps.y * (anchorMax.y - anchorMin.y));
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            var axis = edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical;
-            SetSizeWithCurrentAnchors(axis, size);
-        }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-        }
-
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin);
-            corners[1] = new Vector3(r.xMin, r.yMax);
-            corners[2] = new Vector3(r.xMax, r.yMax);
-            corners[3] = new Vector3(r.xMax, r.yMin);
-        }
-
-        public void ForceUpdateRectTransforms() { }
     }
 }

@@ -4,9 +4,7 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction
     {
-        public WWW(string url) { this.url = url; }
-
-        public string url { get; private set; }
+        public WWW(string url) { }
 
         /// <summary>Done at once (the request has failed).</summary>
         public override bool keepWaiting { get { return false; } }

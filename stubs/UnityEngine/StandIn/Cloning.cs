@@ -73,7 +73,6 @@ namespace UnityEngine.StandIn
             var dst = new GameObject(src.name) { isBlank = src.isBlank };
             dst.sceneHandle = SceneManager.CurrentTargetScene();
             dst.tag = src.tag;
-            dst.layer = src.layer;
             dst.activeSelfValue = src.activeSelfValue;
             map[src] = dst;
             map[src.transform] = dst.transform;

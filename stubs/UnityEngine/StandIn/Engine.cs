@@ -97,19 +97,9 @@ namespace UnityEngine.StandIn
 
         internal static IEnumerable<GameObject> AllGameObjects() { return all.Where(g => !g.destroyed).ToArray(); }
 
-        internal static GameObject RootOf(GameObject go) { return go.transform.root.gameObject; }
-
         internal static IEnumerable<GameObject> RootsOfScene(int handle) { return roots.Where(r => !r.destroyed && r.sceneHandle == handle).ToArray(); }
 
         internal static int RootIndex(Transform t) { return roots.Where(r => r.sceneHandle == t.gameObject.sceneHandle).ToList().IndexOf(t.gameObject); }
-
-        internal static void MoveToDontDestroy(GameObject go)
-        {
-            var root = RootOf(go);
-            root.sceneHandle = SceneManager.DontDestroyHandle;
-        }
-
-        internal static void MoveToScene(GameObject go, int handle) { RootOf(go).sceneHandle = handle; }
 
         internal static void Reparent(Transform t, Transform newParent, int index)
         {
