@@ -143,27 +143,9 @@ namespace Host
         /// one frame runs.</summary>
         public void Press(string target, params string[] args)
         {
-            object receiver;
-            string method;
-            int colon = target.LastIndexOf(':');
-            if (colon >= 0)
-            {
-                var place = SceneData.Resolve(target.Substring(0, colon));
-                var rest = target.Substring(colon + 1);
-                int dot = rest.IndexOf('.');
-                var type = Scenes.GameType(rest.Substring(0, dot)) ?? throw new ArgumentException("no type " + rest.Substring(0, dot));
-                var go = place as GameObject ?? ((Component)place).gameObject;
-                receiver = go.GetComponent(type) ?? throw new ArgumentException("no " + type.Name + " at " + target.Substring(0, colon));
-                method = rest.Substring(dot + 1);
-            }
-            else
-            {
-                int dot = target.LastIndexOf('.');
-                var typeName = target.Substring(0, dot);
-                var type = Scenes.GameType(typeName) ?? throw new ArgumentException("no type " + typeName);
-                receiver = Engine.FindAll(type).FirstOrDefault() ?? throw new ArgumentException("no " + typeName + " in the scene");
-                method = target.Substring(dot + 1);
-            }
+            int dot = target.LastIndexOf('.');
+            var method = target.Substring(dot + 1);
+            object receiver = SceneData.Resolve(target.Substring(0, dot)) ?? throw new ArgumentException("nothing at " + target.Substring(0, dot));
             var m = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .Where(x => x.Name == method && x.GetParameters().Length == args.Length).FirstOrDefault();
             if (m == null && receiver.GetType().GetProperty(method)?.GetValue(receiver) is UnityEngine.Events.UnityEventBase unityEvent)

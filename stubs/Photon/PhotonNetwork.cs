@@ -7,7 +7,6 @@
 // frame. An RPC to targets that include this player runs at once (see RPC below). Instantiate clones the named
 // Resources prefab with fresh view ids; leaving the room destroys what it instantiated.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -386,12 +385,14 @@ public static class PhotonNetwork
                 var call = BindRpc(m, args, info);
                 if (call == null) continue;
                 receivers++;
-                try
+                object[] values;
+                try { values = call(); }
+                catch (Exception e)
                 {
-                    var result = m.Invoke(mb, call());
-                    if (result is IEnumerator routine) mb.StartCoroutine(routine);
+                    Engine.Report(e);
+                    continue;
                 }
-                catch (Exception e) { Engine.Report(e); }
+                Engine.Deliver(mb, m, values);
             }
         }
         if (receivers == 0)
@@ -502,12 +503,7 @@ public static class PhotonNetwork
                 if (mb == null || !mb.life.awoken || !go.activeInHierarchy) continue;
                 var m = CallbackMethod(mb.GetType(), name, args.Length);
                 if (m == null) continue;
-                try
-                {
-                    var result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : args);
-                    if (result is IEnumerator routine) mb.StartCoroutine(routine);
-                }
-                catch (Exception e) { Engine.Report(e); }
+                Engine.Deliver(mb, m, m.GetParameters().Length == 0 ? null : args);
             }
         }
     }

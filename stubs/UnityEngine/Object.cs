@@ -219,7 +219,7 @@ namespace UnityEngine
 
         public static void print(object message) { Debug.Log(message); }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
@@ -227,11 +227,11 @@ namespace UnityEngine
         {
             var routine = Engine.CallByName(this, methodName, value) as IEnumerator;
             if (routine == null) return null;
-            return Engine.StartCoroutine(this, routine, methodName);
+            return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal int yieldFrame;
@@ -80,15 +78,15 @@ namespace UnityEngine.StandIn
         {
             public MonoBehaviour owner;
             public string method;
-            public float at, repeat;
+            public float at;
         }
 
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            var co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner };
             if (owner.destroyed || !owner.gameObject.activeInHierarchy)
             {
                 Report(new UnityException("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!"));
@@ -183,18 +181,18 @@ namespace UnityEngine.StandIn
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var co in coroutines.Where(c => c.owner == (object)owner && which(c)).ToArray())
+            foreach (var co in coroutines.Where(c => c.owner == (object)owner).ToArray())
             {
                 co.done = true;
                 coroutines.Remove(co);
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time });
         }
 
         static void RunInvokes()
@@ -207,8 +205,7 @@ namespace UnityEngine.StandIn
                     continue;
                 }
                 if (inv.at > Time.time + 1e-5f || !inv.owner.gameObject.activeInHierarchy) continue;
-                if (inv.repeat > 0) inv.at += inv.repeat;
-                else invokes.Remove(inv);
+                invokes.Remove(inv);
                 try { CallByName(inv.owner, inv.method, null); }
                 catch (Exception e) { Report(e); }
             }

@@ -211,7 +211,7 @@ namespace UnityEngine.StandIn
                 else if (!mb.gameObject.activeInHierarchy)
                 {
                     Disable(mb);
-                    StopCoroutines(mb, r => true);
+                    StopCoroutines(mb);
                 }
             }
         }
@@ -246,17 +246,22 @@ namespace UnityEngine.StandIn
             }
         }
 
+        /// <summary>Runs a message's method as Unity does: a returned IEnumerator runs as a coroutine, an exception is
+        /// reported.</summary>
+        internal static void Deliver(MonoBehaviour mb, MethodInfo m, object[] args)
+        {
+            try
+            {
+                if (m.Invoke(mb, args) is IEnumerator routine) StartCoroutine(mb, routine);
+            }
+            catch (Exception e) { Report(e); }
+        }
+
         /// <summary>Sends a message by name, as Unity does: any access, a returned IEnumerator runs as a coroutine.</summary>
         internal static void Call(MonoBehaviour mb, string name)
         {
             var m = FindMethod(mb.GetType(), name);
-            if (m == null) return;
-            try
-            {
-                var result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[m.GetParameters().Length]);
-                if (result is IEnumerator routine) StartCoroutine(mb, routine, name);
-            }
-            catch (Exception e) { Report(e); }
+            if (m != null) Deliver(mb, m, m.GetParameters().Length == 0 ? null : new object[m.GetParameters().Length]);
         }
 
         internal static object CallByName(MonoBehaviour mb, string name, object arg)
@@ -275,14 +280,7 @@ namespace UnityEngine.StandIn
         internal static void SendByName(MonoBehaviour mb, string name, object arg)
         {
             var m = FindMethod(mb.GetType(), name);
-            if (m == null) return;
-            try
-            {
-                var ps = m.GetParameters();
-                var result = m.Invoke(mb, ps.Length == 0 ? null : new[] { arg });
-                if (result is IEnumerator routine) StartCoroutine(mb, routine, name);
-            }
-            catch (Exception e) { Report(e); }
+            if (m != null) Deliver(mb, m, m.GetParameters().Length == 0 ? null : new[] { arg });
         }
 
         // ---------- destruction ----------
@@ -339,7 +337,7 @@ namespace UnityEngine.StandIn
                     mb.life.destroyHandled = true;
                     Call(mb, "OnDestroy");
                 }
-                StopCoroutines(mb, r => true);
+                StopCoroutines(mb);
             }
             c.destroyed = true;
             c.owner?.components.Remove(c);
