@@ -113,6 +113,20 @@ public class MatchTests
     }
 
     [Fact]
+    public void TheMatchDetailsRedrawnKeepOneRatingAndOneAvatarBadge()
+    {
+        var game = InATournament();
+        StartMatch(game);
+        game.Press("EventController2.DetailsClick");    // draws the player's card twice (all sets, then set view 0)
+        var card = EventController2.instance.detailsMatch.transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0);
+        var tags = Enumerable.Range(0, card.childCount).Select(i => card.GetChild(i).tag).ToList();
+        Assert.Equal(1, tags.Count(t => t == "Rating"));
+        Assert.Equal(1, tags.Count(t => t == "Avatar"));
+        Assert.Equal(2, card.childCount);
+        game.NoErrors();
+    }
+
+    [Fact]
     public void ATieBreakWonInSetTwoOfABestOfFiveEndsTheSetOnce()
     {
         var game = InATournament();

@@ -32,14 +32,18 @@ public class TacticsTests
         return t.GetComponent<Text>().text;
     }
 
-    /// <summary>Presses on one card, swipes (a touch moving by delta), passes over another and lets go.</summary>
-    static void Drag(MonoBehaviour from, MonoBehaviour to, Vector2 delta)
+    /// <summary>Presses on one card, swipes (a touch moving by delta), holds the finger for some frames, passes over another and lets go.</summary>
+    static void Drag(MonoBehaviour from, MonoBehaviour to, Vector2 delta, int heldFrames = 0)
     {
         Engine.RunOnMain(() =>
         {
             ((UnityEngine.EventSystems.IPointerDownHandler)from).OnPointerDown(null);
             Input.touches = new[] { new Touch { deltaPosition = delta } };
             ((UnityEngine.EventSystems.IDragHandler)from).OnDrag(null);
+        });
+        Engine.RunFrames(heldFrames);
+        Engine.RunOnMain(() =>
+        {
             ((UnityEngine.EventSystems.IPointerEnterHandler)to).OnPointerEnter(null);
             Input.touches = new Touch[0];
             ((UnityEngine.EventSystems.IPointerUpHandler)from).OnPointerUp(null);
@@ -158,7 +162,7 @@ public class TacticsTests
         game.Press("EventController.OpenMaterialsCollectedPanel");
         var slot = GameManager.instance.accessoriesPanel.transform.GetChild(1).GetComponent<PowerItem>();
 
-        Drag(Collection(2), slot, new Vector2(0, -20));
+        Drag(Collection(2), slot, new Vector2(0, -20), 2);
 
         Assert.Equal(2, data.powerItems[1]);
         Assert.Equal(2, slot.index);
