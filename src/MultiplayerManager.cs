@@ -744,11 +744,11 @@ public class MultiplayerManager : Photon.MonoBehaviour
     /// </summary>
     PlayerInfo NewAIPlayer(SimpleInfo like, string clubID)
     {
+        PlayerInfo ai = new PlayerInfo();
         if (like == null)
         {
-            like = NewAIMember();
+            like = NewAIMember(out ai.ag);
         }
-        PlayerInfo ai = new PlayerInfo();
         ai.isAI = true;
         ai.id = aiIdBase + playersOnlineObject.GetSmallestAvailablePosition();
         ai.name = like.name;
@@ -761,10 +761,18 @@ public class MultiplayerManager : Photon.MonoBehaviour
         ai.remains = like.remains;
         ai.FTFRank = Random.Range(1, 1000);
         ai.clubID = clubID;
+        // What a profile shows (GameManager.UpdatePlayerInfo), in the shapes of GetMyPlayerInfo: hand and style
+        // unknown, no power items, no cups, no win; the deck is the match's (RpcStartAI).
+        ai.hd = (int)MainHand.None;
+        ai.st = (int)PlayingStyle.None;
+        ai.desk = new int[] { -1, -1, -1, -1, -1, -1, -1, -1 };
+        ai.powerItems = new int[] { -1, -1, -1, -1, -1 };
+        ai.cups = new int[8];
+        ai.lastedWin = new TournamentIcon(-1, -1, TournamentType.Rookie) { i = -1 };
         return ai;
     }
 
-    SimpleInfo NewAIMember()
+    SimpleInfo NewAIMember(out int age)
     {
         Player[] players = GameManager.instance.gameData.players;
         int k = Random.Range(0, players.Length);
@@ -780,6 +788,7 @@ public class MultiplayerManager : Photon.MonoBehaviour
         member.gameID = EventController.instance.RandomName();
         member.tennisLevel = (int)(p1.tennisLevel * Random.Range(0.9f, 1.1f));
         member.MMR = Mathf.Max(0, p1.MMR + Random.Range(-150, 151));
+        age = players[k].age + GameManager.instance.gameData.season - 1;
         return member;
     }
 
@@ -794,7 +803,7 @@ public class MultiplayerManager : Photon.MonoBehaviour
         club.av = Random.Range(0, Generation.instance.clubSprites.Length);
         for (int i = 0; i < club.m.Length; i++)
         {
-            club.Push(i, NewAIMember());
+            club.Push(i, NewAIMember(out _));
         }
         return club;
     }
@@ -1035,6 +1044,8 @@ public class MultiplayerManager : Photon.MonoBehaviour
             ai.energy = 100;
             ai.team = aiTeam;
             ai.StartCoroutine(ai.AILOOP(aiId, aiTeam));
+            // The cards the AI draws for the match are the deck its profile shows.
+            ai.aiSetCard.CopyTo(playersOnlineObject.playersInfos[playersOnlineObject.PositionOfPlayerWithID(aiId)].desk, 0);
         }
         ai.team = aiTeam;
     }

@@ -65,6 +65,26 @@ public class OnlineTests
     }
 
     [Fact]
+    public void TheAIOpponentsProfileShowsItsNameAgeAndTheDeckItPlays()
+    {
+        var game = Begin();
+        game.Press(Ranked + "0:MultiplayerButton.Press");
+        PlayUntil(game, () => GameManager.instance.gameState == GameState.Playing);
+        var ai = UnityEngine.Object.FindObjectsOfType<MatchData>().Single(m => m.isAI);
+        var drawn = ai.aiSetCard.ToList();
+        game.Press("GameManager.team2Avatars/0/0/0:Button.onClick");
+
+        var profile = GameManager.instance.infoPlayer.transform.GetChild(0).GetChild(0).GetChild(0);
+        var player = MultiplayerManager.instance.p2;
+        Assert.Equal(player.name, profile.GetChild(0).GetChild(1).GetComponent<Text>().text);
+        Assert.Matches("^[1-9][0-9] yo$", profile.GetChild(0).GetChild(2).GetChild(12).GetComponent<Text>().text);
+        var shown = Enumerable.Range(7, 6).Select(i => profile.GetChild(1).GetChild(i))
+            .Where(card => card.gameObject.activeSelf).Select(card => card.GetChild(5).GetComponent<TacticCard>().index);
+        Assert.Equal(drawn, shown);
+        game.NoErrors();
+    }
+
+    [Fact]
     public void ARankedMatchWithTooLittleCashForTheFeeOpensTheShopAndStartsNothing()
     {
         var game = Begin();
