@@ -294,10 +294,9 @@ public partial class GameManager : MonoBehaviour
             }
             else
             {
-                // When the elapsed time has not passed the stored timer, this writes the elapsed
-                // seconds rather than subtracting them. The timer therefore does not shrink by the
-                // offline time.
-                gameData.deal.timeRemaining[i] = (float) timeMinute;
+                // The elapsed time has not passed the stored timer, so the offline seconds are
+                // taken off it.
+                gameData.deal.timeRemaining[i] = -(float) timeMinute + gameData.deal.timeRemaining[i];
             }
         }
 

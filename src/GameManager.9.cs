@@ -113,6 +113,7 @@ public partial class GameManager : MonoBehaviour {
             TutorialController.instance.StartTutorial();
         }
         CheckForFreeReward();
+        CheckForDeal();
         Debug.Log("4");
 
         StartCoroutine(WaitToUpdateScore());

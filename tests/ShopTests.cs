@@ -167,6 +167,22 @@ public class ShopTests
     }
 
     [Fact]
+    public void ADealsTimeLeftAfterARestartIsTheSavedTimeLessTheTimeAway()
+    {
+        var game = new TestGame();
+        game.Press("EventController3.ActiveQuitPanel");
+        int package = (int)Data.deal.whichPackage;
+        float left = Data.deal.timeRemaining[package];
+        Data.previousLoginTime = DateTime.UtcNow.AddSeconds(-1000).ToFileTimeUtc();
+        GameManager.instance.SaveGameData();
+
+        var again = game.Restart();
+        Assert.Equal(package, (int)Data.deal.whichPackage);
+        Assert.InRange(Data.deal.timeRemaining[package], left - 1000 - 5, left - 1000);
+        again.NoErrors();
+    }
+
+    [Fact]
     public void VipBoughtDuringVipAddsItsTimeWithoutTakingThePlayedTimeAgain()
     {
         var game = new TestGame();
