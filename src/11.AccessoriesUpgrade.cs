@@ -51,6 +51,7 @@ public class AccessoriesUpgrade : MonoBehaviour
 			EventController.instance.gotoShopPanel.gameObject.SetActive(true);
 			return;
 		}
+		GameManager.instance.gameData.gold -= lvl[level].cost;
 		GameManager.instance.gameData.falcilitiesLevel[(int)type]++;
 		EventController.instance.refAccessoryClick.UpdateAccessory();
 		// This re-reads the new level, so the next level's cost and materials are shown.
@@ -70,6 +71,8 @@ public class AccessoriesUpgrade : MonoBehaviour
 			StartCoroutine(NotEnoughCo());
 			return;
 		}
+		GameManager.instance.gameData.materialAmount[lvl[level].materialType1] -= lvl[level].amountMaterial1;
+		GameManager.instance.gameData.materialAmount[lvl[level].materialType2] -= lvl[level].amountMaterial2;
 		GameManager.instance.gameData.falcilitiesLevel[(int)type]++;
 		EventController.instance.refAccessoryClick.UpdateAccessory();
 		UpdateInfo();
