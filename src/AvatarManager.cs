@@ -80,8 +80,10 @@ public class AvatarManager : MonoBehaviour
 		{
 			styles.transform.GetChild(i).GetComponent<Image>().color = Color.white;
 		}
-		// A style of 0 or -1, as set by the defaults, would give an index below 0 here.
-		styles.transform.GetChild(currentStyle - 1).GetComponent<Image>().color = Color.red;
+		// A style of 0 or -1, as set by the defaults, or past the entries, as the avatar grid can
+		// set, has no entry to highlight.
+		if (currentStyle >= 1 && currentStyle <= styles.transform.childCount)
+			styles.transform.GetChild(currentStyle - 1).GetComponent<Image>().color = Color.red;
 	}
 	public void BasePress(int i)
 	{
