@@ -96,6 +96,7 @@ public class BagBuying : MonoBehaviour
         else
         {
             ableToBuy = false;
+            isTimeLockRuning = false;
             //turn off all buying then open only need
             this.transform.GetChild(4).gameObject.SetActive(false);
             this.transform.GetChild(5).gameObject.SetActive(false);

@@ -116,6 +116,18 @@ public class ShopTests
         game.Press("EventController.OnRewardClick");
         game.Press("EventController.OnRewardClick");
         Assert.False(EventController.instance.rewardPanelClick.activeSelf);
+
+        // The panel shows the cooldown and is closed; once the cooldown has run out it shows the
+        // bag as buyable, and closing it then leaves the bag unlocked.
+        var panel = EventController.instance.bagBuyingPanel;
+        game.Press("EventController.contentBagBuying/0:BagBuying.BuyPress");
+        Assert.True(panel.transform.GetChild(6).gameObject.activeSelf);
+        panel.SetActive(false);
+        Data.remainingBagBuyingTime[0] = 0;
+        game.Press("EventController.contentBagBuying/0:BagBuying.BuyPress");
+        Assert.True(panel.transform.GetChild(7).gameObject.activeSelf);
+        panel.SetActive(false);
+        Assert.Equal(0d, Data.remainingBagBuyingTime[0]);
         game.NoErrors();
     }
 
