@@ -51,7 +51,7 @@ public class CustomNetworkManager : NetworkManager {
 
         SoundController.instance.PlayPos ( );
         MultiplayerManager.instance.quitPanel.gameObject.SetActive (true);
-        yield return new WaitForSeconds (0.1f);
+        yield return new WaitForSecondsRealtime (0.1f);
         // Time scale is restored after the quit panel shows, so a paused match resumes normal
         // timing.
         Time.timeScale = 1f;
