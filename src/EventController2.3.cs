@@ -485,7 +485,7 @@ public partial class EventController2 : MonoBehaviour
                     // Moving a child to w shifts the remaining children down one index, so index
                     // lastIt always names the next child to move. j only counts how many moves are
                     // left.
-                    for (int j = lastIt; j < tmpGO.transform.childCount; j++)
+                    for (int j = lastIt, n = tmpGO.transform.childCount; j < n; j++)
                     {
                         GameObject w1 = tmpGO.transform.GetChild(lastIt).gameObject;
                         w1.transform.SetParent(w.transform);
