@@ -309,6 +309,7 @@ public partial class EventController2 : MonoBehaviour
             MinC = 0;
         GameObject theGameObj = null;
         GameObject targetObj = null;
+        Dictionary<int, GameObject> rowsByRank = new Dictionary<int, GameObject>();
         for(int i = MinC; i <= MaxC; i++)
         {
             bool Isfind = false;
@@ -329,6 +330,7 @@ public partial class EventController2 : MonoBehaviour
                     contentllTour.transform.GetChild(k).transform.GetChild(8).gameObject.SetActive(true);
                     contentllTour.transform.GetChild(k).transform.GetChild(9).gameObject.SetActive(false);
                     contentllTour.transform.GetChild(k).transform.GetChild(10).gameObject.SetActive(false);
+                    rowsByRank[i] = contentllTour.transform.GetChild(k).gameObject;
                     Isfind = true;
                 }
                 if (Isfind)
@@ -351,6 +353,7 @@ public partial class EventController2 : MonoBehaviour
                     theGameObj = gameObjClone;
                 if (i == newRank)
                     targetObj = gameObjClone;
+                rowsByRank[i] = gameObjClone;
             }
         }
         Vector2 targetPossition = targetObj.GetComponent<RectTransform>().anchoredPosition;
@@ -366,21 +369,20 @@ public partial class EventController2 : MonoBehaviour
         // rows between shift up and their rank goes down by one.
         if(newRank < previousRank)
         {
-            // This relies on sibling order matching rank order between the two rows, so that
-            // sibling indices from targetObj up to theGameObj are exactly the displaced rows. The
-            // origin keys use the same indices.
-            for (int i = targetObj.transform.GetSiblingIndex(); i <= theGameObj.transform.GetSiblingIndex() - 1; i++)
+            // Rows are looked up by rank from targetObj's rank up to theGameObj's, so these are
+            // exactly the displaced rows. The origin keys use the same ranks.
+            for (int i = newRank; i <= previousRank - 1; i++)
             {
-                contentllTour.transform.GetChild(i).GetChild(5).GetComponent<Text>().text = (int.Parse(contentllTour.transform.GetChild(i).GetChild(5).GetComponent<Text>().text) + 1).ToString();
-                origin[i] = contentllTour.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition;
+                rowsByRank[i].transform.GetChild(5).GetComponent<Text>().text = (int.Parse(rowsByRank[i].transform.GetChild(5).GetComponent<Text>().text) + 1).ToString();
+                origin[i] = rowsByRank[i].GetComponent<RectTransform>().anchoredPosition;
             }
         }
         else
         {
-            for (int i = targetObj.transform.GetSiblingIndex(); i >= theGameObj.transform.GetSiblingIndex() + 1; i--)
+            for (int i = newRank; i >= previousRank + 1; i--)
             {
-                contentllTour.transform.GetChild(i).GetChild(5).GetComponent<Text>().text = (int.Parse(contentllTour.transform.GetChild(i).GetChild(5).GetComponent<Text>().text) - 1).ToString();
-                origin[i] = contentllTour.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition;
+                rowsByRank[i].transform.GetChild(5).GetComponent<Text>().text = (int.Parse(rowsByRank[i].transform.GetChild(5).GetComponent<Text>().text) - 1).ToString();
+                origin[i] = rowsByRank[i].GetComponent<RectTransform>().anchoredPosition;
             }
         }
         SoundController.instance.PlayRankSwipe();
@@ -394,7 +396,7 @@ public partial class EventController2 : MonoBehaviour
             changedPos = theGameObj.transform.GetComponent<RectTransform>().anchoredPosition.y - changedPos;
             if (newRank < previousRank)
             {
-                for (int i = targetObj.transform.GetSiblingIndex(); i <= theGameObj.transform.GetSiblingIndex() - 1; i++)
+                for (int i = newRank; i <= previousRank - 1; i++)
                 {
                     if (i > 999)
                     {
@@ -403,18 +405,18 @@ public partial class EventController2 : MonoBehaviour
                     // Each displaced row moves by a fraction of one row height equal to the
                     // fraction of the distance the player's row has covered. At half the distance
                     // it has moved height / 2, and at the end a full row.
-                    contentllTour.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition = origin[i] - new Vector2(0f, (totalDistance - Mathf.Abs(theGameObj.GetComponent<RectTransform>().anchoredPosition.y - targetPossition.y)) * height / totalDistance);
+                    rowsByRank[i].GetComponent<RectTransform>().anchoredPosition = origin[i] - new Vector2(0f, (totalDistance - Mathf.Abs(theGameObj.GetComponent<RectTransform>().anchoredPosition.y - targetPossition.y)) * height / totalDistance);
                 }
             }
             else
             {
-                for (int i = targetObj.transform.GetSiblingIndex(); i >= theGameObj.transform.GetSiblingIndex() + 1; i--)
+                for (int i = newRank; i >= previousRank + 1; i--)
                 {
                     if (i < 0)
                     {
                         break;
                     }
-                    contentllTour.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition = origin[i] + new Vector2(0f, (totalDistance - Mathf.Abs(theGameObj.GetComponent<RectTransform>().anchoredPosition.y - targetPossition.y)) * height / totalDistance);
+                    rowsByRank[i].GetComponent<RectTransform>().anchoredPosition = origin[i] + new Vector2(0f, (totalDistance - Mathf.Abs(theGameObj.GetComponent<RectTransform>().anchoredPosition.y - targetPossition.y)) * height / totalDistance);
                 }
             }
             // The content is scrolled by the same delta so the moving row stays in view. This is
@@ -432,24 +434,24 @@ public partial class EventController2 : MonoBehaviour
         theGameObj.transform.GetComponent<RectTransform>().anchoredPosition = targetPossition;
         if (newRank < previousRank)
         {
-            for (int i = targetObj.transform.GetSiblingIndex(); i <= theGameObj.transform.GetSiblingIndex() - 1; i++)
+            for (int i = newRank; i <= previousRank - 1; i++)
             {
                 if (i > 999)
                 {
                     break;
                 }
-                contentllTour.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition = origin[i] - new Vector2(0f, (totalDistance - Mathf.Abs(theGameObj.GetComponent<RectTransform>().anchoredPosition.y - targetPossition.y)) * height / totalDistance);
+                rowsByRank[i].GetComponent<RectTransform>().anchoredPosition = origin[i] - new Vector2(0f, (totalDistance - Mathf.Abs(theGameObj.GetComponent<RectTransform>().anchoredPosition.y - targetPossition.y)) * height / totalDistance);
             }
         }
         else
         {
-            for (int i = targetObj.transform.GetSiblingIndex(); i >= theGameObj.transform.GetSiblingIndex() + 1; i--)
+            for (int i = newRank; i >= previousRank + 1; i--)
             {
                 if (i < 0)
                 {
                     break;
                 }
-                contentllTour.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition = origin[i] + new Vector2(0f, (totalDistance - Mathf.Abs(theGameObj.GetComponent<RectTransform>().anchoredPosition.y - targetPossition.y)) * height / totalDistance);
+                rowsByRank[i].GetComponent<RectTransform>().anchoredPosition = origin[i] + new Vector2(0f, (totalDistance - Mathf.Abs(theGameObj.GetComponent<RectTransform>().anchoredPosition.y - targetPossition.y)) * height / totalDistance);
             }
         }
         yield return null;
