@@ -25,7 +25,7 @@ public partial class EventController2 : MonoBehaviour
     {
       DestroyImmediate(EventController.instance.backgroundRankingList.transform.GetChild(1).gameObject);
     }
-    int count = 10;
+    int count = 1000;
 
     EventController.instance.backgroundRankingList.GetComponent<RectTransform>().sizeDelta = new Vector2(EventController.instance.backgroundRankingList.GetComponent<RectTransform>().sizeDelta.x, count * height);
     // capHeight is the height of the viewport's ancestor minus the height of the scroll view's own
@@ -89,6 +89,7 @@ public partial class EventController2 : MonoBehaviour
       if (contentllTour.transform.parent.parent.GetComponent<IsOnDragScrollView>().onDrag)
       {
         contentllTour.transform.parent.parent.GetComponent<ScrollRect>().inertia = true;
+        isScroll = false;
         yield break;
       }
       if (!isScroll)
@@ -121,6 +122,7 @@ public partial class EventController2 : MonoBehaviour
       if (contentllTour.transform.parent.parent.GetComponent<IsOnDragScrollView>().onDrag)
       {
         contentllTour.transform.parent.parent.GetComponent<ScrollRect>().inertia = true;
+        isScroll = false;
         yield break;
       }
       if (!isScroll)
