@@ -636,7 +636,10 @@ public partial class GameManager : MonoBehaviour
     {
         string response = "\n\n Reward:";
 
-        MemberDamage[] members = instance.gameData.legendCoach.members.ToArray();
+        MemberDamage[] members = instance.gameData.legendCoach.members
+            .GroupBy(m => m.gameID)
+            .Select(g => new MemberDamage { gameID = g.Key, n = g.First().n, damage = g.Sum(m => m.damage), energy = g.Sum(m => m.energy) })
+            .ToArray();
 
 
         for (int i = 0; i < members.Length - 1; i++)

@@ -338,6 +338,32 @@ public class ClubTests
     }
 
     [Fact]
+    public void TheLegendCoachRanksEachMemberOnceByTheirSummedDamage()
+    {
+        var game = Begin();
+        var data = GameManager.instance.gameData;
+        Create(game, "Lions");
+        var coach = data.legendCoach;
+        string avatar = GameManager.instance.EncodeAvatar(data.avatar);
+        coach.members.Add(new MemberDamage { gameID = "a", n = "A", eA = avatar, damage = 30 });
+        coach.members.Add(new MemberDamage { gameID = "b", n = "B", eA = avatar, damage = 40 });
+        coach.members.Add(new MemberDamage { gameID = "a", n = "A", eA = avatar, damage = 20, energy = 5 });
+        coach.members.Add(new MemberDamage { gameID = "c", n = "C", eA = avatar, energy = 50 });
+        GameManager.instance.SaveLegendTennisCoachInfo(coach);
+        game.Wait(1);
+        var top = EventController2.instance.topTrainerSmallPanel.transform.GetChild(0);
+        Assert.Equal(("[1] A", "5", "5"), (top.GetChild(0).GetComponent<Text>().text, top.GetChild(2).GetComponent<Text>().text, top.GetChild(1).GetComponent<Text>().text));
+
+        GameManager.instance.BonusLegendCoachString();
+        game.Wait(6);
+        Func<string, LegendCoachBonus> bonus = id => JsonUtility.FromJson<LegendCoachBonus>((string)Read("Bonus/" + id));
+        Assert.Equal((100, 1), (bonus("a").R, bonus("a").Tie));
+        Assert.Equal((50, 2), (bonus("b").R, bonus("b").Tie));
+        Assert.Equal((25, 3), (bonus("c").R, bonus("c").Tie));
+        game.NoErrors();
+    }
+
+    [Fact]
     public void ALegendCoachRequestSpendsATrainingPass()
     {
         var game = Begin();
