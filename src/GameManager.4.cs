@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
 using Firebase.Database;
+using Firebase.Extensions;
 using TMPro;
 using Facebook.Unity;
 using UnityEngine;
@@ -218,7 +219,7 @@ public partial class GameManager : MonoBehaviour
     }
     public void ForceReceiveMessage()
     {
-        getDBRmessage().Child("CompanyMessage").GetValueAsync().ContinueWith(task =>
+        getDBRmessage().Child("CompanyMessage").GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (!task.IsFaulted && task.IsCompleted)
             {
@@ -584,7 +585,7 @@ public partial class GameManager : MonoBehaviour
         }
         if (msgMatch == null)
         {
-            reference.Child("DataMatchClub").Child(gameData.club.id).Child(key).GetValueAsync().ContinueWith(task =>
+            reference.Child("DataMatchClub").Child(gameData.club.id).Child(key).GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (!task.IsFaulted && task.IsCompleted)
                 {

@@ -1,6 +1,8 @@
-// Stand-in for the Firebase core SDK (Firebase) and its editor helper (Firebase.Unity.Editor): the default app, the
-// dependency check that answers Available at once, and SetEditorDatabaseUrl, which has nothing to set here (every
-// database URL maps to the one in-process database, see Database.cs).
+// Stand-in for the Firebase core SDK (Firebase), its task extension (Firebase.Extensions) and its editor helper
+// (Firebase.Unity.Editor): the default app, the dependency check that answers Available at once,
+// ContinueWithOnMainThread, which runs the continuation on the main loop, and SetEditorDatabaseUrl, which has nothing
+// to set here (every database URL maps to the one in-process database, see Database.cs).
+using System;
 using System.Threading.Tasks;
 
 namespace Firebase
@@ -19,6 +21,17 @@ namespace Firebase
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
         {
             return Task.FromResult(DependencyStatus.Available);
+        }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(continuation, UnityEngine.StandIn.Engine.MainScheduler);
         }
     }
 }
