@@ -11,6 +11,7 @@ using UnityEngine;
 using Facebook.Unity;
 
 using Firebase.Database;
+using Firebase.Extensions;
 
 using UnityEngine.Analytics;
 public partial class GameManager : MonoBehaviour
@@ -427,7 +428,7 @@ public partial class GameManager : MonoBehaviour
 
         Firebase.Database.DatabaseReference dB = getDBRmessage();
 
-        dB.Child("gameID").Child(tmpINFOPlayer.gameID).GetValueAsync().ContinueWith(task =>
+        dB.Child("gameID").Child(tmpINFOPlayer.gameID).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted) { }
             else if (task.IsCompleted)
@@ -442,7 +443,7 @@ public partial class GameManager : MonoBehaviour
                 );
 
 
-        dB.Child("Active").Child(tmpINFOPlayer.gameID).GetValueAsync().ContinueWith(task =>
+        dB.Child("Active").Child(tmpINFOPlayer.gameID).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted) { }
             else if (task.IsCompleted)
