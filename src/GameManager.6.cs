@@ -317,29 +317,31 @@ public partial class GameManager : MonoBehaviour
     {
     }
 
+    private Query clubWarMessageQuery;
+
     public void AddHandleClubWarMessage()
     {
         DatabaseReference databaseReference = getDBRmessage();
-        // Both subscribing and unsubscribing are skipped for a player who has not joined a club,
-        // since gameData.club.id is used in the path.
+        // Subscribing is skipped for a player who has not joined a club, since gameData.club.id is
+        // used in the path.
         if (GameManager.instance.gameData.joinedClubs)
         {
             Query reference = databaseReference.Child("clubID").Child(gameData.club.id).Child("messagesClubWar");
             // Only the last 100 club-war messages are received. Each change delivers those up to
             // 100 again as a whole snapshot.
-            reference.LimitToLast(100).ValueChanged += HandleClubWarMessage;
+            clubWarMessageQuery = reference.LimitToLast(100);
+            clubWarMessageQuery.ValueChanged += HandleClubWarMessage;
         }
     }
 
     public void SubHandleClubWarMessage()
     {
-        DatabaseReference databaseReference = getDBRmessage();
-        if (GameManager.instance.gameData.joinedClubs)
+        // The handler is removed from the same query object that AddHandleClubWarMessage added it
+        // to, so this needs neither the club id nor joinedClubs, which LeaveClub clears first.
+        if (clubWarMessageQuery != null)
         {
-            // This builds the same path and limit as AddHandleClubWarMessage, so the handler is
-            // removed from the same query it was added to.
-            Query reference = databaseReference.Child("clubID").Child(gameData.club.id).Child("messagesClubWar");
-            reference.LimitToLast(100).ValueChanged -= HandleClubWarMessage;
+            clubWarMessageQuery.ValueChanged -= HandleClubWarMessage;
+            clubWarMessageQuery = null;
         }
     }
 

@@ -189,10 +189,16 @@ public class ClubTests
 
         old.describe = "changed";
         GameManager.instance.SaveClubInfo(old);
+        var war = new Message();
+        war.MessageNormal("from the old club");
+        Db.Child("clubID").Child("c1").Child("messagesClubWar").Child("k1").UpdateChildrenAsync(new System.Collections.Generic.Dictionary<string, object> {
+            ["data"] = JsonUtility.ToJson(war), ["type"] = "0", ["time"] = "1" });
         game.Wait(1);
         Assert.True(data.joinedClubs);
         Assert.Equal("c2", data.club.id);
         Assert.False(EventController2.instance.kikPanel.activeSelf);
+        var content = EventController.instance.contentClubMessage.transform;
+        Assert.DoesNotContain(Enumerable.Range(0, content.childCount), i => content.GetChild(i).GetComponent<MessageInfo>().msg?.message == war.message);
         game.NoErrors();
     }
 
