@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -604,9 +605,8 @@ public partial class GameManager : MonoBehaviour
 			advancedSeach2Panel.transform.GetChild (0).GetChild (0).GetComponent<Text> ().text = "Any";
 	}
 	public void GetWeeklyTotalWinningClub (string id) {
-		// ContinueWith may run off the Unity main thread, so touching clubInfoPanel here depends
-		// on the continuation's scheduler.
-		getDBRmessage().Child ("ClubTotalWinning").Child (id).Child ("winning").GetValueAsync ().ContinueWith (task => {
+		// The continuation runs on the Unity main thread, so it can safely touch clubInfoPanel.
+		getDBRmessage().Child ("ClubTotalWinning").Child (id).Child ("winning").GetValueAsync ().ContinueWithOnMainThread (task => {
 			if (!task.IsFaulted && task.IsCompleted) {
 				DataSnapshot snapshot = task.Result;
 				if (clubInfoPanel.activeInHierarchy) {
