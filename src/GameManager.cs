@@ -362,18 +362,18 @@ public partial class GameManager : MonoBehaviour {
 		mainInfoClub.transform.GetChild(1).GetChild(12).GetComponent<Text>().text = gameData.clubTotalWinningValue.ToString();
 	}
 	/// <summary>
-	/// Both teams are searched, so a matching id on either side gets the bubble. This loop does not
-	/// check mineMatchData for null, unlike SendIconInGame.
+	/// Both teams are searched, so a matching id on either side gets the bubble. Slots without
+	/// match data are skipped, as in SendIconInGame.
 	/// </summary>
 	public void SendMessageInGame(string text, int id) {
 		Debug.Log("Send message In Game");
 		for (int i = 0; i < team1Avatars.transform.childCount; i++) {
-			if (team1Avatars.transform.GetChild(i).GetComponent<PlayerInGame>().mineMatchData.id == id) {
+			if (team1Avatars.transform.GetChild(i).GetComponent<PlayerInGame>().mineMatchData != null && team1Avatars.transform.GetChild(i).GetComponent<PlayerInGame>().mineMatchData.id == id) {
 				ApplyTextMessageToImage(team1Avatars.transform.GetChild(i).GetChild(0).GetChild(0).gameObject, text, true);
 			}
 		}
 		for (int i = 0; i < team2Avatars.transform.childCount; i++) {
-			if (team2Avatars.transform.GetChild(i).GetComponent<PlayerInGame>().mineMatchData.id == id) {
+			if (team2Avatars.transform.GetChild(i).GetComponent<PlayerInGame>().mineMatchData != null && team2Avatars.transform.GetChild(i).GetComponent<PlayerInGame>().mineMatchData.id == id) {
 				ApplyTextMessageToImage(team2Avatars.transform.GetChild(i).GetChild(0).GetChild(0).gameObject, text, true);
 			}
 		}
