@@ -164,7 +164,7 @@ public partial class GamePlayController : MonoBehaviour
             background.transform.GetChild(3).gameObject.SetActive(false);
             background.transform.GetChild(4).gameObject.SetActive(true);
         }
-        else if (MultiplayerManager.instance.is1vs1 || MultiplayerManager.instance.isTournament)
+        else if (MultiplayerManager.instance.is1vs1 || MultiplayerManager.instance.isTournament || MultiplayerManager.instance.isFriendly1vs1)
         {
             EventController2.instance.vsPanel.transform.GetChild(1).GetChild(0).gameObject.SetActive(true);
             background = EventController2.instance.vsPanel.transform.GetChild(1).GetChild(0).GetChild(0).gameObject;

@@ -271,6 +271,10 @@ public class OnlineTests
         Assert.True(MultiplayerManager.instance.isFriendly1vs1);
         PlayUntil(game, () => GameManager.instance.gameState == GameState.WarmUp);
         Assert.Equal("Other", MultiplayerManager.instance.p2.name);
+        PlayUntil(game, () => GameManager.instance.gameState == GameState.Playing);
+        var opponent = EventController2.instance.vsPanel.transform.GetChild(1).GetChild(0);
+        Assert.True(opponent.gameObject.activeSelf);
+        Assert.Equal("Other", opponent.GetChild(0).GetChild(2).GetComponent<Text>().text);
         PlayUntil(game, () => Over && !PhotonNetwork.inRoom);
 
         var result = Stored(key);
