@@ -105,8 +105,8 @@ public partial class GamePlayController : MonoBehaviour
                 if (p1Point > p2Point)
                 {
                     // Player 1 has a set point when ahead in the game while on 5 games against
-                    // fewer than 5. So 5-4 counts and 5-5 does not.
-                    if (p1S1Score == 5 && p2S1Score < 5)
+                    // fewer than 5, or on 6 against 5. So 5-4 and 6-5 count and 5-5 does not.
+                    if ((p1S1Score == 5 && p2S1Score < 5) || (p1S1Score == 6 && p2S1Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -115,7 +115,7 @@ public partial class GamePlayController : MonoBehaviour
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && p2S1Score == 5 && p1S1Score < 5)
+                if (p2Point > p1Point && ((p2S1Score == 5 && p1S1Score < 5) || (p2S1Score == 6 && p1S1Score == 5)))
                 {
                     isSetPoint = true;
                 }
@@ -124,14 +124,14 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if (p1S2Score == 5 && p2S2Score < 5)
+                    if ((p1S2Score == 5 && p2S2Score < 5) || (p1S2Score == 6 && p2S2Score == 5))
                     {
                         isSetPoint = true;
                     }
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && p2S2Score == 5 && p1S2Score < 5)
+                if (p2Point > p1Point && ((p2S2Score == 5 && p1S2Score < 5) || (p2S2Score == 6 && p1S2Score == 5)))
                 {
                     isSetPoint = true;
                 }
@@ -141,14 +141,14 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if (p1S3Score == 5 && p2S3Score < 5)
+                    if ((p1S3Score == 5 && p2S3Score < 5) || (p1S3Score == 6 && p2S3Score == 5))
                     {
                         isSetPoint = true;
                     }
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && p2S3Score == 5 && p1S3Score < 5)
+                if (p2Point > p1Point && ((p2S3Score == 5 && p1S3Score < 5) || (p2S3Score == 6 && p1S3Score == 5)))
                 {
                     isSetPoint = true;
                 }
@@ -158,14 +158,14 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if (p1S4Score == 5 && p2S4Score < 5)
+                    if ((p1S4Score == 5 && p2S4Score < 5) || (p1S4Score == 6 && p2S4Score == 5))
                     {
                         isSetPoint = true;
                     }
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && p2S4Score == 5 && p1S4Score < 5)
+                if (p2Point > p1Point && ((p2S4Score == 5 && p1S4Score < 5) || (p2S4Score == 6 && p1S4Score == 5)))
                 {
                     isSetPoint = true;
                 }
@@ -175,14 +175,14 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if (p1S5Score == 5 && p2S5Score < 5)
+                    if ((p1S5Score == 5 && p2S5Score < 5) || (p1S5Score == 6 && p2S5Score == 5))
                     {
                         isSetPoint = true;
                     }
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && p2S5Score == 5 && p1S5Score < 5)
+                if (p2Point > p1Point && ((p2S5Score == 5 && p1S5Score < 5) || (p2S5Score == 6 && p1S5Score == 5)))
                 {
                     isSetPoint = true;
                 }

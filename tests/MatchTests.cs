@@ -211,4 +211,27 @@ public class MatchTests
         Assert.True(EventController.instance.getMoreEnergyPanel.activeSelf);
         game.NoErrors();
     }
+
+    [Fact]
+    public void AGameAheadAtSixFiveInGamesIsASetPointAndOneSetUpAMatchPoint()
+    {
+        var game = InATournament();
+        StartMatch(game);
+        var g = GamePlayController.instance;
+        Assert.Equal(MatchFormat.BestOf3, GameManager.instance.matchFormat);
+        g.isOnTieBreak = false;
+        g.currentSet = 2;
+        g.p1Set = 1;
+        g.p2Set = 0;
+        (g.p1S2Score, g.p2S2Score, g.p1Point, g.p2Point) = (6, 5, 3, 1);
+        g.CheckImportantPoints();
+        Assert.True(g.isSetPoint && g.isMatchPoint);
+        (g.p1S2Score, g.p2S2Score, g.p1Point, g.p2Point) = (5, 6, 1, 3);
+        g.CheckImportantPoints();
+        Assert.True(g.isSetPoint && !g.isMatchPoint);
+        (g.p1S2Score, g.p2S2Score, g.p1Point, g.p2Point) = (5, 5, 3, 1);
+        g.CheckImportantPoints();
+        Assert.False(g.isSetPoint);
+        game.NoErrors();
+    }
 }
