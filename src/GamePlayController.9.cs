@@ -326,42 +326,44 @@ public partial class GamePlayController : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes local state into the match record field for field, p1 to p1 and p2 to p2. Nothing
+    /// Writes local state into the match record field for field. Online on side 2 the p1 and p2
+    /// values are swapped back, so the record's p1 fields keep side 1's values. Nothing
     /// happens when no record is attached.
     /// </summary>
     public void AssignValues()
     {
         if (targetMatchData != null)
         {
-            targetMatchData.p1s1 = p1S1Score;
-            targetMatchData.p1s2 = p1S2Score;
-            targetMatchData.p1s3 = p1S3Score;
-            targetMatchData.p1s4 = p1S4Score;
-            targetMatchData.p1s5 = p1S5Score;
+            bool swap = GameManager.instance.gameMode == GameMode.Multiplayer && MultiplayerManager.instance.team == 2;
+            targetMatchData.p1s1 = swap ? p2S1Score : p1S1Score;
+            targetMatchData.p1s2 = swap ? p2S2Score : p1S2Score;
+            targetMatchData.p1s3 = swap ? p2S3Score : p1S3Score;
+            targetMatchData.p1s4 = swap ? p2S4Score : p1S4Score;
+            targetMatchData.p1s5 = swap ? p2S5Score : p1S5Score;
 
-            targetMatchData.p2s1 = p2S1Score;
-            targetMatchData.p2s2 = p2S2Score;
-            targetMatchData.p2s3 = p2S3Score;
-            targetMatchData.p2s4 = p2S4Score;
-            targetMatchData.p2s5 = p2S5Score;
+            targetMatchData.p2s1 = swap ? p1S1Score : p2S1Score;
+            targetMatchData.p2s2 = swap ? p1S2Score : p2S2Score;
+            targetMatchData.p2s3 = swap ? p1S3Score : p2S3Score;
+            targetMatchData.p2s4 = swap ? p1S4Score : p2S4Score;
+            targetMatchData.p2s5 = swap ? p1S5Score : p2S5Score;
 
-            targetMatchData.p1t1 = p1S1Tie;
-            targetMatchData.p1t2 = p1S2Tie;
-            targetMatchData.p1t3 = p1S3Tie;
-            targetMatchData.p1t4 = p1S4Tie;
-            targetMatchData.p1t5 = p1S5Tie;
+            targetMatchData.p1t1 = swap ? p2S1Tie : p1S1Tie;
+            targetMatchData.p1t2 = swap ? p2S2Tie : p1S2Tie;
+            targetMatchData.p1t3 = swap ? p2S3Tie : p1S3Tie;
+            targetMatchData.p1t4 = swap ? p2S4Tie : p1S4Tie;
+            targetMatchData.p1t5 = swap ? p2S5Tie : p1S5Tie;
 
-            targetMatchData.p2t1 = p2S1Tie;
-            targetMatchData.p2t2 = p2S2Tie;
-            targetMatchData.p2t3 = p2S3Tie;
-            targetMatchData.p2t4 = p2S4Tie;
-            targetMatchData.p2t5 = p2S5Tie;
+            targetMatchData.p2t1 = swap ? p1S1Tie : p2S1Tie;
+            targetMatchData.p2t2 = swap ? p1S2Tie : p2S2Tie;
+            targetMatchData.p2t3 = swap ? p1S3Tie : p2S3Tie;
+            targetMatchData.p2t4 = swap ? p1S4Tie : p2S4Tie;
+            targetMatchData.p2t5 = swap ? p1S5Tie : p2S5Tie;
 
-            targetMatchData.p1Set = p1Set;
-            targetMatchData.p2Set = p2Set;
+            targetMatchData.p1Set = swap ? p2Set : p1Set;
+            targetMatchData.p2Set = swap ? p1Set : p2Set;
 
-            targetMatchData.p1Point = p1Point;
-            targetMatchData.p2Point = p2Point;
+            targetMatchData.p1Point = swap ? p2Point : p1Point;
+            targetMatchData.p2Point = swap ? p1Point : p2Point;
 
             // The energy value is taken from the saved game data, not from match state, so it
             // reflects the local player at the time of the write.
@@ -476,14 +478,15 @@ public partial class GamePlayController : MonoBehaviour
             }
             else
             {
-                if (EventController.instance.inGameTennisLevelBonusPanel.activeInHierarchy)
+                if (EventController.instance.inGameTennisLevelBonusPanel.activeInHierarchy && !(p1FinalSetBonus > 0 && ((GameManager.instance.matchFormat == MatchFormat.BestOf3 && currentSet == 3) || (GameManager.instance.matchFormat == MatchFormat.BestOf5 && currentSet == 5))))
                 {
                     EventController.instance.inGameTennisLevelBonusPanel.GetComponent<Animator>().Play("Bonus_close");
                     EventController.instance.DeactiveObjectAfter(EventController.instance.inGameTennisLevelBonusPanel, 2);
                 }
             }
+        }
 
-            // The p2 tiebreak panel is only reached when p1TiebreakBonus is above zero.
+            // The p2 tiebreak panel is only reached when p2TiebreakBonus is above zero.
             if (p2TiebreakBonus > 0)
             {
                 if (isOnTieBreak)
@@ -494,14 +497,13 @@ public partial class GamePlayController : MonoBehaviour
                 }
                 else
                 {
-                    if (EventController.instance.inGameTennisLevelBonusPanelP2.activeInHierarchy)
+                    if (EventController.instance.inGameTennisLevelBonusPanelP2.activeInHierarchy && !(p2FinalSetBonus > 0 && ((GameManager.instance.matchFormat == MatchFormat.BestOf3 && currentSet == 3) || (GameManager.instance.matchFormat == MatchFormat.BestOf5 && currentSet == 5))))
                     {
                         EventController.instance.inGameTennisLevelBonusPanelP2.GetComponent<Animator>().Play("Bonus_close");
                         EventController.instance.DeactiveObjectAfter(EventController.instance.inGameTennisLevelBonusPanelP2, 2);
                     }
                 }
             }
-        }
     }
 
     /// <summary>
