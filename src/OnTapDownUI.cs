@@ -245,7 +245,7 @@ public class OnTapDownUI : MonoBehaviour, IPointerDownHandler
             // Counts opened tactics rewards. Deactive uses this count to choose the summary
             // layout.
             tacticsCount++;
-            transform.gameObject.SetActive(true);
+            transform.GetChild(5).gameObject.SetActive(true);
             transform.GetChild(5).GetChild(1).GetComponent<Text>().text = "x" + EventController.instance.rewardLs.First.Value.amount;
             transform.GetChild(5).GetChild(0).gameObject.transform.GetChild(5).GetComponent<TacticCard>().type = 10;
             transform.GetChild(5).GetChild(0).gameObject.transform.GetChild(5).GetComponent<TacticCard>().index = EventController.instance.rewardLs.First.Value.index;
