@@ -51,7 +51,7 @@ public class PhotonManager : Photon.MonoBehaviour {
         }
         // Every entry must be non-null because the registered serializer runs on each element when
         // the array is sent.
-        GetComponent<PhotonView>().RPC("RpcSendText", PhotonTargets.All, TournamentOnlineController.instance.onlineObject.onlineMatchesStatus.listMatches);
+        GetComponent<PhotonView>().RPC("RpcSendText", PhotonTargets.All, new object[] { TournamentOnlineController.instance.onlineObject.onlineMatchesStatus.listMatches });
     }
     [PunRPC]
     public void RpcSendText (MultiplayerMatchOnTournamentData[] tmp) {
