@@ -100,7 +100,7 @@ public class SearchingMap : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides every icon on each enable so that at most the newly picked one can be shown later.
+    /// Hides every icon on each enable, then shows one newly picked icon.
     /// </summary>
     private void OnEnable()
     {
@@ -125,7 +125,7 @@ public class SearchingMap : MonoBehaviour
         // Random.Range with ints excludes the upper bound, so any child index is valid; with no
         // children it returns 0 and GetChild throws.
         previousOne = transform.GetChild(Random.Range(0, transform.childCount)).gameObject;
-        previousOne.gameObject.SetActive(false);
+        previousOne.gameObject.SetActive(true);
     }
 
     IEnumerator DeactiveIcon(GameObject tmp)
