@@ -568,15 +568,14 @@ public class TacticInfo : MonoBehaviour
         }
     }
     /// <summary>
-    /// Returns the index of the first tactic whose name matches, scanning from 0 upward, so earlier
-    /// entries win when names repeat. If nothing matches, it returns 0, which makes the caller show
-    /// tactic 0.
+    /// Returns the index of the tactic whose name and level both match. If nothing matches, it
+    /// returns 0, which makes the caller show tactic 0.
     /// </summary>
     public int FindCard(TacticName name, Star level)
     {
         for (int i = 0; i < Generation.instance.tactics.Length; i++)
         {
-            if (Generation.instance.tactics[i].nameTactic == name )
+            if (Generation.instance.tactics[i].nameTactic == name && Generation.instance.tactics[i].level == level)
             {
                 return i;
             }

@@ -81,6 +81,11 @@ public class TacticsTests
         var tactic = Generation.instance.tactics[GameManager.instance.gameData.deskTactics[0]];
         Assert.EndsWith("[Level 1]", Text(info.gameObject, info.transform.childCount - 1, 0));
         Assert.Equal(tactic.nameCoutnerTactic, Generation.instance.tactics[info.counterCard.index].nameTactic);
+        // The same card three levels up counters with the counter card of its own level.
+        int higher = GameManager.instance.gameData.deskTactics[0] + 24 * 3;
+        game.Press("EventController.ShowInfoCard", higher);
+        Assert.Equal(Generation.instance.tactics[higher].level, Generation.instance.tactics[info.counterCard.index].level);
+        Assert.Equal(tactic.nameCoutnerTactic, Generation.instance.tactics[info.counterCard.index].nameTactic);
         game.NoErrors();
     }
 
