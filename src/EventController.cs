@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Firebase.Database;
 using Firebase;
+using Firebase.Extensions;
 
 public partial class EventController : MonoBehaviour {
     public static EventController instance;
@@ -397,7 +398,7 @@ public partial class EventController : MonoBehaviour {
 
             FirebaseDatabase.DefaultInstance
              .GetReferenceFromUrl("https://your-project.firebaseio.example/")
-       .Child("clubSearchID").LimitToFirst(30).GetValueAsync().ContinueWith(task => {
+       .Child("clubSearchID").LimitToFirst(30).GetValueAsync().ContinueWithOnMainThread(task => {
            if (task.IsFaulted)
            {
            }
@@ -462,7 +463,7 @@ public partial class EventController : MonoBehaviour {
         .Child("clubSearchID").OrderByChild("name")
         .StartAt(GameManager.instance.searchingClubsClubIP.text).EndAt(GameManager.instance.searchingClubsClubIP.text + "\uf8ff")
  
-       .LimitToLast(100).GetValueAsync().ContinueWith(task => {
+       .LimitToLast(100).GetValueAsync().ContinueWithOnMainThread(task => {
            if (task.IsFaulted)
            {
            }
@@ -536,7 +537,7 @@ public partial class EventController : MonoBehaviour {
             Debug.Log("2xx");
             GameManager.instance.getDBRmessage()
            .Child("clubSearchID")
-           .OrderByChild("score").LimitToLast(30).GetValueAsync().ContinueWith(task => {
+           .OrderByChild("score").LimitToLast(30).GetValueAsync().ContinueWithOnMainThread(task => {
                if (task.IsFaulted)
                {
                    Debug.Log("error in search");
@@ -599,7 +600,7 @@ public partial class EventController : MonoBehaviour {
 .Child("clubSearchID")
  .OrderByChild("name")
 .StartAt(searchingClubIP.text).EndAt(searchingClubIP.text + "\uf8ff")
- .LimitToFirst(1000).GetValueAsync().ContinueWith(task => {
+ .LimitToFirst(1000).GetValueAsync().ContinueWithOnMainThread(task => {
      if (task.IsFaulted)
      {
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Firebase;
 using Firebase.Database;
 using Firebase.Unity.Editor;
+using Firebase.Extensions;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -42,12 +43,12 @@ public partial class GameManager : MonoBehaviour
     public int maxAccessories = 5;
     /// <summary>
     /// Replaces the cached club match whose key matches with the fresh server copy, or appends it
-    /// if none is cached. The callback runs on a Firebase continuation, not the Unity main thread.
+    /// if none is cached. The callback runs on the Unity main thread.
     /// </summary>
     public void UpdateValueMatchClub(string key)
     {
         getDBRmessage().Child("DataMatchClub").Child(gameData.club.id).Child(key).GetValueAsync().
-            ContinueWith(task =>
+            ContinueWithOnMainThread(task =>
             {
                 if (!task.IsFaulted && task.IsCompleted)
                 {
@@ -178,7 +179,7 @@ public partial class GameManager : MonoBehaviour
             EventController3.instance.newMsg += now - instance.gameData.currentTotalMsg;
             EventController3.instance.UpdateNewMsg();
             getDb.Child("clubID").Child(gameData.club.id).Child("messages").LimitToLast(now - instance.gameData.currentTotalMsg).GetValueAsync().
-                ContinueWith(task =>
+                ContinueWithOnMainThread(task =>
                 {
                     if (!task.IsFaulted && task.IsCompleted)
                     {

@@ -10,6 +10,7 @@ using UnityEngine.UI;
 using Facebook.Unity;
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine.Purchasing;
 
 using UnityEngine.Advertisements;
@@ -95,7 +96,7 @@ public partial class GameManager : MonoBehaviour
         Debug.Log("Gamemanager Awake 2");
         InitFaceBook();
         //CODE CHECK FIREBASE
-        FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => {
+        FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task => {
             var dependencyStatus = task.Result;
             if (dependencyStatus == DependencyStatus.Available)
             {

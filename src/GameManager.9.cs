@@ -8,6 +8,7 @@ using UnityEngine.Advertisements;
 using Facebook.Unity;
 using Firebase.Database;
 using Firebase;
+using Firebase.Extensions;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.GameCenter;
 
@@ -234,7 +235,7 @@ public partial class GameManager : MonoBehaviour {
 
     public void CheckShowLeagueButton()
     {
-        getDBRmessage().Child("leaguebutton").GetValueAsync().ContinueWith(task =>
+        getDBRmessage().Child("leaguebutton").GetValueAsync().ContinueWithOnMainThread(task =>
         {
 
             if (!task.IsFaulted && task.IsCompleted)
@@ -837,7 +838,7 @@ public partial class GameManager : MonoBehaviour {
         tmpDataStore = FirebaseDatabase.DefaultInstance
          .GetReferenceFromUrl("https://sample-project.example/")
         .Child("clubID").Child(id);
-        tmpDataStore.GetValueAsync().ContinueWith(task =>
+        tmpDataStore.GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (!task.IsFaulted && task.IsCompleted)
             {
@@ -874,7 +875,7 @@ public partial class GameManager : MonoBehaviour {
         tmpDataStore = FirebaseDatabase.DefaultInstance
          .GetReferenceFromUrl("https://sample-project.example/")
         .Child("clubID").Child(id);
-        tmpDataStore.GetValueAsync().ContinueWith(task =>
+        tmpDataStore.GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (!task.IsFaulted && task.IsCompleted)
             {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 
 /// <summary>
@@ -11,7 +12,7 @@ public class highscores : MonoBehaviour
 {
     public void DownloadHighscores()
     {
-        GameManager.instance.getDBRmessage().Child("highscoreU").OrderByChild("score").LimitToLast(100).GetValueAsync().ContinueWith(task =>
+        GameManager.instance.getDBRmessage().Child("highscoreU").OrderByChild("score").LimitToLast(100).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted || !task.IsCompleted)
                 return;
