@@ -125,12 +125,13 @@ public partial class GamePlayController : MonoBehaviour
         else
         {
             // In a regular game, a set point needs the game leader to hold 5 games while the
-            // opponent has fewer than 5. For example, 5-4 qualifies, but 5-5 or 6-5 does not.
+            // opponent has fewer than 5, or 6 games against 5. For example, 5-4 and 6-5 qualify,
+            // but 5-5 does not.
             if (currentSet == 1 && IsImportantPointTheGame(p1Point, p2Point))
             {
                 if (p1Point> p2Point)
                 {
-                    if (p1S1Score == 5 && p2S1Score < 5)
+                    if ((p1S1Score == 5 && p2S1Score < 5) || (p1S1Score == 6 && p2S1Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -141,7 +142,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if (p2S1Score == 5 && p1S1Score < 5)
+                    if ((p2S1Score == 5 && p1S1Score < 5) || (p2S1Score == 6 && p1S1Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -152,7 +153,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if (p1S2Score == 5 && p2S2Score < 5)
+                    if ((p1S2Score == 5 && p2S2Score < 5) || (p1S2Score == 6 && p2S2Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -161,7 +162,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if (p2S2Score == 5 && p1S2Score < 5)
+                    if ((p2S2Score == 5 && p1S2Score < 5) || (p2S2Score == 6 && p1S2Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -172,7 +173,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if (p1S3Score == 5 && p2S3Score < 5)
+                    if ((p1S3Score == 5 && p2S3Score < 5) || (p1S3Score == 6 && p2S3Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -181,7 +182,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if (p2S3Score == 5 && p1S3Score < 5)
+                    if ((p2S3Score == 5 && p1S3Score < 5) || (p2S3Score == 6 && p1S3Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -192,7 +193,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if (p1S4Score == 5 && p2S4Score < 5)
+                    if ((p1S4Score == 5 && p2S4Score < 5) || (p1S4Score == 6 && p2S4Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -201,7 +202,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if (p2S4Score == 5 && p1S4Score < 5)
+                    if ((p2S4Score == 5 && p1S4Score < 5) || (p2S4Score == 6 && p1S4Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -212,7 +213,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if (p1S5Score == 5 && p2S5Score < 5)
+                    if ((p1S5Score == 5 && p2S5Score < 5) || (p1S5Score == 6 && p2S5Score == 5))
                     {
                         isSetPoint = true;
                     }
@@ -221,7 +222,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if (p2S5Score == 5 && p1S5Score < 5)
+                    if ((p2S5Score == 5 && p1S5Score < 5) || (p2S5Score == 6 && p1S5Score == 5))
                     {
                         isSetPoint = true;
                     }
