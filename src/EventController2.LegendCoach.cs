@@ -51,7 +51,7 @@ public partial class EventController2 : MonoBehaviour
             int random = UnityEngine.Random.Range(0, numberMaterial);
             if (_data[random] <= 0)
             {
-                int subs = (int)GameManager.instance.gameData.legendCoach.currentLevel * performance * 10;
+                int subs = GameManager.instance.gameData.legendCoach.currentLevel * performance * 10;
                 if(subs > 1000)
                 {
                     subs = 1000;

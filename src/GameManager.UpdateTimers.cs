@@ -855,7 +855,7 @@ public partial class GameManager : MonoBehaviour
         {
             encodedAvt = EncodeAvatar(gameData.avatar),
             mmr = gameData.mmr,
-            rating = (int) Mathf.RoundToInt(gameData.myTennisLevel),
+            rating = Mathf.RoundToInt(gameData.myTennisLevel),
             clubName = gameData.club.name,
             gid = gameData.gameID
         };

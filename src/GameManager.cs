@@ -596,7 +596,7 @@ public partial class GameManager : MonoBehaviour {
 		string s = "";
 		Message tmpM;
 		if(message.type == 0) {
-			tmpM = (Message)message.message;
+			tmpM = message.message;
 			s = ColorText(codeVersion, "[" + tmpM.n + "]") + " ";
 			s += tmpM.message;
 			int limit = 75;
@@ -621,7 +621,7 @@ public partial class GameManager : MonoBehaviour {
 			obj.transform.GetChild(1).GetComponent<Text>().text = s;
 			obj.gameObject.SetActive(true);
 		} else if(message.type == 11) {
-			tmpM = (Message)message.message;
+			tmpM = message.message;
 			s = ColorText(codeVersion, "[" + "System" + "]") + " ";
 			s += tmpM.message;
 			int idx = -1;

@@ -173,8 +173,8 @@ public partial class GamePlayController : MonoBehaviour
             return;
         }
         GameManager.instance.gameData.energy += 20;
-        // Clamps to 0..100 through float and back, so energy never stays above 100 after a drink.
-        GameManager.instance.gameData.energy = Mathf.Clamp((float)GameManager.instance.gameData.energy, 0, 100);
+        // Clamps to 0..100, so energy never stays above 100 after a drink.
+        GameManager.instance.gameData.energy = Mathf.Clamp(GameManager.instance.gameData.energy, 0, 100);
         EventController.instance.UpdateShopPanelUIs();
     }
 

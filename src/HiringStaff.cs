@@ -82,7 +82,7 @@ public class HiringStaff : MonoBehaviour {
 
         if (current.bonusType == StaffBonusType.Rating) {
             // bonus is in tenths, so a bonus of 15 shows "+1.5 Tennis Level (matches)".
-            this.transform.GetChild(3).GetComponent<Text>().text = "+" + ((float)(current.bonus * 0.1f)).ToString("0.0") + " Tennis Level (matches)";
+            this.transform.GetChild(3).GetComponent<Text>().text = "+" + (current.bonus * 0.1f).ToString("0.0") + " Tennis Level (matches)";
         } else if (current.bonusType == StaffBonusType.None) {
             this.transform.GetChild(3).GetComponent<Text>().text = "NONE";
         }

@@ -36,7 +36,7 @@ public class ResizeWithParent : MonoBehaviour
 			// = -214.
 			gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, (float)(-i) * height - (float)(i * 7));
 			Debug.Log(nr + " " + i + 1);
-			Debug.Log((string)(GameManager.instance.gameData.seasons[nr].weeks.Length + " ") + transform.childCount);
+			Debug.Log(GameManager.instance.gameData.seasons[nr].weeks.Length + " " + transform.childCount);
 			// Weeks are indexed from 1, so row i shows weeks[i + 1]; the weeks array needs
 			// numWeeksPerSeason + 1 entries.
 			gameObject.GetComponent<WeekPanel>().ws = GameManager.instance.gameData.seasons[nr].weeks[i + 1];

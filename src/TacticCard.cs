@@ -826,8 +826,8 @@ public class TacticCard : MonoBehaviour, IPointerDownHandler, IBeginDragHandler,
             // When any opposing active card is countered, both effect vectors are doubled. For
             // example, me (3, -2) becomes (6, -4). This runs after the context branch, so the
             // doubling applies to whichever vectors that branch chose.
-            me = new Vector2Int((int)(me.x * 2), (int)(me.y * 2));
-            op = new Vector2Int((int)(op.x * 2), (int)(op.y *2));
+            me = new Vector2Int(me.x * 2, me.y * 2);
+            op = new Vector2Int(op.x * 2, op.y *2);
         }
 
         if(isFavorable)

@@ -512,7 +512,7 @@ public class TacticInfo : MonoBehaviour
             // the required level. For example, practise 3 against required 3 shows not OK, while
             // practise 4 shows OK. levelPractise is indexed by the TrainType value, so its length
             // has to cover every TrainType used in requirements.
-            if(GameManager.instance.gameData.levelPractise[(int)Generation.instance.tactics[index].requireTrain1]>(int)Generation.instance.tactics[index].required1TrainLevel)
+            if(GameManager.instance.gameData.levelPractise[(int)Generation.instance.tactics[index].requireTrain1]>Generation.instance.tactics[index].required1TrainLevel)
             {//Ok
                 specialContext.transform.GetChild(2).GetComponent<Image>().sprite = EventController.instance.okBg;
                 specialContext.transform.GetChild(2).GetChild(3).GetComponent<Image>().sprite = EventController.instance.okCheckMark;
@@ -540,7 +540,7 @@ public class TacticInfo : MonoBehaviour
             specialContext.transform.GetChild(1).GetChild(1).GetComponent<Text>().text = "LEVEL " + Generation.instance.tactics[index].required2TrainLevel.ToString();
             // Each of the two requirements is checked on its own, so one slot can show OK while
             // the other shows not OK. The comparison is the same strict greater-than used above.
-            if (GameManager.instance.gameData.levelPractise[(int)Generation.instance.tactics[index].requireTrain1] > (int)Generation.instance.tactics[index].required1TrainLevel)
+            if (GameManager.instance.gameData.levelPractise[(int)Generation.instance.tactics[index].requireTrain1] > Generation.instance.tactics[index].required1TrainLevel)
             {//OK
                 specialContext.transform.GetChild(0).GetComponent<Image>().sprite = EventController.instance.okBg;
                 specialContext.transform.GetChild(0).GetChild(3).GetComponent<Image>().sprite = EventController.instance.okCheckMark;
@@ -552,7 +552,7 @@ public class TacticInfo : MonoBehaviour
 
             }
 
-            if (GameManager.instance.gameData.levelPractise[(int)Generation.instance.tactics[index].requireTrain2] > (int)Generation.instance.tactics[index].required2TrainLevel)
+            if (GameManager.instance.gameData.levelPractise[(int)Generation.instance.tactics[index].requireTrain2] > Generation.instance.tactics[index].required2TrainLevel)
             {
                 specialContext.transform.GetChild(1).GetComponent<Image>().sprite = EventController.instance.okBg;
                 specialContext.transform.GetChild(1).GetChild(3).GetComponent<Image>().sprite = EventController.instance.okCheckMark;
