@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using System.Linq;
 using Firebase.Database;
 
 public partial class EventController2 : MonoBehaviour
@@ -210,7 +209,7 @@ public partial class EventController2 : MonoBehaviour
 
     public void UpdateSmallTopTrainPanel()
     {
-        MemberDamage[] listSor = GameManager.instance.gameData.legendCoach.members.GroupBy(m => m.gameID).Select(g => new MemberDamage { gameID = g.Key, n = g.First().n, eA = g.First().eA, damage = g.Sum(m => m.damage), energy = g.Sum(m => m.energy) }).ToArray();
+        MemberDamage[] listSor = GameManager.instance.LegendCoachMembersByPlayer();
         for (int i = 0; i < listSor.Length - 1; i++)
         {
             for (int y = i + 1; y < listSor.Length; y++)

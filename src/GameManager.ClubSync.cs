@@ -390,6 +390,18 @@ public partial class GameManager : MonoBehaviour
         rewardLegend = false;
     }
 
+    /// <summary>
+    /// The legend coach's members, one entry a player, with the damage and energy of all their
+    /// entries summed.
+    /// </summary>
+    public MemberDamage[] LegendCoachMembersByPlayer()
+    {
+        return gameData.legendCoach.members
+            .GroupBy(m => m.gameID)
+            .Select(g => new MemberDamage { gameID = g.Key, n = g.First().n, eA = g.First().eA, damage = g.Sum(m => m.damage), energy = g.Sum(m => m.energy) })
+            .ToArray();
+    }
+
     int FindMyRating()
     {
         int s = 0;
@@ -636,10 +648,7 @@ public partial class GameManager : MonoBehaviour
     {
         string response = "\n\n Reward:";
 
-        MemberDamage[] members = instance.gameData.legendCoach.members
-            .GroupBy(m => m.gameID)
-            .Select(g => new MemberDamage { gameID = g.Key, n = g.First().n, damage = g.Sum(m => m.damage), energy = g.Sum(m => m.energy) })
-            .ToArray();
+        MemberDamage[] members = LegendCoachMembersByPlayer();
 
 
         for (int i = 0; i < members.Length - 1; i++)
