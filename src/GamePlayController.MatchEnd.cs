@@ -106,7 +106,7 @@ public partial class GamePlayController : MonoBehaviour
                 {
                     // Player 1 has a set point when ahead in the game while on 5 games against
                     // fewer than 5, or on 6 against 5. So 5-4 and 6-5 count and 5-5 does not.
-                    if ((p1S1Score == 5 && p2S1Score < 5) || (p1S1Score == 6 && p2S1Score == 5))
+                    if (IsSetPointInGames(p1S1Score, p2S1Score))
                     {
                         isSetPoint = true;
                     }
@@ -115,7 +115,7 @@ public partial class GamePlayController : MonoBehaviour
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && ((p2S1Score == 5 && p1S1Score < 5) || (p2S1Score == 6 && p1S1Score == 5)))
+                if (p2Point > p1Point && IsSetPointInGames(p2S1Score, p1S1Score))
                 {
                     isSetPoint = true;
                 }
@@ -124,14 +124,14 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if ((p1S2Score == 5 && p2S2Score < 5) || (p1S2Score == 6 && p2S2Score == 5))
+                    if (IsSetPointInGames(p1S2Score, p2S2Score))
                     {
                         isSetPoint = true;
                     }
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && ((p2S2Score == 5 && p1S2Score < 5) || (p2S2Score == 6 && p1S2Score == 5)))
+                if (p2Point > p1Point && IsSetPointInGames(p2S2Score, p1S2Score))
                 {
                     isSetPoint = true;
                 }
@@ -141,14 +141,14 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if ((p1S3Score == 5 && p2S3Score < 5) || (p1S3Score == 6 && p2S3Score == 5))
+                    if (IsSetPointInGames(p1S3Score, p2S3Score))
                     {
                         isSetPoint = true;
                     }
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && ((p2S3Score == 5 && p1S3Score < 5) || (p2S3Score == 6 && p1S3Score == 5)))
+                if (p2Point > p1Point && IsSetPointInGames(p2S3Score, p1S3Score))
                 {
                     isSetPoint = true;
                 }
@@ -158,14 +158,14 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if ((p1S4Score == 5 && p2S4Score < 5) || (p1S4Score == 6 && p2S4Score == 5))
+                    if (IsSetPointInGames(p1S4Score, p2S4Score))
                     {
                         isSetPoint = true;
                     }
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && ((p2S4Score == 5 && p1S4Score < 5) || (p2S4Score == 6 && p1S4Score == 5)))
+                if (p2Point > p1Point && IsSetPointInGames(p2S4Score, p1S4Score))
                 {
                     isSetPoint = true;
                 }
@@ -175,14 +175,14 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if ((p1S5Score == 5 && p2S5Score < 5) || (p1S5Score == 6 && p2S5Score == 5))
+                    if (IsSetPointInGames(p1S5Score, p2S5Score))
                     {
                         isSetPoint = true;
                     }
                     p1Ad = true;
                 }
 
-                if (p2Point > p1Point && ((p2S5Score == 5 && p1S5Score < 5) || (p2S5Score == 6 && p1S5Score == 5)))
+                if (p2Point > p1Point && IsSetPointInGames(p2S5Score, p1S5Score))
                 {
                     isSetPoint = true;
                 }

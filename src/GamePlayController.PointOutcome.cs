@@ -633,6 +633,14 @@ public partial class GamePlayController : MonoBehaviour
     /// True on game point. This means either side has 4, or one side has 3 while the other is below
     /// 3. 3–3 returns false.
     /// </summary>
+    /// <summary>
+    /// A game won by the game's leader wins the set: 5 games against fewer than 5, or 6 against 5.
+    /// </summary>
+    public bool IsSetPointInGames(int leaderGames, int otherGames)
+    {
+        return (leaderGames == 5 && otherGames < 5) || (leaderGames == 6 && otherGames == 5);
+    }
+
     public bool IsImportantPointTheGame(int p1s, int p2s)
     {
 

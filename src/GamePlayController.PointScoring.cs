@@ -131,7 +131,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point> p2Point)
                 {
-                    if ((p1S1Score == 5 && p2S1Score < 5) || (p1S1Score == 6 && p2S1Score == 5))
+                    if (IsSetPointInGames(p1S1Score, p2S1Score))
                     {
                         isSetPoint = true;
                     }
@@ -142,7 +142,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if ((p2S1Score == 5 && p1S1Score < 5) || (p2S1Score == 6 && p1S1Score == 5))
+                    if (IsSetPointInGames(p2S1Score, p1S1Score))
                     {
                         isSetPoint = true;
                     }
@@ -153,7 +153,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if ((p1S2Score == 5 && p2S2Score < 5) || (p1S2Score == 6 && p2S2Score == 5))
+                    if (IsSetPointInGames(p1S2Score, p2S2Score))
                     {
                         isSetPoint = true;
                     }
@@ -162,7 +162,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if ((p2S2Score == 5 && p1S2Score < 5) || (p2S2Score == 6 && p1S2Score == 5))
+                    if (IsSetPointInGames(p2S2Score, p1S2Score))
                     {
                         isSetPoint = true;
                     }
@@ -173,7 +173,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if ((p1S3Score == 5 && p2S3Score < 5) || (p1S3Score == 6 && p2S3Score == 5))
+                    if (IsSetPointInGames(p1S3Score, p2S3Score))
                     {
                         isSetPoint = true;
                     }
@@ -182,7 +182,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if ((p2S3Score == 5 && p1S3Score < 5) || (p2S3Score == 6 && p1S3Score == 5))
+                    if (IsSetPointInGames(p2S3Score, p1S3Score))
                     {
                         isSetPoint = true;
                     }
@@ -193,7 +193,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if ((p1S4Score == 5 && p2S4Score < 5) || (p1S4Score == 6 && p2S4Score == 5))
+                    if (IsSetPointInGames(p1S4Score, p2S4Score))
                     {
                         isSetPoint = true;
                     }
@@ -202,7 +202,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if ((p2S4Score == 5 && p1S4Score < 5) || (p2S4Score == 6 && p1S4Score == 5))
+                    if (IsSetPointInGames(p2S4Score, p1S4Score))
                     {
                         isSetPoint = true;
                     }
@@ -213,7 +213,7 @@ public partial class GamePlayController : MonoBehaviour
             {
                 if (p1Point > p2Point)
                 {
-                    if ((p1S5Score == 5 && p2S5Score < 5) || (p1S5Score == 6 && p2S5Score == 5))
+                    if (IsSetPointInGames(p1S5Score, p2S5Score))
                     {
                         isSetPoint = true;
                     }
@@ -222,7 +222,7 @@ public partial class GamePlayController : MonoBehaviour
 
                 if (p2Point > p1Point)
                 {
-                    if ((p2S5Score == 5 && p1S5Score < 5) || (p2S5Score == 6 && p1S5Score == 5))
+                    if (IsSetPointInGames(p2S5Score, p1S5Score))
                     {
                         isSetPoint = true;
                     }
