@@ -1281,15 +1281,15 @@ public class ActiveTacticController : MonoBehaviour
         }
     }
 
-    public void Team2UseCard (int index, int playerID, bool isTrap)
+    public void Team2UseCard (int index, int playerID, bool isAI)
     {
         // posIdAvatarsTeam2 holds 1-based positions, hence the - 1 to get the child index.
-        ThrowAt (PositionInSpecificTransform (mainCanvas.transform, GameManager.instance.team2Avatars.transform.GetChild (GameManager.instance.posIdAvatarsTeam2 [playerID] - 1).gameObject), index, playerID, isTrap);
+        ThrowAt (PositionInSpecificTransform (mainCanvas.transform, GameManager.instance.team2Avatars.transform.GetChild (GameManager.instance.posIdAvatarsTeam2 [playerID] - 1).gameObject), index, playerID, isAI);
     }
 
-    public void OurTeamUseCard (int index, int playerID, bool isTrap)
+    public void OurTeamUseCard (int index, int playerID, bool isAI)
     {
-        OurTeamThrowAt (PositionInSpecificTransform (mainCanvas.transform, GameManager.instance.team1Avatars.transform.GetChild (GameManager.instance.posIdAvatarsTeam1 [playerID] - 1).gameObject), index, playerID, isTrap);
+        OurTeamThrowAt (PositionInSpecificTransform (mainCanvas.transform, GameManager.instance.team1Avatars.transform.GetChild (GameManager.instance.posIdAvatarsTeam1 [playerID] - 1).gameObject), index, playerID, isAI);
     }
 
     public void OurTeamThrowAt (Vector3 position, int ind, int playerId, bool isAI)

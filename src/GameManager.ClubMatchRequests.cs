@@ -97,13 +97,12 @@ public partial class GameManager : MonoBehaviour
 					    AddHandleRankTeamGlobalLeagueLastWeek ();
 				}
 			}
-			// Index 1 checks lllwClubAmerica but renders the player list lllwAmerica.
 			if (showWhichLeagueLastWeek==1) {
-				if (EventController2.instance.lllwClubAmerica != null) {
+				if (EventController2.instance.lllwClubLocal != null) {
 					     Debug.Log ("NOT NULL");
-					     UpdateRankTeamTrophiesLeagueLastWeek (EventController2.instance.contentClubGlobalLeagueLastWeek, EventController2.instance.lllwAmerica);
+					     UpdateRankTeamTrophiesLeagueLastWeek (EventController2.instance.contentClubGlobalLeagueLastWeek, EventController2.instance.lllwClubLocal);
 				} else {  
-					AddHandleRankClubAmericaLeagueLastWeek();
+					AddHandleRankTeamLocalLeagueLastWeek();
 				}
 			}
 			if (showWhichLeagueLastWeek==2) {

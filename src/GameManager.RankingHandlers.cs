@@ -41,10 +41,6 @@ public partial class GameManager : MonoBehaviour {
       if(showWhichLeagueLastWeek == 6)
       	UpdateRankLeaguePlayerLastWeek(EventController2.instance.contentMeGlobalLeagueLastWeek, args.Snapshot);
 
-  		// This stores the last-week Africa snapshot into meAfricaDS, the same field the this-week
-  		// handler fills, so whichever of the two arrived last is what meAfricaDS holds.
-  		EventController2.instance.meAfricaDS = args.Snapshot;
-
   }
 
 
@@ -442,10 +438,6 @@ public partial class GameManager : MonoBehaviour {
       EventController2.instance.lllwAsia = args.Snapshot;
     	if(showWhichLeagueLastWeek == 3)
 		     UpdateRankLeaguePlayerLastWeek(EventController2.instance.contentMeGlobalLeagueLastWeek, args.Snapshot);
-
-      // As with Africa, the last-week Asia snapshot overwrites meAsiaDS, which the this-week Asia
-      // handler also writes.
-      EventController2.instance.meAsiaDS = args.Snapshot;
 
   }
 
