@@ -45,6 +45,11 @@ public class AccessoriesUpgrade : MonoBehaviour
 
 	public void UpgradeByGold()
 	{
+		// At the last level in lvl there is no further upgrade, so nothing is charged or raised.
+		if (level + 1 >= lvl.Length)
+		{
+			return;
+		}
 		// When gold is short, the shop opens and the level stays unchanged.
 		if (GameManager.instance.gameData.gold < lvl[level].cost)
 		{
@@ -60,6 +65,10 @@ public class AccessoriesUpgrade : MonoBehaviour
 
 	public void Upgrade()
 	{
+		if (level + 1 >= lvl.Length)
+		{
+			return;
+		}
 		if(GameManager.instance.gameData.materialAmount[lvl[level].materialType1] < lvl[level].amountMaterial1 || GameManager.instance.gameData.materialAmount[lvl[level].materialType2] < lvl[level].amountMaterial2)
 		{
 			// A second tap while the notice is showing must not start another coroutine, because

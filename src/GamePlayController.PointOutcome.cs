@@ -344,8 +344,8 @@ public partial class GamePlayController : MonoBehaviour
                 }
                 else
                 {
-                    // On player 2's serve the comparisons are strict, so equal ratings match no
-                    // band and p1WonPoint stays false.
+                    // On player 2's serve, equal ratings fall into the bRating >= aRating band,
+                    // which gives player 2 a 0.8 − limitBreak chance.
                     p1WonPoint = false;
                     if (aRating > bRating + 100f)
                     {
@@ -392,7 +392,7 @@ public partial class GamePlayController : MonoBehaviour
                         p1WonPoint = true;
                     }
                 }
-                else if (bRating > aRating)
+                else if (bRating >= aRating)
                 {
                     if (EventController.instance.RD01() < 0.8f - limitBreak)
                     {

@@ -148,6 +148,20 @@ public class MatchTests
     }
 
     [Fact]
+    public void EqualRatingsLeaveTheReceiverAChanceOnPlayerTwosServe()
+    {
+        var game = InATournament();
+        var g = GamePlayController.instance;
+        g.whoTurn = 2;
+        g.justBreak = false;
+        // RD01 reseeds from the clock's milliseconds, so the draws are spread over time.
+        int p1Won = Enumerable.Range(0, 100).Count(i => { System.Threading.Thread.Sleep(1); return g.WhoWon(500f, 500f); });
+        // Player 2, serving, wins with a 0.8 chance, as player 1 does on their own serve.
+        Assert.InRange(p1Won, 1, 99);
+        game.NoErrors();
+    }
+
+    [Fact]
     public void ANewMatchKeepsNoTieBreakOfTheFourthOrFifthSetOfTheLast()
     {
         var game = InATournament();
